@@ -1,0 +1,31 @@
+using System.Net.NetworkInformation;
+using SBO.Logging;
+
+namespace SBO.AddonLogic.Control
+{
+    public class InternetConnectivityController
+    {
+        /// <summary>
+        /// Returns false both when the ping gets no success reply and when it throws a
+        /// PingException.
+        /// </summary>
+        public bool IsInternetAvailable()
+        {
+            bool internetAvailable;
+            try
+            {
+                var ping = new Ping();
+                // Waits up to 10 seconds (10 * 1000 ms) for the reply, so this call can block that
+                // long.
+                var reply = ping.Send("www.bing.com", 10 * 1000);
+                internetAvailable = reply?.Status == IPStatus.Success;
+            }
+            catch (PingException pingException)
+            {
+                internetAvailable = false;
+                Log.WriteDefaultLogEntry("Error during ping " + pingException.Message, LogEntryType.Error);
+            }
+            return internetAvailable;
+        }
+    }
+}

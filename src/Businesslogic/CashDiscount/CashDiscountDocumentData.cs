@@ -1,0 +1,26 @@
+using System;
+
+namespace SBO.Businesslogic.CashDiscount
+{
+    /// <summary>
+    /// Dates and payment terms of one document as needed for the cash discount calculation;
+    /// PaymentTerms is matched against CashDiscount.GroupNum.
+    /// </summary>
+    public class CashDiscountDocumentData
+    {
+        public DateTime DocDueDate { get; private set; }
+        public DateTime PostingDate { get; private set; }
+        public DateTime DocumentDate { get; private set; }
+        public DateTime SystemDate { get; private set; }
+        public int PaymentTerms { get; private set; }
+
+        public CashDiscountDocumentData(DateTime docDueDate, DateTime postingDate, DateTime documentDate, DateTime systemDate, int paymentTerms)
+        {
+            DocDueDate = docDueDate;
+            PostingDate = postingDate;
+            DocumentDate = documentDate;
+            SystemDate = systemDate;
+            PaymentTerms = paymentTerms;
+        }
+    }
+}

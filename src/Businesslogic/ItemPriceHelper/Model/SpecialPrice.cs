@@ -1,0 +1,69 @@
+namespace SBO.Businesslogic.ItemPriceHelper.Model
+{
+    using System;
+
+    /// <summary>
+    /// Special price for a partner and price list; PriceBeforeDiscount and Currency stay settable,
+    /// while the other values are fixed.
+    /// </summary>
+    [Obsolete("20171020 - Pending Removal - Use new SBO.Businesslogic.SpecialPricesController().GetItemPrice() instead")]
+    public class SpecialPrice
+    {
+        private readonly bool _auto;
+        private readonly double _discount;
+        private readonly bool _expand;
+        private readonly double _price;
+        private readonly string _bpCardCode;
+        private readonly int _priceList;
+
+        /// <summary>
+        /// The argument order differs from the field order; discount comes before price, so the two
+        /// doubles are easy to swap.
+        /// </summary>
+        public SpecialPrice(string bpCardCode, int priceList, double discount, double price, double priceBeforeDiscount, string currency, bool auto, bool expand)
+        {
+            _bpCardCode = bpCardCode;
+            _priceList = priceList;
+            _discount = discount;
+            _price = price;
+            _auto = auto;
+            _expand = expand;
+            PriceBeforeDiscount = priceBeforeDiscount;
+            Currency = currency;
+        }
+
+        public string BpCardCode
+        {
+            get { return _bpCardCode; }
+        }
+
+        public bool Expand
+        {
+            get { return _expand; }
+        }
+
+        public int PriceList
+        {
+            get { return _priceList; }
+        }
+
+        public double Discount
+        {
+            get { return _discount; }
+        }
+
+        public double Price
+        {
+            get { return _price; }
+        }
+
+        public bool Auto
+        {
+            get { return _auto; }
+        }
+
+        public string Currency { get; set; }
+
+        public double PriceBeforeDiscount { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using SBO.ID;
+
+namespace SBO.Businesslogic
+{
+	public static partial class UiItemToDatabaseFieldMapper
+	{
+		/// <summary>
+		/// Returns null when the form type maps to no table, or the table has no entry for the
+		/// item; otherwise the upper-cased table name paired with the mapped column.
+		/// </summary>
+		public static DatabaseFieldInformation GetDatabaseFieldInformationFromUi(string formType, string itemUid)
+		{
+			var dbTable = Table.GetFromFormType(formType);
+			if (dbTable == null)
+			{
+				return null;
+			}
+			// Keys are matched upper-cased, despite the variable names saying lower case.
+			var formTypeLowerCaseWithoutStandardPrefix = dbTable.ToUpperInvariant();
+			var completeUiToDbMapping = new Dictionary<string, Dictionary<string, string>>();
+			// The whole mapping is rebuilt on every call.
+			BuildDataStructure(completeUiToDbMapping);
+			if (completeUiToDbMapping.ContainsKey(formTypeLowerCaseWithoutStandardPrefix))
+			{
+				var dictionary = completeUiToDbMapping[formTypeLowerCaseWithoutStandardPrefix];
+				var lowerCaseItemUid = itemUid.ToUpperInvariant();
+				if (dictionary.ContainsKey(lowerCaseItemUid))
+				{
+					return new DatabaseFieldInformation(formTypeLowerCaseWithoutStandardPrefix, dictionary[lowerCaseItemUid]);
+				}
+			}
+			return null;
+		}
+	}
+}

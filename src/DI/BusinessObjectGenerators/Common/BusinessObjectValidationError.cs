@@ -1,0 +1,44 @@
+using System;
+
+namespace SBO.DI.BusinessObjectGenerators.Common
+{
+    /// <summary>
+    /// One validation problem. Length errors fill TestedLenght and MaxLenght; existence errors put
+    /// -1 in both.
+    /// </summary>
+    public class BusinessObjectValidationError
+    {
+        public BusinessObjectValidationError(ValidationErrorType type, string message, Exception exception, object source, string sourceLocationDetails, string sourceProperty, B1BusinessObjectPropertyValueType sourcePropertyValueType, object sourceValueTested, int testedLenght, int maxLenght, string targetProperty)
+        {
+            Type = type;
+            Message = message;
+            Exception = exception;
+            Source = source;
+            SourceLocationDetails = sourceLocationDetails;
+            SourceProperty = sourceProperty;
+            SourcePropertyValueType = sourcePropertyValueType;
+            SourceValueTested = sourceValueTested;
+            TestedLenght = testedLenght;
+            MaxLenght = maxLenght;
+            TargetProperty = targetProperty;
+        }
+
+        public ValidationErrorType Type { get; set; }
+        public string Message { get; private set; }
+        public Exception Exception { get; set; }
+        public object Source { get; private set; }
+        public string SourceLocationDetails { get; set; }
+        public string SourceProperty { get; set; }
+        public B1BusinessObjectPropertyValueType SourcePropertyValueType { get; set; }
+        public object SourceValueTested { get; set; }
+        public int TestedLenght { get; set; }
+        public int MaxLenght { get; set; }
+        public string TargetProperty { get; set; }
+        public override string ToString()
+        {
+            // Message is used as a format string, so braces inside the stored values throw
+            // FormatException.
+            return string.Format(Message);
+        }
+    }
+}

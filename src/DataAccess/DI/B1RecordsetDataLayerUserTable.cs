@@ -1,0 +1,51 @@
+using System;
+using SBO.DI;
+
+namespace SBO.DataAccess.DI
+{
+    /// <summary>
+    /// This class represents the logic for accessing user tables.
+    /// </summary>
+    public class B1RecordsetDataLayerUserTable : DataLayerUserTable
+    {
+        /// <summary>
+        /// Adds data to a user table. 
+        /// </summary>
+        public override string AddRecord(IB1Object @object, UserTableAddOption option = UserTableAddOption.InsertAndUseSboSeries)
+        {
+            // The default option takes its codes from the SBO series, while the GUID option uses a
+            // GUID as the record code.
+            switch (option)
+            {
+                case UserTableAddOption.InsertAndUseSboSeries:
+                    return B1UserTable.AddRecord(@object);
+                case UserTableAddOption.InsertWithGuid:
+                    return B1UserTable.AddRecordWithGuidAsCode(@object, true);
+                default:
+                    // Any option value outside the two handled above is rejected rather than
+                    // ignored.
+                    throw new ArgumentOutOfRangeException(nameof(option), option, null);
+            }
+        }
+
+        /// <summary>
+        /// add if it doesnt exists
+        /// </summary>
+        public override void AddRecordIfItDoesNotExist(IB1Object @object)
+        {
+            // Insert-only helper; the existence check and the key it uses are handled inside
+            // B1UserTable.
+            B1UserTable.AddRecordIfItDoesNotExist(@object);
+        }
+
+        public override void UpdateRecord(IB1Object @object)
+        {
+            B1UserTable.UpdateRecord(@object);
+        }
+
+        public override void RemoveRecord(IB1Object @object)
+        {
+            B1UserTable.RemoveRecord(@object);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using SBO.AddonLogic;
+using SBO.Core.Static;
+
+namespace SBO.UI.SystemForms
+{
+    public abstract class IncomingPaymentsSystemForm : ModuleFormSystemForm
+    {
+        /// <summary>
+        /// A marker wrapper that only fixes the form type; it maps no items.
+        /// </summary>
+        public const string FormType = "170";
+
+        protected IncomingPaymentsSystemForm()
+            : base(FormType)
+        {
+        }
+    }
+}
