@@ -8,11 +8,7 @@ using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.AddonLogic.Control;
 using SBO.UI;
-using SBO.UI.Serialization;
 using Application = System.Windows.Forms.Application;
-using Logger = SBO.UI.Logger;
-using bolib.ExtensionMethods;
-using SBO.AUF.AddOn;
 
 
 namespace SBO.AddonLogic

@@ -3,7 +3,6 @@ using System.Linq;
 using SAPbouiCOM;
 using SBO.AddonLogic.Model;
 using SBO.ID;
-using SBO.LogService;
 using SBO.UI;
 using SBO.UI.Events;
 

@@ -1,4 +1,3 @@
-using SBO.AddonLogic.UserPermissionTree;
 using SBO.Feedback.Control;
 using SBO.UI.Events;
 using SBO.UI.XmlMenu;

@@ -1,4 +1,3 @@
-using SBO.AddonLogic.Configurations;
 
 namespace SBO.AddonLogic
 {

@@ -1041,21 +1041,21 @@ namespace SBO.Businesslogic
             {
                 if (Regex.IsMatch(input, @"\$\[IS_SHIFT_PRESSED\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    string isShiftPressed = Control.ModifierKeys.HasFlag(Keys.Shift) ? "Y" : "N";
+                    string isShiftPressed = System.Windows.Forms.Control.ModifierKeys.HasFlag(Keys.Shift) ? "Y" : "N";
 
                     input = Regex.Replace(input, @"\$\[IS_SHIFT_PRESSED\]", isShiftPressed, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                 }
 
                 if (Regex.IsMatch(input, @"\$\[IS_CTRL_PRESSED\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    string isCtrlPressed = Control.ModifierKeys.HasFlag(Keys.Control) ? "Y" : "N";
+                    string isCtrlPressed = System.Windows.Forms.Control.ModifierKeys.HasFlag(Keys.Control) ? "Y" : "N";
 
                     input = Regex.Replace(input, @"\$\[IS_CTRL_PRESSED\]", isCtrlPressed, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                 }
 
                 if (Regex.IsMatch(input, @"\$\[IS_ALT_PRESSED\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    string isAltPressed = Control.ModifierKeys.HasFlag(Keys.Alt) ? "Y" : "N";
+                    string isAltPressed = System.Windows.Forms.Control.ModifierKeys.HasFlag(Keys.Alt) ? "Y" : "N";
 
                     input = Regex.Replace(input, @"\$\[IS_ALT_PRESSED\]", isAltPressed, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
                 }

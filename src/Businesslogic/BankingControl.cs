@@ -4,7 +4,6 @@ using SAPbouiCOM;
 using SBO.DI;
 using SBO.Logging;
 using SBO.UI.FormItems;
-using DocumentType = SBO.UI.DocumentType;
 
 namespace SBO.Businesslogic
 {

@@ -1,5 +1,4 @@
 using System;
-using SBO.GlobalUtilities;
 using System.Globalization;
 
 namespace SBO.Businesslogic

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using SBO.UI;
-using SBO.GlobalUtilities;
 using SBO.DI;
 
 namespace SBO.Businesslogic

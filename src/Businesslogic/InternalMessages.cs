@@ -1,5 +1,5 @@
 using SBO.DI;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SAPbobsCOM;
 using System;
 

@@ -1,6 +1,5 @@
 using SAPbobsCOM;
 using SAPbouiCOM;
-using SBO.DI.Control;
 
 namespace SBO.Businesslogic
 {

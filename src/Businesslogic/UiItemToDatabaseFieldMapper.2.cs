@@ -11,7 +11,7 @@ namespace SBO.Businesslogic
     /// Generates C# source text that maps form item UIDs to database column aliases by opening a
     /// fixed list of standard screens through their menu UIDs.
     /// </summary>
-    public static class UiItemToDatabaseFieldMapper
+    public static partial class UiItemToDatabaseFieldMapper
     {
         /// <summary>
         /// Each menu UID is opened in turn and its map appended, so the output region order follows
@@ -77,7 +77,7 @@ namespace SBO.Businesslogic
             // only items described there can be mapped.
             SAPbouiCOM.FormInfo info = data.GetFormInfo(formType);
 
-            FormItemCollections.ItemCollection items = f.Items;
+            UI.FormItemCollections.ItemCollection items = f.Items;
             
 
             // Each item is read on its own; any item whose info lookup throws is skipped silently,

@@ -9,15 +9,10 @@ using System.Diagnostics;
 using SAPbobsCOM;
 using SBO.AddonLogic;
 using SBO.AddonLogic.LRF;
-using SBO.BusinessLogic;
+using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.DI;
 using SBO.UI;
-using SBO.Utilities;
-using SBO.Utilities.Converters;
-using SBO.Utilities.IO;
-using SBO.Utilities.Messages;
-using SBO.Utilities.Sql;
 
 namespace SBO.Businesslogic
 {

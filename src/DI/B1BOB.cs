@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using SAPbobsCOM;
-using SBO.APP.Services;
-using SBO.Common;
 
 namespace SBO.DI
 {

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Text;
 using SBO.Businesslogic;
 using SBO.DataAccess;
-using SBO.DataAccess.Control;
-using SBO.DataAccess.DbClasses;
 using SBO.DataAccess.DI;
 using SBO.DataAccess.Hana.Control;
 

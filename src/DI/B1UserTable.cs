@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using SBO.AddonLogic;
-using SBO.BusinessLogic;
+using SBO.Businesslogic;
 using SBO.Businesslogic;
 using SBO.DI.Metadata;
 using SBOLicense;

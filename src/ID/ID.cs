@@ -1,4 +1,4 @@
-using SBO.AddonLogic.Addon;
+using static SBO.AddonLogic.Addon;
 using System.Drawing;
 
 namespace SBO.ID

@@ -2,7 +2,6 @@ using SBO.UI.Collections;
 
 namespace SBO.UI
 {
-    using SBO.UI.Constants;
 
     using System;
     using System.Collections.Generic;

@@ -4,7 +4,6 @@ using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.Logging;
 using SBO.UI;
-using SBO.UI.Menu.Model;
 
 namespace SBO.AddonLogic.Control
 {

@@ -1,12 +1,10 @@
 using System;
 using System.IO;
-using SBO.AddonLogic.Core.Module;
 using SBO.AddonLogic.Model;
 using SBO.Businesslogic;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Menu.Model;
 
 namespace SBO.AddonLogic.Control
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using SAPbouiCOM;
-using SBO.DataAccess.Model.Enums;
 using SBO.Businesslogic;
 using System.Diagnostics;
 using SBO.AddonLogic.Control;

@@ -111,7 +111,7 @@ namespace SBO.AddonLogic.View
 
             // Only the credentials come from the dialog. Server, company database and server type
             // are taken from the current company connection.
-            DatabaseInformation data = new DatabaseInformation(textBoxUsername.Text, textBoxPassword.Text, radioButtonWindowsAuthentication.Checked, Connection.SboCompany.Server, Connection.SboCompany.CompanyDB, Connection.SboCompany.DbServerType);
+            DatabaseInformation data = new DatabaseInformation(textBoxUsername.Text, textBoxPassword.Text, radioButtonWindowsAuthentication.Checked, DI.Connection.SboCompany.Server, DI.Connection.SboCompany.CompanyDB, DI.Connection.SboCompany.DbServerType);
             var connectionResult = DatabaseInformationController.CanConnect(data);
 
             MessageBox.Show(connectionResult.CanConnect ? @"Connected successfully" : "Could not connect: " + connectionResult.ErrorMessage);

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
 using SBO.AddonLogic.LRF;
-using SBO.AddonLogic.Static;
 using SBO.Businesslogic;
 using SBO.UI;
 using SBO.UI.Events;

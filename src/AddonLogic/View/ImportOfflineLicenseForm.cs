@@ -4,8 +4,6 @@ using SBO.AddonLogic.Control;
 using SBO.AddonLogic.Control.CopySystemInformation;
 using SBO.AddonLogic.LRF;
 using SBO.AddonLogic.Model;
-using SBO.AddonLogic.Static;
-using SBO.Businesslogic.Static;
 using SBO.DataAccess;
 using SBO.UI;
 using SBO.UI.Events;

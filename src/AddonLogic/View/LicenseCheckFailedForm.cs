@@ -3,7 +3,6 @@ using SBO.AddonLogic.Control;
 using SBO.AddonLogic.Control.CopySystemInformation;
 using SBO.AddonLogic.LRF;
 using SBO.AddonLogic.Model;
-using SBO.AddonLogic.Static;
 using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.UI;

@@ -5,7 +5,7 @@ using SBO.AddonLogic.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.B1DBDatasource;
+using static SBO.UI.FormItems.B1DBDatasource;
 using SBOLicense;
 using System;
 using System.Collections.Generic;

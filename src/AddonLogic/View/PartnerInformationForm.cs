@@ -1,7 +1,7 @@
 using SBO.AddonLogic.LRF;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.FormItems.B1DBDatasource;
+using static SBO.UI.FormItems.B1DBDatasource;
 using SBO.AddonLogic.Control;
 
 namespace SBO.AddonLogic.View

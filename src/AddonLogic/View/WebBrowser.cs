@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SBO.UI.Controls;
 
 namespace SBO.AddonLogic.View
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using bolib.ExtensionMethods;
 
 namespace SBO.Businesslogic.CashDiscount
 {

@@ -7,7 +7,6 @@ using System.Text;
 using SAPbobsCOM;
 using SBO.UI;
 using NLog;
-using Logger = SBO.UI.Logger;
 
 namespace SBO.Businesslogic.CashDiscount
 {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using bolib.ExtensionMethods;
 using SAPbobsCOM;
 using SBO.DataAccess;
 using SBO.UI;
 using NLog;
-using Logger = SBO.UI.Logger;
 using SBO.Businesslogic.Model;
 
 namespace SBO.Businesslogic.Control

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using SBO.AddonLogic.Addon;
+using static SBO.AddonLogic.Addon;
 
 namespace SBO.Businesslogic.ZipCodes {
     /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using SBO.DI.Environment.Objects;
 using SAPbobsCOM;
 
 namespace SBO.DI.Metadata

@@ -1,7 +1,5 @@
 using System;
-using SBO.Core;
 using SAPbouiCOM;
-using SBO.Core.Utilities;
 using SBO.UI.FormItems;
 
 namespace SBO.UI.FormItemCollections {

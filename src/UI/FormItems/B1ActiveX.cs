@@ -1,5 +1,4 @@
 using System;
-using SBO.UI.Bases;
 
 namespace SBO.UI.FormItems {
     /// <summary>

@@ -1,5 +1,4 @@
 using SAPbouiCOM;
-using SBO.UI.Bases;
 
 namespace SBO.UI.FormItems {
     public class B1Button : B1Item {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using SAPbouiCOM;
-using SBO.UI.Bases;
 
 namespace SBO.UI.FormItems {
     /// <summary>

@@ -1,6 +1,4 @@
 using SBO.DataAccess;
-using SBO.Factories;
-using SBO.HelperClasses;
 using SBO.Logging;
 using SAPbouiCOM;
 using System;

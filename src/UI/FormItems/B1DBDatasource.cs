@@ -5,9 +5,7 @@ using System.Globalization;
 using SBO.Businesslogic;
 using Boyum.TSQLToHANA;
 using SBO.DataAccess;
-using SBO.DataAccess.Interfaces;
 using SBO.DI;
-using SBO.UI.Interfaces;
 namespace SBO.UI.FormItems
 {
     // ReSharper disable once InconsistentNaming

@@ -1,7 +1,3 @@
-using SBO.FormProcessing;
-using SBO.UI.Enums;
-using SBO.UI.Providers;
-using SBO.UI.Services;
 using SAPbouiCOM;
 using System;
 using System.Collections.Generic;

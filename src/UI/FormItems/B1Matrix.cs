@@ -5,8 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using SBO.Businesslogic;
 using SBO.Enviroment;
-using SBO.Infrastructure;
-using SBO.Infrastructure.NlogExtension;
 using SBO.UI.Events;
 using SBO.UI.FormItemCollections;
 using SAPbouiCOM;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using SBO.DataAccess.Contracts;
 
 namespace SBO.UI.FormItems
 {

@@ -1,6 +1,5 @@
 using System;
 using SBO.AddonLogic;
-using SBO.Core.Static;
 using SBO.UI.FormItems;
 
 namespace SBO.UI.SystemForms

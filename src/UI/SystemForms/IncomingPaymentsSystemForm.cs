@@ -1,5 +1,4 @@
 using SBO.AddonLogic;
-using SBO.Core.Static;
 
 namespace SBO.UI.SystemForms
 {

@@ -1,5 +1,4 @@
 using SBO.AddonLogic;
-using SBO.Core.Static;
 using SBO.UI.FormItems;
 
 namespace SBO.UI.SystemForms

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SBO.DataAccess;
-using SBO.Provider.DI;
-using SBO.Provider.DI.SQLProvider;
 
 namespace SBO.DI.External.Combobox
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 
 namespace SBO.DI.External.Combobox
 {

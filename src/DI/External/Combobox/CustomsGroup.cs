@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SBO.Businesslogic;
-using SBO.Businesslogic.ValidValuesHelper;
-using SBO.Provider.DI;
-using SBO.Provider.DI.SQLProvider;
+using static SBO.Businesslogic.ValidValuesHelper;
 
 namespace SBO.DI.External.Combobox
 {

@@ -96,7 +96,7 @@ namespace SBO.DI.External.Combobox
 				_comboBox.Items.Add(new InnerItem(AllValue, "- All Order Intervals -"));
 			}
 
-			var priceLists = SBO.Businesslogic.B1Recordset.Lists.InventoryCycles;
+			var priceLists = SBO.DI.B1Recordset.Lists.InventoryCycles;
 			
 			// Reads the shared recordset from its current position and leaves it at the end, so a
 			// second fill without a reset may add nothing.

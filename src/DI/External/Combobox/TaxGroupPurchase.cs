@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SBO.Businesslogic;
-using SBO.Provider.DI;
-using SBO.Provider.DI.SQLProvider;
 
 namespace SBO.DI.External.Combobox
 {
@@ -99,7 +97,7 @@ namespace SBO.DI.External.Combobox
 			}
 
 		    // Filled from the TaxGroupsEu list, not from a purchase-named list.
-		    var taxgroups = SBO.Businesslogic.B1Recordset.Lists.TaxGroupsEu;
+		    var taxgroups = SBO.DI.B1Recordset.Lists.TaxGroupsEu;
 
 			// Reads the shared recordset from its current position and leaves it at the end, so a
 			// later fill may add nothing.

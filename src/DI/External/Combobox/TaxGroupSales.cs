@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SBO.Businesslogic;
-using SBO.Provider.DI;
-using SBO.Provider.DI.SQLProvider;
 
 namespace SBO.DI.External.Combobox
 {
@@ -98,7 +96,7 @@ namespace SBO.DI.External.Combobox
 				_comboBox.Items.Add(new InnerItem(AllValue, "- All Taxgroups -"));
 			}
 
-		    var taxgroups = SBO.Businesslogic.B1Recordset.Lists.TaxGroupsSales;
+		    var taxgroups = SBO.DI.B1Recordset.Lists.TaxGroupsSales;
 
 			// Reads the shared recordset from its current position and leaves it at the end, so a
 			// later fill may add nothing.
