@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using SBO.Businesslogic;
-using Boyum.TSQLToHANA;
+using Elderix.TSQLToHANA;
 using SBO.DataAccess;
 using SBO.DI;
 namespace SBO.UI.FormItems
