@@ -31,9 +31,9 @@ namespace SBO.Businesslogic
 
             // The values are copied out before the COM objects are released, so nothing is read
             // from them afterwards.
-            Marshal.ReleaseComObject(companyService);
-            Marshal.ReleaseComObject(itemPriceParams);
-            Marshal.ReleaseComObject(itemPriceAndDiscount);
+            if (Marshal.IsComObject(companyService)) Marshal.ReleaseComObject(companyService);
+            if (Marshal.IsComObject(itemPriceParams)) Marshal.ReleaseComObject(itemPriceParams);
+            if (Marshal.IsComObject(itemPriceAndDiscount)) Marshal.ReleaseComObject(itemPriceAndDiscount);
 
             return new SpecialPriceResult(currency, Convert.ToDecimal(discount), Convert.ToDecimal(price), quantity);
         }

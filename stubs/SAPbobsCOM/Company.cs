@@ -52,34 +52,34 @@ namespace SAPbobsCOM
 
     public interface SBObob
     {
-        string ConvertEnumValueToValidValue(string arg0, int arg1);
-        int ConvertValidValueToEnumValue(string arg0, string arg1);
-        Recordset Format_DateToString(DateTime arg0);
-        Recordset Format_MoneyToString(double arg0, BoMoneyPrecisionTypes arg1);
-        Recordset Format_StringToDate(string arg0);
-        Recordset GetAccountSegmentsByCode(string arg0, bool arg1);
-        Recordset GetBPList(BoCardTypes arg0);
-        Recordset GetContactEmployees(string arg0);
-        Recordset GetCurrencyRate(string arg0, DateTime arg1);
-        Recordset GetDueDate(string arg0, DateTime arg1);
-        void GetEwaParameters(string arg0, out string arg1, out string arg2);
-        Recordset GetFieldValidValues(string arg0, string arg1);
-        Recordset GetIndexRate(string arg0, DateTime arg1);
+        string ConvertEnumValueToValidValue(string enumName, int enumValue);
+        int ConvertValidValueToEnumValue(string enumName, string validValue);
+        Recordset Format_DateToString(DateTime date);
+        Recordset Format_MoneyToString(double money, BoMoneyPrecisionTypes precision);
+        Recordset Format_StringToDate(string date);
+        Recordset GetAccountSegmentsByCode(string accountCode, bool isFormatCode);
+        Recordset GetBPList(BoCardTypes cardType);
+        Recordset GetContactEmployees(string cardCode);
+        Recordset GetCurrencyRate(string currency, DateTime date);
+        Recordset GetDueDate(string cardCode, DateTime date);
+        void GetEwaParameters(string name, out string value, out string description);
+        Recordset GetFieldValidValues(string tableName, string fieldName);
+        Recordset GetIndexRate(string index, DateTime date);
         Recordset GetItemList();
-        Recordset GetItemPrice(string priceParams, string arg1, double arg2, DateTime arg3);
+        Recordset GetItemPrice(string cardCode, string itemCode, double quantity, DateTime date);
         Recordset GetLocalCurrency();
-        Recordset GetObjectKeyBySingleValue(BoObjectTypes arg0, string arg1, string arg2, BoQueryConditions arg3);
-        Recordset GetObjectPermission(BoObjectTypes arg0);
+        Recordset GetObjectKeyBySingleValue(BoObjectTypes objectType, string field, string value, BoQueryConditions condition);
+        Recordset GetObjectPermission(BoObjectTypes objectType);
         Recordset GetSystemCurrency();
-        Recordset GetSystemPermission(string arg0, string arg1);
-        Recordset GetTableFieldList(string arg0);
+        Recordset GetSystemPermission(string userCode, string permissionId);
+        Recordset GetTableFieldList(string tableName);
         Recordset GetTableList();
         Recordset GetUserList();
-        string GetValidValueDescription(BoObjectTypes arg0, string arg1, string arg2, int arg3);
+        string GetValidValueDescription(BoObjectTypes objectType, string table, string field, int value);
         Recordset GetWareHouseList();
-        void PutEwaParameters(string arg0, string arg1, string arg2);
-        void SetCurrencyRate(string arg0, DateTime arg1, double arg2, bool arg3);
-        void SetSystemPermission(string arg0, string arg1, int arg2);
+        void PutEwaParameters(string name, string value, string description);
+        void SetCurrencyRate(string currency, DateTime date, double rate, bool ignoreErrors);
+        void SetSystemPermission(string userCode, string permissionId, int permission);
     }
 
 
@@ -123,10 +123,10 @@ namespace SAPbobsCOM
         public int Connect()
         {
             if (Connected) return 0;
+            var path = Path.Combine(Folder, CompanyDB + ".sqlite");
+            var isNew = !File.Exists(path);
             try
             {
-                var path = Path.Combine(Folder, CompanyDB + ".sqlite");
-                var isNew = !File.Exists(path);
                 Sql.RegisterFunctions();
                 var db = new SqliteConnection("Data Source=" + path);
                 db.Open();
@@ -151,6 +151,7 @@ namespace SAPbobsCOM
             }
             catch (Exception e)
             {
+                if (isNew) File.Delete(path);
                 return SetError(-10, e.Message);
             }
         }

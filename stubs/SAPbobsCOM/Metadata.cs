@@ -295,7 +295,7 @@ namespace SAPbobsCOM
             var fieldId = Convert.ToInt32(_company.Scalar("SELECT IFNULL(MAX(FieldID), -1) + 1 FROM CUFD WHERE TableID = @p0", TableName));
             _company.Execute("ALTER TABLE " + Sql.Quote(TableName) + " ADD COLUMN " + Sql.Quote("U_" + Name) + " " + SqlType
                 + (string.IsNullOrEmpty(DefaultValue) ? string.Empty : " DEFAULT '" + DefaultValue.Replace("'", "''") + "'"));
-            _company.Execute("INSERT INTO CUFD (TableID, FieldID, AliasID, Descr, TypeID, EditType, SizeID, EditSize, Dflt, NotNull, RTable) "
+            _company.Execute("INSERT INTO CUFD (TableID, FieldID, AliasID, Descr, TypeID, EditType, SizeID, EditSize, Dflt, [NotNull], RTable) "
                 + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)", TableName, fieldId, Name, Description ?? Name, TypeIds[Type],
                 EditTypes[SubType], Size, EditSize, DefaultValue, Mandatory, string.IsNullOrEmpty(LinkedTable) ? null : LinkedTable);
             SaveValidValues(fieldId);
@@ -305,7 +305,7 @@ namespace SAPbobsCOM
         public int Update() => _company.Try(() =>
         {
             if (_fieldId < 0) throw new StandInException(-5006, "The user field was not read with GetByKey");
-            _company.Execute("UPDATE CUFD SET Descr = @p2, EditType = @p3, SizeID = @p4, EditSize = @p5, Dflt = @p6, NotNull = @p7, RTable = @p8 "
+            _company.Execute("UPDATE CUFD SET Descr = @p2, EditType = @p3, SizeID = @p4, EditSize = @p5, Dflt = @p6, [NotNull] = @p7, RTable = @p8 "
                 + "WHERE TableID = @p0 AND FieldID = @p1", TableName, _fieldId, Description, EditTypes[SubType], Size, EditSize, DefaultValue, Mandatory,
                 string.IsNullOrEmpty(LinkedTable) ? null : LinkedTable);
             SaveValidValues(_fieldId);

@@ -211,9 +211,10 @@ namespace SAPbobsCOM
 
         internal static string Quote(string name) => "[" + name.Replace("]", "]]") + "]";
 
-        /// <summary>TOP n becomes LIMIT n, N'..' a plain literal, + beside a string literal ||.</summary>
+        /// <summary>TOP n becomes LIMIT n, ISNULL( IFNULL( (ISNULL is an operator in SQLite), N'..' a plain literal, + beside a string literal ||.</summary>
         internal static string Translate(string sql)
         {
+            sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"(?<![\w'])N'", "'");
             sql = Regex.Replace(sql, @"('(?:[^']|'')*')\s*\+", "$1 ||");
             sql = Regex.Replace(sql, @"\+(\s*'(?:[^']|'')*')", "||$1");
@@ -240,7 +241,6 @@ namespace SAPbobsCOM
         internal static void RegisterFunctions()
         {
             if (_registered) return;
-            SqliteFunction.RegisterFunction(typeof(IsNullFunction));
             SqliteFunction.RegisterFunction(typeof(GetDateFunction));
             SqliteFunction.RegisterFunction(typeof(LenFunction));
             _registered = true;
@@ -309,12 +309,6 @@ namespace SAPbobsCOM
             var shown = FromDb(type, value);
             return shown is DateTime d ? d.ToString("yyyyMMdd", CultureInfo.InvariantCulture) : Convert.ToString(shown, CultureInfo.InvariantCulture);
         }
-    }
-
-    [SqliteFunction(Name = "ISNULL", Arguments = 2, FuncType = FunctionType.Scalar)]
-    internal class IsNullFunction : SqliteFunction
-    {
-        public override object Invoke(object[] args) => args[0] == null || args[0] is DBNull ? args[1] : args[0];
     }
 
     [SqliteFunction(Name = "GETDATE", Arguments = 0, FuncType = FunctionType.Scalar)]

@@ -417,7 +417,7 @@ namespace SBO.DI.Metadata
 
                         // The COM object is released here, before the table removals below,
                         // because those may request other metadata objects.
-                        Marshal.ReleaseComObject(userTable);
+                        if (Marshal.IsComObject(userTable)) Marshal.ReleaseComObject(userTable);
 
                         // When logging is now off, the log tables recorded in the cache are
                         // dropped. The LogName values are cleared so the same table is not removed

@@ -320,7 +320,7 @@ namespace SBO.DI.Metadata
 
 				// Only reached when no exception was thrown; on the error path the object is left
 				// to the collection in finally.
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(sapUserTablesMd);
+				if (System.Runtime.InteropServices.Marshal.IsComObject(sapUserTablesMd)) System.Runtime.InteropServices.Marshal.ReleaseComObject(sapUserTablesMd);
 			}
 			finally
 			{
