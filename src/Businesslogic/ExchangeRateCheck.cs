@@ -34,7 +34,7 @@ namespace SBO.Businesslogic
             // the row.
             dataLayerCommand.AddParameter("@Date", date, DateTimeParameterOptions.TimeIsIgnored);
             dataLayerCommand.AddParameter("@Currency", currency);
-            IDataLayer dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
+            IDataLayerInstance dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
             // Any count other than zero means a rate row exists for that currency and date.
             return dataLayer.GetValueAsInteger(dataLayerCommand) != 0;
         }

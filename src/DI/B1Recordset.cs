@@ -1745,7 +1745,6 @@ namespace SBO.DI
                                 throw new Exception("HeaderProperty was of an unsupported property type (Only string, int and enum are supported)");
                             }
                                break;
-                           case B1ValueType.Date:
                            case B1ValueType.DateTime:
                             var valuedatetime = rs.GetValueAsDateTimeEx(map.PropertyIdentifier.Uid);
                             map.PropertyInfo.SetValue(@object, valuedatetime, null);

@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using SBO.DI;
+using DataLayerCommandParameterType = SBO.DI.B1RecordsetCommandParameterType;
 
 namespace SBO.DataAccess.DI
 {

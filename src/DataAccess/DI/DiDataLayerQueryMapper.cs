@@ -6,7 +6,7 @@ namespace SBO.DataAccess.DI
     using System.Text;
 
     using SBO.DI;
-    using SBO.ObjectGeneratorHelper;
+    using static SBO.ObjectGeneratorHelper;
 
     /// <summary>
     /// Routes query-mapper calls to the recordset object-generator helper in the DI layer.

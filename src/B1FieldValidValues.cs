@@ -1,0 +1,8 @@
+namespace SBO
+{
+    public enum B1FieldValidValues
+    {
+        None,
+        YesNo
+    }
+}
