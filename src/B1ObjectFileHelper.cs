@@ -10,6 +10,7 @@ using System.Text;
 using System.Xml;
 using SBO.Businesslogic;
 using SBO.DI;
+using SBO.DataAccess;
 
 namespace SBO
 {
