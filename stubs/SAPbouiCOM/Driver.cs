@@ -94,7 +94,14 @@ namespace SAPbouiCOM
             string[] buttons = { button1, button2, button3 };
             Show("message box: " + text + " " + string.Join(" ", buttons.Select((b, i) => string.IsNullOrEmpty(b) ? null : "[" + (i + 1) + ": " + b + "]").Where(b => b != null)));
             int answer = defaultButton > 0 ? defaultButton : 1;
-            if (_reader != null && !_endOfInput)
+            if (Thread.CurrentThread == _reader)
+            {
+                // Without a message loop the actions run on the reading thread, which reads the answer itself.
+                string line = Console.In.ReadLine();
+                if (int.TryParse(line?.Trim(), out int chosen) && chosen >= 1 && chosen <= 3 && !string.IsNullOrEmpty(buttons[chosen - 1]))
+                    answer = chosen;
+            }
+            else if (_reader != null && !_endOfInput)
             {
                 var box = new BoxAnswer();
                 _box = box;
