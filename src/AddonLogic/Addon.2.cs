@@ -1295,7 +1295,7 @@ namespace SBO.AddonLogic
 				// The same dispatch pattern is used for all events. Functions inside the library
 				// go first. Then each licensed module gets the event in order, until one clears
 				// BubbleEvent.
-				var widgetEvent = new B1WidgetEvent(pwidgetdata);
+				var widgetEvent = new B1WidgetEvent(pwidgetdata, bubbleEvent);
 				ModuleFormAdapterExFormController.EventWidgetForSboFunctions(widgetEvent, SboFunctionAssembly);
 				// Without a valid licence, modules receive no events when the add-on validates its
 				// licence. Add-ons that skip validation always dispatch.
@@ -1864,7 +1864,7 @@ namespace SBO.AddonLogic
 					return;
 				}
 
-				var menuEvent = new B1MenuEvent(eventInfo);
+				var menuEvent = new B1MenuEvent(eventInfo, bubbleEvent);
 
 				LogDebugMenuEvent(() => new MenuDebugEventArgs(menuEvent));
 
@@ -2079,7 +2079,7 @@ namespace SBO.AddonLogic
 		private static void EventItem(string formUid, ref ItemEvent eventInfo, out bool bubbleEvent)
 		{
 			bubbleEvent = true;
-			var itemEvent = new B1ItemEvent(eventInfo);
+			var itemEvent = new B1ItemEvent(eventInfo, bubbleEvent);
 			try
 			{
 				B1Form formInstance;
@@ -2214,7 +2214,7 @@ namespace SBO.AddonLogic
 			bubbleEvent = true;
 			try
 			{
-				var formEvent = new B1FormDataEvent(eventInfo);
+				var formEvent = new B1FormDataEvent(eventInfo, bubbleEvent);
 
 				B1Form formInstance;
 				if (eventInfo.EventType == BoEventTypes.et_FORM_UNLOAD && eventInfo.ActionSuccess)
@@ -2266,7 +2266,7 @@ namespace SBO.AddonLogic
 			try
 			{
 				// Progress bar and status bar events reach every module without any licence check.
-				var formEvent = new B1ProgressBarEvent(eventInfo);
+				var formEvent = new B1ProgressBarEvent(eventInfo, bubbleEvent);
 
 				// Forward to modules
 				for (int i = 0; i < AddonModules.Count; i++)
@@ -2306,7 +2306,7 @@ namespace SBO.AddonLogic
 			bubbleEvent = true;
 			try
 			{
-				var formEvent = new B1PrintEvent(eventInfo);
+				var formEvent = new B1PrintEvent(eventInfo, bubbleEvent);
 
 				B1Form formInstance;
 				if (eventInfo.EventType == BoEventTypes.et_FORM_UNLOAD && eventInfo.ActionSuccess)
@@ -2356,7 +2356,7 @@ namespace SBO.AddonLogic
 			bubbleEvent = true;
 			try
 			{
-				var reportDataEvent = new B1ReportDataEvent(eventInfo);
+				var reportDataEvent = new B1ReportDataEvent(eventInfo, bubbleEvent);
 
 				B1Form formInstance;
 				if (eventInfo.EventType == BoEventTypes.et_FORM_UNLOAD && eventInfo.ActionSuccess)
@@ -2426,7 +2426,7 @@ namespace SBO.AddonLogic
 					return;
 				}
 
-				var rightClickEvent = new B1RightClickEvent(eventInfo);
+				var rightClickEvent = new B1RightClickEvent(eventInfo, bubbleEvent);
 
 				//Forward to module forms
 				ModuleFormAdapterExFormController.EventRightClickForSboFunctions(rightClickEvent, SboFunctionAssembly);

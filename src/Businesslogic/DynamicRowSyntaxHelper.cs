@@ -126,7 +126,7 @@ namespace SBO.Businesslogic
 										{
 											// Only the first entry of the selection is used when
 											// several rows are selected.
-											B1GridSelectedRow row = selRows1.FirstOrDefault();
+											B1GridRow row = selRows1.FirstOrDefault();
 											rowToUse = row.GridRowIndex;
 										}
 										break;
@@ -134,7 +134,7 @@ namespace SBO.Businesslogic
 										B1GridSelectedRows selRows2 = curRows.SelectedRows;
 										if (selRows2.Count != 0)
 										{
-											B1GridSelectedRow row = selRows2.FirstOrDefault();
+											B1GridRow row = selRows2.FirstOrDefault();
 											rowToUse = row.GridRowIndex + 1;
 										}
 										break;
@@ -142,7 +142,7 @@ namespace SBO.Businesslogic
 										B1GridSelectedRows selRows3 = curRows.SelectedRows;
 										if (selRows3.Count != 0)
 										{                                            
-											B1GridSelectedRow row = selRows3.FirstOrDefault();
+											B1GridRow row = selRows3.FirstOrDefault();
 											rowToUse = row.GridRowIndex - 1;
 										}
 										break;

@@ -1,5 +1,6 @@
 namespace SBO.UI
 {
+    using SAPbouiCOM;
     using SBO.UI.Events;
     using SBO.UI.FormItemCollections;
     using SBO.UI.FormItems;

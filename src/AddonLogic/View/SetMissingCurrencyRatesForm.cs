@@ -137,7 +137,7 @@ namespace SBO.AddonLogic.View
 		{
 			base.EventItem(pVal);
 
-			if (pVal.IsItemPressed(SboItemUid.Ok, BoFormMode.fm_UPDATE_MODE, EventState.BeforeAction))
+			if (pVal.IsItemPressed(B1Form.Button.OK, BoFormMode.fm_UPDATE_MODE, EventState.BeforeAction))
 				UpdateExchangeRates();
 		}
 		#endregion

@@ -5,8 +5,7 @@ using SBO.UI.FormItems;
 namespace SBO.UI.FormItemCollections
 {
 	/// <summary>
-	/// Column access that switches the column to the picture type; only a string-UID indexer is
-	/// provided.
+	/// Column access that switches the column to the picture type, by UID or by index.
 	/// </summary>
 	public class GridPictureColumnCollection : GridColumnCollection
 	{
@@ -30,6 +29,22 @@ namespace SBO.UI.FormItemCollections
 				catch (Exception e)
 				{
 					throw new Exception(string.Format("Error getting PictureColumn with UID: {0} ({1})", colUid, e.Message));
+				}
+			}
+		}
+
+		public new B1GridColumnPicture this[int index]
+		{
+			get
+			{
+				try
+				{
+					((GridColumn)(InnerColumns.Item(index))).Type = BoGridColumnType.gct_Picture;
+					return new B1GridColumnPicture(((PictureColumn)(InnerColumns.Item(index))), Grid);
+				}
+				catch (Exception e)
+				{
+					throw new Exception(string.Format("Error getting PictureColumn with Index: {0} ({1})", index, e.Message));
 				}
 			}
 		}

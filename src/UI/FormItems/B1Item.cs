@@ -4,7 +4,7 @@ using System.Threading;
 using SAPbouiCOM;
 using SBO.AddonLogic;
 using SBO.Enviroment;
-using B1Form = SBO.UI.Forms.B1Form;
+using B1Form = SBO.UI.B1Form;
 
 namespace SBO.UI.FormItems
 {

@@ -1,5 +1,5 @@
 using SAPbouiCOM;
-using B1Form = SBO.UI.Forms.B1Form;
+using B1Form = SBO.UI.B1Form;
 
 namespace SBO.UI.FormItems
 {

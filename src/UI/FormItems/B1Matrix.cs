@@ -737,7 +737,7 @@ namespace SBO.UI.FormItems
                             dbDatasrc.SetValue(alias, size - 1, size);
                             break;
 
-                        case UpdateRowHeaderNumbersReasonForUpdate.LoadDatasource:
+                        case UpdateRowHeaderNumbersReasonForUpdate.Load:
                         case UpdateRowHeaderNumbersReasonForUpdate.Search:
                         case UpdateRowHeaderNumbersReasonForUpdate.Remove:
                             // All records are renumbered from 1, because a load, search or removal
