@@ -1010,6 +1010,24 @@ namespace SBO.AddonLogic
 			Log.WriteExtendedDefaultLogEntry("RegisterAddonModuleForms - End", ExtendedLogCategory.Startup);
 		}
 		
+		/// <summary>
+		/// Hands the client's application events to the add-on's handlers.
+		/// </summary>
+		private static void SetupEventHandlers()
+		{
+			var application = UI.Connection.SboApplication;
+			application.AppEvent += EventApplication;
+			application.MenuEvent += EventMenu;
+			application.ItemEvent += EventItem;
+			application.FormDataEvent += EventFormData;
+			application.ProgressBarEvent += EventProgressBar;
+			application.StatusBarEvent += EventStatusBar;
+			application.PrintEvent += EventPrint;
+			application.ReportDataEvent += EventReportData;
+			application.RightClickEvent += EventRightClick;
+			application.WidgetEvent += EventWidget;
+		}
+
 		private static void SetupNamedPipesEventHandlers()
 		{
 			// INCOMING from Add-on Controller 
@@ -1663,7 +1681,7 @@ namespace SBO.AddonLogic
 		{
 			// Developer menu items are added only for installations that IsElderixInstallNo
 			// accepts.
-			if (!AddonData.IsElderixInstallNo())
+			if (!AddonData.IsBoyumInstallNo())
 			{
 				return;
 			}
@@ -3490,7 +3508,7 @@ namespace SBO.AddonLogic
 										// opens the maintenance information page.
 										if (!UI.Notification.Prompt(string.Format(SboTranslation.MaintenanceWarning,
 											AddonData.AddonHumanName, maintenanceYear),
-											SboTranslation.Continue, SboTranslation.MoreInfo, nonblocking: true))
+											SboTranslation.Continue, SboTranslation.MoreInfo))
 										{
 											ExternalLauncher.Run("https://www.vendor.example/MaintenanceWarning");
 										}
@@ -3702,7 +3720,7 @@ namespace SBO.AddonLogic
 		private static void ShowExpireMessageBoxWithMoreInfoButton(string message)
 		{
 			// The second button of the prompt opens the component-expiry information page.
-			if (UI.Notification.Prompt(message, SboTranslation.Ok, SboTranslation.MoreInfo) == UI.MessageBoxButton.Button2)
+			if (UI.Notification.Prompt(message, SboTranslation.Ok, SboTranslation.MoreInfo, string.Empty, UI.MessageBoxButton.Button1) == UI.MessageBoxButton.Button2)
 			{
 				ExternalLauncher.Run("https://www.vendor.example/Link/B1UPCOMPONENTEXPIRE");
 			}

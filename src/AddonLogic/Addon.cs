@@ -297,7 +297,7 @@ namespace SBO.AddonLogic
                 forms[i] = form;
             }
 
-            Add(entry.EventType, forms);
+            Add((B1EventTypes)entry.EventType, forms);
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace SBO.AddonLogic
             while (!found && count < _entries.Count)
             {
                 entry = _entries[count];
-                if (entry.EventType == eventType)
+                if (entry.EventType == (BoEventTypes)eventType)
                 {
                     found = true;
                 }

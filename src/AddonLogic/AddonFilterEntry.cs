@@ -18,6 +18,12 @@ namespace SBO.AddonLogic
         public AddonFilterEntry(BoEventTypes eventType, params string[] formTypes) : this(eventType, formTypes.Select(x => new B1EventFilterForm(x)).ToArray())
         { }
 
+        public AddonFilterEntry(SBO.UI.B1EventTypes eventType, params string[] formTypes) : this((BoEventTypes)eventType, formTypes)
+        { }
+
+        public AddonFilterEntry(SBO.UI.B1EventTypes eventType, params B1EventFilterForm[] forms) : this((BoEventTypes)eventType, forms)
+        { }
+
         public AddonFilterEntry(BoEventTypes eventType, params B1EventFilterForm[] forms)
         {
             _eventType = eventType;

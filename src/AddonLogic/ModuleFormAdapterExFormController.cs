@@ -117,8 +117,8 @@ namespace SBO.AddonLogic
             foreach (var formAttribute in DecoratedSystemForms)
             {
                 finalFilter.Add(new AddonFilterEntry(B1EventTypes.FormLoad, formAttribute.Key.FormType));
-                // System forms always also get FormUnloadAfter, whatever their attribute lists.
-                finalFilter.Add(new AddonFilterEntry(B1EventTypes.FormUnloadAfter, formAttribute.Key.FormType));
+                // System forms always also get FormClosed (form unload), whatever their attribute lists.
+                finalFilter.Add(new AddonFilterEntry(B1EventTypes.FormClosed, formAttribute.Key.FormType));
                 foreach (var eventType in formAttribute.Key.B1EventTypes)
                 {
                     finalFilter.Add(new AddonFilterEntry(eventType, formAttribute.Key.FormType));

@@ -6,7 +6,7 @@ namespace SBO.Businesslogic
     using SAPbobsCOM;
 
     using SBO.DataAccess;
-    using SBO.DI.B1BusinessObjects;
+    using static SBO.DI.B1BusinessObjects;
 
     /// <summary>
     /// This class contains a variety of utility functions related to address formatting and formats.
@@ -202,7 +202,7 @@ namespace SBO.Businesslogic
             DoSplit(format, address, altSplitString, defaultCountryShort);
         }
 
-        public static string GetAddressAsString(BusinessPartners bp, B1Address address)
+        public static string GetAddressAsString(SAPbobsCOM.BusinessPartners bp, B1Address address)
         {
             if (bp == null)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions;
 using SBO.DI;
 using SBO.Logging;
 

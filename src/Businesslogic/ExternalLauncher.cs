@@ -82,7 +82,7 @@ namespace SBO.Businesslogic
                 if (fileName.Contains("http") || fileName.Contains("www"))
                 {
                     //Opening in browser is not possible.
-                    SBO.UI.Notification.MessageBox(LRF.SboTranslation.PleaseVisit + fileName);
+                    SBO.UI.Notification.MessageBox(AddonLogic.LRF.SboTranslation.PleaseVisit + fileName);
                     return;
                 }
             }

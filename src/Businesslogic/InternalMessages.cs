@@ -1,5 +1,4 @@
 using SBO.DI;
-using static SBO.DI.B1BusinessObjects;
 using SAPbobsCOM;
 using System;
 

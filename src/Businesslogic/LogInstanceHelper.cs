@@ -108,10 +108,10 @@ namespace SBO.Businesslogic {
             eventForm.EnableMenu("1281", false);
             eventForm.EnableMenu("1282", false);
 
-            eventForm.Title += " - " + LRF.SboTranslation.HistoryInstance + " #" + instance;
+            eventForm.Title += " - " + AddonLogic.LRF.SboTranslation.HistoryInstance + " #" + instance;
             if (size == 0)
             {
-                Notification.StatusbarError(LRF.SboTranslation.UdoNoDataErrorMessage);
+                Notification.StatusbarError(AddonLogic.LRF.SboTranslation.UdoNoDataErrorMessage);
             }
 
             // On false the form is still in history mode and read-only; only the status bar

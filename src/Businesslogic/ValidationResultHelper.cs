@@ -131,7 +131,7 @@ namespace SBO.Businesslogic
         /// <summary>
         /// Lists every entry message in a read-only grid between the prefix and suffix captions.
         /// </summary>
-        public static void DisplaySimpleForm(IValidationResult validationResult, string title, string prefix, string suffix)
+        public static void DisplaySimpleForm(IValidationResult validationResult, string title, string prefix = "", string suffix = "")
         {
             UI.B1Form f = DesignSimpleForm();
             f.Title = title;

@@ -14,6 +14,8 @@ namespace SBO.DI
    using Businesslogic;
    using DataAccess;
    using SAPbobsCOM;
+   using Field = SAPbobsCOM.Field;
+   using Fields = SAPbobsCOM.Fields;
 
     using DataAccess.DI;
 

@@ -300,7 +300,7 @@ namespace SBO.UI
         public DbDatasourceCollection DBDatasources { get; private set; }
         public DataTableCollection DataTables { get; private set; }
 
-        public ChooseFromListCollection ChooseFromLists { get { return InnerForm.ChooseFromLists; } }
+        public FormItemCollections.ChooseFromListCollection ChooseFromLists { get { return new FormItemCollections.ChooseFromListCollection(this); } }
 
         #endregion
 
@@ -464,6 +464,11 @@ namespace SBO.UI
         public void Select()
         {
             InnerForm.Select();
+        }
+
+        public void SwitchToFind()
+        {
+            InnerForm.Mode = BoFormMode.fm_FIND_MODE;
         }
 
         public void Close()

@@ -83,7 +83,7 @@ namespace SBO.UI
         /// <summary>
         /// Returns the form's collection of choose from lists
         /// </summary>
-        public virtual ChooseFromListCollection ChooseFromLists { get { return Form.ChooseFromLists; } }
+        public virtual FormItemCollections.ChooseFromListCollection ChooseFromLists { get { return Form.ChooseFromLists; } }
 
         /// <summary>
         /// Returns the form's collection of data tables

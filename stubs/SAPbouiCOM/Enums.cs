@@ -20,7 +20,7 @@ namespace SAPbouiCOM
     // The numbers are those of SBO.UI.B1EventTypes, which the add-on casts these to.
     public enum BoEventTypes
     {
-        et_ALL_EVENTS = 0, et_ITEM_PRESSED = 1, et_KEY_DOWN = 2, et_COMBO_SELECT = 5, et_CLICK = 6, et_VALIDATE = 10,
+        et_ALL_EVENTS = 0, et_ITEM_PRESSED = 1, et_KEY_DOWN = 2, et_COMBO_SELECT = 5, et_CLICK = 6, et_DOUBLE_CLICK = 7, et_MATRIX_LINK_PRESSED = 8, et_VALIDATE = 10,
         et_FORM_LOAD = 16, et_FORM_UNLOAD = 17, et_FORM_ACTIVATE = 18, et_FORM_CLOSE = 20, et_FORM_RESIZE = 21,
         et_RIGHT_CLICK = 28, et_MENU_CLICK = 32, et_FORM_DATA_ADD = 33, et_FORM_DATA_UPDATE = 34, et_FORM_DATA_DELETE = 35, et_FORM_DATA_LOAD = 36
     }

@@ -122,6 +122,8 @@ namespace SAPbouiCOM
         }
 
         public string UniqueID { get; }
+        public bool IsWidgetForm => false;
+        public string UDFFormUID => "";
         public string TypeEx { get; }
         public int Type => int.TryParse(TypeEx, out int type) ? type : 0;
         public int TypeCount { get; }

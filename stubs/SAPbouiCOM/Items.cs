@@ -58,6 +58,7 @@ namespace SAPbouiCOM
         public int Height { get; set; } = 14;
         public int FromPane { get; set; }
         public int ToPane { get; set; }
+        public int TabOrder { get => ((ItemSpecific)Specific).TabOrder; set => ((ItemSpecific)Specific).TabOrder = value; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
         public string Description { get; set; } = "";
@@ -735,6 +736,9 @@ namespace SAPbouiCOM
         public int Count => _grid.DataTable?.Rows.Count ?? 0;
         public SelectedRows SelectedRows { get; } = new SelectedRows();
         public bool IsSelected(int row) => SelectedRows.Rows.Contains(row);
+        // The stand-in's grids are never grouped: every row is a leaf and there is nothing to collapse.
+        public bool IsLeaf(int row) => true;
+        public void CollapseAll() { }
     }
 
     public class RowHeaders

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SBO.AddonLogic.Model;
 using SBO.DataAccess;
 using SBO.DataAccess.QueryProvider;

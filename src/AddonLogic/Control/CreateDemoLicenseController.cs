@@ -59,7 +59,7 @@ namespace SBO.AddonLogic.Control
                                                      0,
                                                      string.Empty);
             string postData = CreateJsonFromObject(createDemoDto);
-            HttpElderixPortalServiceHelper.SendPostRequest("https://portal.vendor.example/api/portalapi/ActivateMainProductDemo", "POST", postData, "text/json");
+            HttpElderixPortalServiceHelper.SendPostRequest("https://portal.vendor.example/api/portalapi/ActivateMainProductDemo", "POST", postData, "text/json", null);
         }
 
         /// <summary>

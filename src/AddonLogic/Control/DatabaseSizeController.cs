@@ -1,4 +1,5 @@
 using System;
+using SBO.DataAccess;
 
 namespace SBO.AddonLogic.Control
 {

@@ -163,7 +163,7 @@ namespace SBO.AddonLogic.Control
             // Info to open that value through ExternalLauncher.
             if (hasMoreInfo)
             {
-                var answer = Notification.Prompt(sb.ToString(), "OK", "Details", "More Info");
+                var answer = Notification.Prompt(sb.ToString(), "OK", "Details", "More Info", MessageBoxButton.Button1);
                 switch (answer)
                 {
                     case MessageBoxButton.Button2:

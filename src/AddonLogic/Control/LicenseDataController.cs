@@ -1,3 +1,4 @@
+using System.Linq;
 using SBO.AddonLogic.Model;
 using SBO.DataAccess;
 using SBO.DataAccess.QueryProvider;

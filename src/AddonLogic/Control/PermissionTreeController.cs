@@ -39,7 +39,7 @@ namespace SBO.AddonLogic.Control
             }
 
             permissionTrees.Add(
-                new PermissionTree(null, new PermissionEntry(ElderixLicenseAdministrationPermissionId, SboTranslation.ElderixLicenseAdministration, "BOY_SBO_LICENSEEX"))
+                new PermissionTree(null, new PermissionEntry(ElderixLicenseAdministrationPermissionId, SboTranslation.ElderixLicenseAdministration, "BOY_SBO_LICENSEEX", false))
             );
 
             Log.WriteExtendedDefaultLogEntry("SetupUserPermissionTree collected - setting permissions", ExtendedLogCategory.Startup);

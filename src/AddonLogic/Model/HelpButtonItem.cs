@@ -16,7 +16,7 @@ namespace SBO.AddonLogic.Model
         /// <summary>
         /// imagePath is stored as AdditionalSource.
         /// </summary>
-        public HelpButtonItem(string itemUid, string header, string message, string moreInformationLink, string imagePath)
+        public HelpButtonItem(string itemUid, string header, string message, string moreInformationLink, string imagePath = null)
         {
             ItemUid = itemUid;
             Header = header;

@@ -5,7 +5,6 @@ using SBO.AddonLogic.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using static SBO.UI.FormItems.B1DBDatasource;
 using SBOLicense;
 using System;
 using System.Collections.Generic;
@@ -407,7 +406,7 @@ namespace SBO.AddonLogic.View
             Buttons.AddCancel();
 
             new LineSearchController().DesignLineSearch(this,
-                new LineSearchFields("BOY_S06","BOY_E07", "BOY_B02", "BOY_U06", Grid.AssignedUsers), dragEditsRight: true);
+                new LineSearchFields("BOY_S06","BOY_E07", "BOY_B02", "BOY_U06", Grid.AssignedUsers));
 
             var importOfflineLicenseButton = Buttons.AddBottomRight(Button.OfflineLicense, SboTranslation.ImportOfflineLicense, 120);
             lastOnlineCheckCaption.PlaceLeftTo(importOfflineLicenseButton);

@@ -1,7 +1,7 @@
 using SBO.AddonLogic.LRF;
 using SBO.UI;
 using SBO.UI.Events;
-using static SBO.UI.FormItems.B1DBDatasource;
+using SBO.UI.FormItems;
 using SBO.AddonLogic.Control;
 
 namespace SBO.AddonLogic.View

@@ -185,7 +185,7 @@ namespace SBO.AddonLogic.View
 			B1DataTable dataTableExchangeRates = DataTables.Add(DataTable.ExchangeRates.Uid);
 			dataTableExchangeRates.Columns.Add(DataTable.ExchangeRates.Columns.Date, BoFieldsType.ft_Date, 254);
 
-			B1Grid gridExchangeRates = Grids.Add(Grid.ExchangeRates, dataTableExchangeRates, 555, 310);
+			B1Grid gridExchangeRates = Grids.Add(Grid.ExchangeRates, dataTableExchangeRates, 555, 310, BoMatrixSelect.ms_None);
 			gridExchangeRates.Move(5, 5);
 
 			Buttons.AddOk();

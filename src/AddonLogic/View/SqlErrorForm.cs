@@ -6,6 +6,7 @@ using SBO.AddonLogic.LRF;
 using SBO.AddonLogic.Model;
 using SBO.Logging;
 using SBO.UI;
+using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SAPbouiCOM;
 

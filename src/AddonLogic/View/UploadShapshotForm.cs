@@ -10,6 +10,7 @@ using SBO.Businesslogic;
 using SBO.Enviroment;
 using SBO.Logging;
 using SBO.UI;
+using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SAPbouiCOM;
 

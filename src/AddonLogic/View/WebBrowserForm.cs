@@ -38,13 +38,13 @@ namespace SBO.AddonLogic.View
 		public static void OpenForm(string content, ContentType contentType, string formTitle, int width, int height, BoFormBorderStyle boFormBorderStyle, DefaultWindowPosition defaultWindowPosition, BoFormStateEnum formState)
 		{
 			WebBrowser frm = new WebBrowser(content, contentType);
-			frm.OpenForm(FormType, formTitle, width, height, boFormBorderStyle, defaultWindowPosition, formState, refresh: true);
+			frm.OpenForm(FormType, formTitle, width, height, boFormBorderStyle, defaultWindowPosition, formState);
 		}
 
 		public static void OpenForm(string content, ContentType contentType, string formTitle, int width, int height, BoFormBorderStyle boFormBorderStyle, DefaultWindowPosition defaultWindowPosition, BoFormStateEnum formState, bool suppressScriptErrors)
 		{
 			WebBrowser frm = new WebBrowser(content, contentType, suppressScriptErrors);
-			frm.OpenForm(FormType, formTitle, width, height, boFormBorderStyle, defaultWindowPosition, formState, refresh: true);
+			frm.OpenForm(FormType, formTitle, width, height, boFormBorderStyle, defaultWindowPosition, formState);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using SAPbouiCOM;
 using System;
-using SBO.Businesslogic.FormInfo;
+using SBO.ID;
 using System.Xml;
 using System.Globalization;
 
@@ -338,7 +338,7 @@ namespace SBO.UI.Events
 		{
 			get
 			{
-				return TypeAndDescription.IsFormTypeSalesDocument(FormTypeEx);
+				return FormType.IsSalesDocument(FormTypeEx);
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace SBO.UI.Events
 		{
 			get
 			{
-				return TypeAndDescription.IsFormTypePurchaseDocument(FormTypeEx);
+				return FormType.IsPurchaseDocument(FormTypeEx);
 			}
 		}
 

@@ -1,6 +1,6 @@
 using SAPbouiCOM;
 using System;
-using SBO.Businesslogic.FormInfo;
+using SBO.ID;
 
 namespace SBO.UI.Events
 {
@@ -124,9 +124,9 @@ namespace SBO.UI.Events
 
 		public bool IsFormModeUpdate { get { return FormMode == BoFormMode.fm_UPDATE_MODE; } }
 
-		public bool IsFormTypeSalesDocument { get { return TypeAndDescription.IsFormTypeSalesDocument(FormTypeEx); } }
+		public bool IsFormTypeSalesDocument { get { return FormType.IsSalesDocument(FormTypeEx); } }
 
-		public bool IsFormTypePurchaseDocument { get { return TypeAndDescription.IsFormTypePurchaseDocument(FormTypeEx); } }
+		public bool IsFormTypePurchaseDocument { get { return FormType.IsPurchaseDocument(FormTypeEx); } }
 		#endregion
 
 		#region Event helpers

@@ -115,7 +115,7 @@ namespace SBO.UI.FormItemCollections {
             return new B1EditText(innerItem, this.InnerB1Form);
         }
 
-        public B1EditText AddTextArea(string itemUid, string description, string udsUid, int width, int height, bool scrollbar) {
+        public B1EditText AddTextArea(string itemUid, string description, string udsUid, int width, int height, bool scrollbar = true) {
             Item innerItem = this.CreateItem(itemUid, BoFormItemTypes.it_EXTEDIT);
 
             innerItem.Description = description;

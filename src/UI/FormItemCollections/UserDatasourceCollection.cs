@@ -18,6 +18,11 @@ namespace SBO.UI.FormItemCollections
 			_b1Form = b1Form;
 		}
 
+		public B1UserDatasource Add(string uid)
+		{
+			return Add(uid, BoDataType.dt_LONG_TEXT);
+		}
+
 		public B1UserDatasource Add(string uid, BoDataType type, int length)
 		{
 			try

@@ -437,7 +437,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
 
         private IDocuments GetDocumentsObject()
         {
-            Documents doc;
+            SAPbobsCOM.Documents doc;
             // Normal picks the document object for the type; Draft picks the drafts object and
             // tags it with the target type. Any other value throws.
             switch (_generationType)
@@ -454,7 +454,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
             return doc;
         }
 
-        private Documents GetNormalDocument()
+        private SAPbobsCOM.Documents GetNormalDocument()
         {
             // Each supported document type maps to its own object. A type not listed throws rather
             // than falling back to another document kind.
@@ -493,7 +493,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
             }
         }
 
-        private Documents GetDraftDocument()
+        private SAPbobsCOM.Documents GetDraftDocument()
         {
             // Drafts of every kind share one object; the code set below decides which document
             // type the draft stands for.

@@ -1,0 +1,1 @@
+namespace SBO.DataAccess.AdoNet { } namespace SBO.DataAccess.Hana { }
