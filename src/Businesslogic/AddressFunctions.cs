@@ -92,8 +92,7 @@ namespace SBO.Businesslogic
             set
             {
                 _countryShort = value;
-                // The long name is looked up with "UK" passed as the second argument.
-                _countryLong = CountryFunctions.GetNameFromCode(value, "UK");
+                _countryLong = CountryHelper.GetNameFromCode(value);
             }
         }
 
@@ -109,7 +108,7 @@ namespace SBO.Businesslogic
             set
             {
                 _countryLong = value;
-                _countryShort = CountryFunctions.GetCodeFromName(value);
+                _countryShort = CountryHelper.GetCodeFromName(value);
             }
         }
 
@@ -481,11 +480,11 @@ namespace SBO.Businesslogic
                                 if (sa[i].Contains("D"))
                                 {
                                     _countryLong = tmp;
-                                    _countryShort = CountryFunctions.GetCodeFromName(tmp);
+                                    _countryShort = CountryHelper.GetCodeFromName(tmp);
                                 }
                                 else
                                 {
-                                    _countryLong = CountryFunctions.GetNameFromCode(tmp, "UK");
+                                    _countryLong = CountryHelper.GetNameFromCode(tmp);
                                     _countryShort = tmp;
                                 }
                             }

@@ -8,22 +8,23 @@ using SBO.UI.FormItems;
 namespace SBO.Businesslogic
 {
     /// <summary>
-    /// 7 is not used, so the purchase values start at 8. The numbers are fixed.
+    /// The numbers are fixed. The print form does not use 7, which the document generators use for
+    /// purchase quotations.
     /// </summary>
-    public enum DocumentTypeSalesAndPurchasing
+    public enum B1DocumentType
     {
         SalesQuotation = 0,
         SalesOrder = 1,
         SalesDelivery = 2,
         SalesReturn = 3,
-        SalesDownPayment = 4,
+        SalesDownpayment = 4,
         SalesInvoice = 5,
         SalesCreditMemo = 6,
-
+        PurchaseQuotation = 7,
         PurchaseOrder = 8,
-        PurchaseGoodsReceiptPo = 9,
-        PurchaseGoodsReturn = 10,
-        PurchaseDownPayments = 11,
+        PurchaseDelivery = 9,
+        PurchaseReturn = 10,
+        PurchaseDownpayment = 11,
         PurchaseInvoice = 12,
         PurchaseCreditMemo = 13
     }

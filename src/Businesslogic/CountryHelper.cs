@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SBO.DataAccess;
 using SBO.DataAccess.Extensions;
 using SBO.DI;
@@ -33,6 +34,15 @@ namespace SBO.Businesslogic
 			return country == null ? null : country.Name;
         }
 		
+        /// <summary>
+        /// Returns the code of the first country whose name matches regardless of case, or null.
+        /// </summary>
+        public static string GetCodeFromName(string name)
+        {
+            var country = GetCountries().Values.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
+            return country == null ? null : country.Code;
+        }
+
 	    public static B1Country GetB1CountryFromCode(string code)
 	    {
 			Dictionary<string, B1Country> countries = GetCountries();  

@@ -129,7 +129,7 @@ namespace SBO.Businesslogic
         /// <param name="fromNumber">The document number from</param>
         /// <param name="toNumber">The document number to</param>
         /// <param name="numberOfCopies">Obatin the printer setting from the "Default Printing Layout" form (OPDL) and there for skip this parameter</param>
-        public static void OpenSalesAndPurchasingEx(DocumentTypeSalesAndPurchasing type, int series, bool onlyOpen, bool onlyNotPrinted, DateTime fromDate,
+        public static void OpenSalesAndPurchasingEx(B1DocumentType type, int series, bool onlyOpen, bool onlyNotPrinted, DateTime fromDate,
                                     DateTime toDate, string fromNumber, string toNumber, string numberOfCopies)
         {
             // -999 fills the unused production series, and printer settings are always taken from
@@ -151,7 +151,7 @@ namespace SBO.Businesslogic
         /// <param name="fromNumber">The fromNumber</param>
         /// <param name="toNumber">The toNumber</param>
         /// <param name="numberOfCopies">The number of copies for printint</param>
-        public static void OpenSalesAndPurchasingEx1(DocumentTypeSalesAndPurchasing type, int series, bool onlyOpen, bool onlyNotPrinted, DateTime fromDate,
+        public static void OpenSalesAndPurchasingEx1(B1DocumentType type, int series, bool onlyOpen, bool onlyNotPrinted, DateTime fromDate,
                 DateTime toDate, string fromNumber, string toNumber, string numberOfCopies, bool obtainPrinterSettingsFromDefaultPrintingLayout)
         {
             OpenTemplateEx((int)type, series, -999, onlyOpen, onlyNotPrinted, fromDate, toDate, fromNumber, toNumber, numberOfCopies, obtainPrinterSettingsFromDefaultPrintingLayout);

@@ -62,7 +62,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
 		{
             // No address mapping, or no address value, means there is nothing to check and no
             // error is added.
-            B1BusinessObjectPropertyMap addressPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, B1BusinessPartnerPropertyType.Addresses);
+            B1BusinessObjectPropertyMap addressPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int)B1BusinessPartnerPropertyType.Addresses);
 
 			if (addressPropertyMap == null)
 			{
@@ -102,7 +102,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
 		{
             // Same pattern as addresses: a missing mapping or a null list skips contact person
             // checks entirely.
-            B1BusinessObjectPropertyMap contconePropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, B1BusinessPartnerPropertyType.ContactPersons);
+            B1BusinessObjectPropertyMap contconePropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int)B1BusinessPartnerPropertyType.ContactPersons);
 
 			if (contconePropertyMap == null)
 			{

@@ -767,7 +767,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             return (decimal?)map.PropertyInfo.GetValue(businessObject, null);
         }
 
-        internal static IList GetValueAsList(IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject)
+        internal static IList GetValueAsList(this IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject)
         {
             // Returns null if the property is null. A property that does not implement IList
             // throws InvalidCastException.
@@ -852,7 +852,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
         /// Returns the first map whose TypeAsInteger matches, or null if none does. Cast throws if
         /// any element is an implementation other than B1BusinessObjectPropertyMap.
         /// </summary>
-        internal static B1BusinessObjectPropertyMap GetPropertyMapEntry(IEnumerable<IB1BusinessObjectPropertyMap> b1BusinessObjectPropertyMaps, int propertyTypeIntegerValue)
+        internal static B1BusinessObjectPropertyMap GetPropertyMapEntry(this IEnumerable<IB1BusinessObjectPropertyMap> b1BusinessObjectPropertyMaps, int propertyTypeIntegerValue)
         {
             return b1BusinessObjectPropertyMaps.Cast<B1BusinessObjectPropertyMap>().FirstOrDefault(x => x.TypeAsInteger == propertyTypeIntegerValue);
         }
@@ -881,7 +881,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             return new B1BusinessObjectProperty(typeAsInteger, udfUid, validate, propertyInformation);
         }
 
-        internal static IEnumerable<IB1BusinessObjectPropertyMap> GetPropertyMapFromMapEntry(B1BusinessObjectPropertyMap headerLineMap, Type enumType, bool ignoreReadOnlyProperties)
+        internal static IEnumerable<IB1BusinessObjectPropertyMap> GetPropertyMapFromMapEntry(this B1BusinessObjectPropertyMap headerLineMap, Type enumType, bool ignoreReadOnlyProperties)
         {
             // Assumes the mapped property is a generic collection and builds maps for its first
             // type argument, for example Line in List<Line>. A non-generic property type throws

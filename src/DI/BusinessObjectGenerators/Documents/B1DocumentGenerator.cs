@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SAPbobsCOM;
+using SBO.Businesslogic;
 using SBO.DI.BusinessObjectGenerators.Common;
 using SBO.DI.BusinessObjectGenerators.Documents.PropertyTypes;
 

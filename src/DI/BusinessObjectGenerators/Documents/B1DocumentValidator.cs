@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using SBO.Businesslogic;
 using SBO.DI.BusinessObjectGenerators.Common;
 using SBO.DI.BusinessObjectGenerators.Documents.PropertyTypes;
 

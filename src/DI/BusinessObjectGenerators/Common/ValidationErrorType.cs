@@ -1,0 +1,10 @@
+namespace SBO.DI.BusinessObjectGenerators.Common
+{
+    public enum ValidationErrorType
+    {
+        PropertyValueTooLong,
+        CardCodeDoesNotExist,
+        ItemCodeDoesNotExist,
+        ValueDoesNotExistInDatabase
+    }
+}
