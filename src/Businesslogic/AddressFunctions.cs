@@ -6,7 +6,7 @@ namespace SBO.Businesslogic
     using SAPbobsCOM;
 
     using SBO.DataAccess;
-    using SBO.DI.B1BusinessObjects;
+    using static SBO.DI.B1BusinessObjects;
 
     /// <summary>
     /// This class contains a variety of utility functions related to address formatting and formats.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions;
 using SBO.DI;
 using SBO.Logging;
 

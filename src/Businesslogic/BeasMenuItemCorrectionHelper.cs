@@ -3,7 +3,6 @@ using System.Linq;
 using SAPbouiCOM;
 using SBO.AddonLogic;
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions;
 using SBO.Logging;
 using SBO.UI;
 

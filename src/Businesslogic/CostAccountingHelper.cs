@@ -1,5 +1,4 @@
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions;
 using SBO.DI;
 
 namespace SBO.Businesslogic

@@ -438,7 +438,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
 
         private IDocuments GetDocumentsObject()
         {
-            Documents doc;
+            SAPbobsCOM.Documents doc;
             // Normal picks the document object for the type; Draft picks the drafts object and
             // tags it with the target type. Any other value throws.
             switch (_generationType)
@@ -455,7 +455,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
             return doc;
         }
 
-        private Documents GetNormalDocument()
+        private SAPbobsCOM.Documents GetNormalDocument()
         {
             // Each supported document type maps to its own object. A type not listed throws rather
             // than falling back to another document kind.
@@ -494,7 +494,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
             }
         }
 
-        private Documents GetDraftDocument()
+        private SAPbobsCOM.Documents GetDraftDocument()
         {
             // Drafts of every kind share one object; the code set below decides which document
             // type the draft stands for.
