@@ -201,7 +201,7 @@ namespace SBO.Businesslogic
             DoSplit(format, address, altSplitString, defaultCountryShort);
         }
 
-        public static string GetAddressAsString(BusinessPartners bp, B1Address address)
+        public static string GetAddressAsString(SAPbobsCOM.BusinessPartners bp, B1Address address)
         {
             if (bp == null)
             {
