@@ -585,7 +585,7 @@ namespace SBO.Businesslogic
         /// <returns>Format for selected country. Empty if none found.</returns>
         public static string GetFormatByDocument(int docEntry, BoObjectTypes docType)
         {
-            string docTable = Documents.GetTableNameFromDocumentType(docType);
+            string docTable = SBO.DI.B1BusinessObjects.Documents.GetTableNameFromDocumentType(docType);
 
             // The table name comes from the document type; docEntry is an int, so the quoted value
             // contains only digits.
