@@ -22,7 +22,7 @@ namespace SBO.DataAccess
         InsertAndUseSboSeries,
         ThrowErrorIfCodeIsTaken = InsertAndUseSboSeries,
         CheckForDuplicateKeysBeforeAdd = InsertAndUseSboSeries,
-        DoNotReloadTableInformation = InsertAndUseSboSeries,
+        DoNotReloadTableInformation,
         InsertWithGuid,
         InsertIfNotExists,
         IgnoreOnDuplicateKey,

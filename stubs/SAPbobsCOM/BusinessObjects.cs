@@ -697,6 +697,7 @@ namespace SAPbobsCOM
             { BoObjectTypes.oWarehouses, new[] { "OWHS", "WhsCode" } },
             { BoObjectTypes.oItemGroups, new[] { "OITB", "ItmsGrpCod" } },
             { BoObjectTypes.oUsers, new[] { "OUSR", "INTERNAL_K", "UserPermission=USR3" } },
+            { BoObjectTypes.oUserPermissionTree, new[] { "OUPT", "PermId", "UserPermissionForms=UPT1" } },
             { BoObjectTypes.oCurrencyCodes, new[] { "OCRN", "CurrCode" } },
             { BoObjectTypes.oVatGroups, new[] { "OVTG", "Code" } },
             { BoObjectTypes.oSalesPersons, new[] { "OSLP", "SlpCode" } },
@@ -733,7 +734,7 @@ namespace SAPbobsCOM
             { "ContactPersonCode", "CntctCode" }, { "JournalMemo", "JrnlMemo" }, { "Reference1", "Ref1" }, { "Reference2", "Ref2" },
             { "ProjectCode", "Project" }, { "CostingCode", "OcrCode" }, { "ItemsGroupCode", "ItmsGrpCod" },
             { "PaymentGroupCode", "GroupNum" }, { "UnitPrice", "PriceBefDi" }, { "DocumentsOwner", "OwnerCode" },
-            { "MessageText", "UserText" }, { "Permission", "Permission" }, { "PermissionID", "PermId" },
+            { "MessageText", "UserText" }, { "Permission", "Permission" }, { "PermissionID", "PermId" }, { "FormType", "FormId" },
         };
 
         /// <summary>Every document type gets the columns of the sales order tables (ORDR, RDR1) under its own names.</summary>

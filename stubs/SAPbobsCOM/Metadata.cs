@@ -289,6 +289,8 @@ namespace SAPbobsCOM
 
         public int Add() => _company.Try(() =>
         {
+            // A user table may be named without its "@".
+            if (_company.Columns(TableName).Count == 0 && _company.Columns("@" + TableName).Count > 0) TableName = "@" + TableName;
             if (_company.Columns(TableName).Count == 0) throw new StandInException(-5002, "Invalid table " + TableName);
             if (string.IsNullOrEmpty(Name) || Name.Length > 18) throw new StandInException(-5002, "Invalid user field name '" + Name + "'");
             if (_company.Columns(TableName).ContainsKey("U_" + Name)) throw new StandInException(-1120, "The field U_" + Name + " already exists in " + TableName);

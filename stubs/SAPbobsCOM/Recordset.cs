@@ -214,6 +214,8 @@ namespace SAPbobsCOM
         /// <summary>TOP n becomes LIMIT n, ISNULL( IFNULL( (ISNULL is an operator in SQLite), N'..' a plain literal, + beside a string literal ||.</summary>
         internal static string Translate(string sql)
         {
+            sql = InlineExecuteSql(sql);
+            sql = InlineVariables(sql);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"(?<![\w'])N'", "'");
             sql = Regex.Replace(sql, @"('(?:[^']|'')*')\s*\+", "$1 ||");
@@ -238,11 +240,62 @@ namespace SAPbobsCOM
             return sql;
         }
 
+        /// <summary>
+        /// EXEC sp_executesql N'query', N'declarations', @a=value, ... becomes the query with each @a replaced by its value's literal.
+        /// </summary>
+        private static string InlineExecuteSql(string sql)
+        {
+            var exec = Regex.Match(sql, @"^\s*EXEC(UTE)?\s+sp_executesql\s+", RegexOptions.IgnoreCase);
+            if (!exec.Success) return sql;
+            var position = exec.Length;
+            var query = ReadLiteral(sql, ref position).Replace("''", "'");
+            var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            var assignment = new Regex(@"\G\s*,\s*(N?'(?:[^']|'')*'|@\w+\s*=\s*(?:N?'(?:[^']|'')*'|[^,]*))");
+            var named = new Regex(@"^(@\w+)\s*=\s*(?:N(?='))?(.*)$", RegexOptions.Singleline);
+            Match m;
+            while ((m = assignment.Match(sql, position)).Success)
+            {
+                position += m.Length;
+                var pair = named.Match(m.Groups[1].Value.Trim());
+                if (pair.Success) values[pair.Groups[1].Value] = pair.Groups[2].Value.Trim();
+            }
+            return Regex.Replace(query, @"'(?:[^']|'')*'|@\w+", t => values.TryGetValue(t.Value, out var v) ? v : t.Value);
+        }
+
+        /// <summary>
+        /// A script of DECLARE @v, SET @v = (query) and IF (condition) BEGIN SELECT a END ELSE BEGIN SELECT b END becomes one
+        /// SELECT CASE WHEN condition THEN a ELSE b END, each @v replaced by its query.
+        /// </summary>
+        private static string InlineVariables(string sql)
+        {
+            if (!Regex.IsMatch(sql, @"^\s*DECLARE\s+@", RegexOptions.IgnoreCase)) return sql;
+            var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            sql = Regex.Replace(sql, @"\bDECLARE\s+@\w+\s+\w+(\(\d+\))?", string.Empty, RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"\bSET\s+(@\w+)\s*=\s*(\((?>[^()]+|\((?<d>)|\)(?<-d>))*\))", m =>
+            {
+                values[m.Groups[1].Value] = Regex.Replace(m.Groups[2].Value, @"\s+as\s+\w+\s+FROM", " FROM", RegexOptions.IgnoreCase);
+                return string.Empty;
+            }, RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"@\w+", v => values.TryGetValue(v.Value, out var q) ? q : v.Value);
+            var branch = Regex.Match(sql, @"^\s*IF\s*(\((?>[^()]+|\((?<d>)|\)(?<-d>))*\))\s*BEGIN\s+SELECT\s+(.*?)\s+END\s+ELSE\s+BEGIN\s+SELECT\s+(.*?)\s+END\s*$",
+                RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            return branch.Success ? "SELECT CASE WHEN " + branch.Groups[1].Value + " THEN " + branch.Groups[2].Value + " ELSE " + branch.Groups[3].Value + " END" : sql;
+        }
+
+        private static string ReadLiteral(string sql, ref int position)
+        {
+            if (position < sql.Length && (sql[position] == 'N' || sql[position] == 'n')) position++;
+            var literal = Regex.Match(sql.Substring(position), @"^'((?:[^']|'')*)'");
+            position += literal.Length;
+            return literal.Groups[1].Value;
+        }
+
         internal static void RegisterFunctions()
         {
             if (_registered) return;
             SqliteFunction.RegisterFunction(typeof(GetDateFunction));
             SqliteFunction.RegisterFunction(typeof(LenFunction));
+            SqliteFunction.RegisterFunction(typeof(IsNumericFunction));
             _registered = true;
         }
 
@@ -321,5 +374,11 @@ namespace SAPbobsCOM
     internal class LenFunction : SqliteFunction
     {
         public override object Invoke(object[] args) => args[0] == null || args[0] is DBNull ? (object)DBNull.Value : Convert.ToString(args[0]).TrimEnd().Length;
+    }
+
+    [SqliteFunction(Name = "ISNUMERIC", Arguments = 1, FuncType = FunctionType.Scalar)]
+    internal class IsNumericFunction : SqliteFunction
+    {
+        public override object Invoke(object[] args) => decimal.TryParse(Convert.ToString(args[0], CultureInfo.InvariantCulture), NumberStyles.Number, CultureInfo.InvariantCulture, out _) ? 1 : 0;
     }
 }

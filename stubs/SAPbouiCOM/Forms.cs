@@ -22,6 +22,9 @@ namespace SAPbouiCOM
         private readonly List<Form> _forms = new List<Form>();
         private int _counter;
 
+        // The client's main menu window is a form too, open for as long as the client runs.
+        internal Forms() => Create("169", "169", "Main Menu", BoFormBorderStyle.fbs_Sizable).Visible = true;
+
         public int Count => _forms.Count;
 
         public Form ActiveForm

@@ -13,16 +13,21 @@ namespace SBO.DataAccess.DI
         /// </summary>
         public override string AddRecord(IB1Object @object, UserTableAddOption option = UserTableAddOption.InsertAndUseSboSeries)
         {
-            // The default option takes its codes from the SBO series, while the GUID option uses a
-            // GUID as the record code.
+            // The default option adds the record under its own code, the auto-code options under the
+            // next code of the table, and the GUID option under a GUID.
             switch (option)
             {
                 case UserTableAddOption.InsertAndUseSboSeries:
                     return B1UserTable.AddRecord(@object);
+                case UserTableAddOption.DoNotReloadTableInformation:
+                case UserTableAddOption.AutoIncrementCode:
+                    // The record comes without a code: the next code of the table is taken, and
+                    // the name is set to it.
+                    return B1UserTable.AddRecord(@object, true, true);
                 case UserTableAddOption.InsertWithGuid:
                     return B1UserTable.AddRecordWithGuidAsCode(@object, true);
                 default:
-                    // Any option value outside the two handled above is rejected rather than
+                    // Any option value outside those handled above is rejected rather than
                     // ignored.
                     throw new ArgumentOutOfRangeException(nameof(option), option, null);
             }
