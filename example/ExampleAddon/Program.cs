@@ -17,7 +17,7 @@ namespace ExampleAddon
         [STAThread]
         public static void Main()
         {
-            var addonData = new AddonData("EXAMPLE_ADDON", "Example Add-on", doValidSystemCheck: true, singleSignon: true);
+            var addonData = new AddonData("EXAMPLE_ADDON", "Example Add-on", doValidSystemCheck: false, singleSignon: true);
             Addon.Start(addonData, new AddonModules { new NotesModule(addonData) });
         }
     }

@@ -255,7 +255,7 @@ namespace SAPbouiCOM
     {
         public void SetText(string text, BoMessageTime seconds = BoMessageTime.bmt_Short, BoStatusBarMessageType type = BoStatusBarMessageType.smt_Error)
         {
-            Driver.Show("status [" + type.ToString().Substring(4) + "] " + text);
+            Driver.Show("status [" + type.ToString().Replace("smt_", "") + "] " + text);
             Application.Current.RaiseStatusBarEvent(text, type);
         }
 

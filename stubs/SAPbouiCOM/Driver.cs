@@ -154,7 +154,8 @@ namespace SAPbouiCOM
             }
         }
 
-        private static Form FindForm(string uid) => App.Forms.Find(uid) ?? throw new ArgumentException("no form " + uid);
+        // A form is named by its unique id, or by its type for the last opened form of that type.
+        private static Form FindForm(string uid) => App.Forms.Find(uid) ?? App.Forms.All.LastOrDefault(f => f.TypeEx == uid) ?? throw new ArgumentException("no form " + uid);
 
         private static ItemEvent NewItemEvent(Form form, string itemUid, BoEventTypes type, bool before) => new ItemEvent
         {

@@ -403,8 +403,28 @@ namespace SAPbouiCOM
         internal static string FormXml(Form form)
         {
             var sb = new StringBuilder();
-            sb.AppendFormat("<Application><forms><action type=\"add\"><form uid=\"{0}\" FormType=\"{1}\" title=\"{2}\" left=\"{3}\" top=\"{4}\" width=\"{5}\" height=\"{6}\" visible=\"{7}\" pane=\"{8}\" default_button=\"{9}\"><items><action type=\"add\">",
+            sb.AppendFormat("<Application><forms><action type=\"add\"><form uid=\"{0}\" FormType=\"{1}\" title=\"{2}\" left=\"{3}\" top=\"{4}\" width=\"{5}\" height=\"{6}\" visible=\"{7}\" pane=\"{8}\" default_button=\"{9}\">",
                 Esc(form.UniqueID), Esc(form.TypeEx), Esc(form.Title), form.Left, form.Top, form.Width, form.Height, form.Visible ? 1 : 0, form.PaneLevel, Esc(form.DefButton));
+            DataSource sources = form.DataSources;
+            sb.Append("<datasources><dbdatasources><action type=\"add\">");
+            for (int i = 0; i < sources.DBDataSources.Count; i++)
+                sb.AppendFormat("<datasource tablename=\"{0}\"/>", Esc(sources.DBDataSources.Item(i).TableName));
+            sb.Append("</action></dbdatasources><userdatasources><action type=\"add\">");
+            for (int i = 0; i < sources.UserDataSources.Count; i++)
+            {
+                UserDataSource source = sources.UserDataSources.Item(i);
+                sb.AppendFormat("<datasource uid=\"{0}\" type=\"{1}\" size=\"{2}\"/>", Esc(source.UID), (int)source.DataType, source.Length);
+            }
+            sb.Append("</action></userdatasources><DataTables><action type=\"add\">");
+            for (int i = 0; i < sources.DataTables.Count; i++)
+            {
+                DataTable table = sources.DataTables.Item(i);
+                sb.AppendFormat("<DataTable Uid=\"{0}\"><Columns>", Esc(table.UniqueID));
+                foreach (DataColumn column in table.Columns.List)
+                    sb.AppendFormat("<Column Uid=\"{0}\" Type=\"{1}\" MaxLength=\"{2}\"/>", Esc(column.Name), (int)column.Type, column.Size);
+                sb.Append("</Columns></DataTable>");
+            }
+            sb.Append("</action></DataTables></datasources><items><action type=\"add\">");
             for (int i = 0; i < form.Items.Count; i++)
             {
                 Item item = form.Items.Item(i);
