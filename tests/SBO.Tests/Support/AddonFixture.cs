@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using SBO.AddonLogic;
+using Xunit;
+
+namespace SBO.Tests.Support
+{
+    /// <summary>
+    /// Starts the example add-on through Addon.Start on the stand-ins, over a company database in a
+    /// temporary folder, the way its program does; tests then use the framework it set up.
+    /// </summary>
+    public sealed class AddonFixture
+    {
+        private static readonly StringBuilder Output = new StringBuilder();
+
+        public AddonFixture()
+        {
+            CompanyFolder = Path.Combine(Path.GetTempPath(), "sbo-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(CompanyFolder);
+            Environment.SetEnvironmentVariable("SBO_COMPANY_DIR", CompanyFolder);
+            // The add-on's folder is the program's; its helper programs live in its resource folder.
+            var resourceFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "ResourceFolder");
+            Directory.CreateDirectory(resourceFolder);
+            File.Copy(typeof(UacFileWriter.Program).Assembly.Location, Path.Combine(resourceFolder, "UacFileWriter.exe"), true);
+            // No user types at the client: message boxes take their default button.
+            Console.SetIn(new StringReader(string.Empty));
+            Console.SetOut(TextWriter.Synchronized(new StringWriter(Output)));
+
+            var addonData = new AddonData("EXAMPLE_ADDON", "Example Add-on", false, true);
+            var module = new StartedModule(addonData);
+            var thread = new Thread(() => Addon.Start(addonData, new AddonModules { module })) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!module.Started.Wait(TimeSpan.FromMinutes(3)))
+            {
+                throw new TimeoutException("The add-on did not start:" + Environment.NewLine + ClientOutput);
+            }
+        }
+
+        public string CompanyFolder { get; }
+
+        /// <summary>What the client has shown a user so far: status texts, message boxes, menus and forms.</summary>
+        public string ClientOutput
+        {
+            get { lock (Output) return Output.ToString(); }
+        }
+
+        private sealed class StartedModule : ExampleAddon.NotesModule
+        {
+            public readonly ManualResetEventSlim Started = new ManualResetEventSlim();
+
+            public StartedModule(AddonData addonData) : base(addonData)
+            {
+            }
+
+            public override void PostStartup()
+            {
+                Started.Set();
+            }
+        }
+    }
+
+    [CollectionDefinition(Name)]
+    public class AddonCollection : ICollectionFixture<AddonFixture>
+    {
+        public const string Name = "Add-on on the stand-ins";
+    }
+}
