@@ -221,7 +221,7 @@ namespace SBO.UI
         public void LoadFormFromXml(string path, string formUid, List<LogInstanceTableReplace> replacements)
         {
             var xmlDocument = new XmlDocument();
-            xmlDocument.Load(path);
+            xmlDocument.LoadXml(File.ReadAllText(path));
             var formNode = xmlDocument.SelectSingleNode("//form") as XmlElement;
             if (formNode != null)
                 formNode.SetAttribute("uid", formUid);
