@@ -39,7 +39,7 @@ namespace SBO
 
         public bool Mandatory { get; set; }
 
-        public string LinkedTable { get; set; }
+        public string LinkedTable { get; set; } = string.Empty;
 
         public B1FieldValidValues ValidValues { get; set; }
     }

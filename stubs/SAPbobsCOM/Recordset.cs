@@ -250,6 +250,7 @@ namespace SAPbobsCOM
             var position = exec.Length;
             var query = ReadLiteral(sql, ref position).Replace("''", "'");
             var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            var dates = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             var assignment = new Regex(@"\G\s*,\s*(N?'(?:[^']|'')*'|@\w+\s*=\s*(?:N?'(?:[^']|'')*'|[^,]*))");
             var named = new Regex(@"^(@\w+)\s*=\s*(?:N(?='))?(.*)$", RegexOptions.Singleline);
             Match m;
@@ -258,6 +259,13 @@ namespace SAPbobsCOM
                 position += m.Length;
                 var pair = named.Match(m.Groups[1].Value.Trim());
                 if (pair.Success) values[pair.Groups[1].Value] = pair.Groups[2].Value.Trim();
+                else foreach (Match d in Regex.Matches(m.Groups[1].Value, @"(@\w+)\s+(small)?date(time)?\b", RegexOptions.IgnoreCase)) dates.Add(d.Groups[1].Value);
+            }
+            // A parameter declared as a date takes its yyyyMMdd literal as a date, kept as the dates stored here.
+            foreach (var name in dates)
+            {
+                if (values.TryGetValue(name, out var v) && DateTime.TryParseExact(v.Trim('\''), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
+                    values[name] = "'" + day.ToString(DateFormat, CultureInfo.InvariantCulture) + "'";
             }
             return Regex.Replace(query, @"'(?:[^']|'')*'|@\w+", t => values.TryGetValue(t.Value, out var v) ? v : t.Value);
         }

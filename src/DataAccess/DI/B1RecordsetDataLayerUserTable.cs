@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SBO.DI;
 
 namespace SBO.DataAccess.DI
@@ -13,12 +14,13 @@ namespace SBO.DataAccess.DI
         /// </summary>
         public override string AddRecord(IB1Object @object, UserTableAddOption option = UserTableAddOption.InsertAndUseSboSeries)
         {
-            // The default option adds the record under its own code, the auto-code options under the
-            // next code of the table, and the GUID option under a GUID.
+            // The default option adds the record under its own code and name, taking the next code of
+            // the table for whichever is missing; the auto-code options always take the next code, and
+            // the GUID option a GUID.
             switch (option)
             {
                 case UserTableAddOption.InsertAndUseSboSeries:
-                    return B1UserTable.AddRecord(@object);
+                    return B1UserTable.AddRecord(@object, !HasValue(@object, "Code"), !HasValue(@object, "Name"));
                 case UserTableAddOption.DoNotReloadTableInformation:
                 case UserTableAddOption.AutoIncrementCode:
                     // The record comes without a code: the next code of the table is taken, and
@@ -51,6 +53,13 @@ namespace SBO.DataAccess.DI
         public override void RemoveRecord(IB1Object @object)
         {
             B1UserTable.RemoveRecord(@object);
+        }
+
+        private static bool HasValue(IB1Object @object, string uid)
+        {
+            var map = ObjectGeneratorHelper.GetB1PropertyIdentiferMap(@object.GetType())
+                .FirstOrDefault(x => string.Equals(x.PropertyIdentifier.Uid, uid, StringComparison.OrdinalIgnoreCase));
+            return !string.IsNullOrEmpty(map?.PropertyInfo.GetValue(@object, null) as string);
         }
     }
 }
