@@ -3,6 +3,8 @@ using System;
 using System.Linq;
 using System.Threading;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SBO.Tests")]
+
 namespace SAPbouiCOM
 {
     /// <summary>

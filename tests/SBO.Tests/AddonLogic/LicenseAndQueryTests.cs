@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using SBO.AddonLogic;
+using SBO.AddonLogic.Control;
+using SBO.AddonLogic.Model;
+using SBO.Tests.Support;
+using SBO.UI;
+using SBOLicense;
+using Xunit;
+
+namespace SBO.Tests.AddonLogic
+{
+    /// <summary>The licence check left from the licence issue, T-SQL to HANA with its caches, and line search.</summary>
+    [Collection(AddonCollection.Name)]
+    public class LicenseAndQueryTests
+    {
+        private readonly AddonFixture _addon;
+
+        public LicenseAndQueryTests(AddonFixture addon)
+        {
+            _addon = addon;
+        }
+
+        [Fact]
+        public void LicenseCheckEndsNotValidAndALicensedModuleThenGetsNoEvents()
+        {
+            // The check the background worker runs for an add-on with DoValidSystemCheck.
+            Addon.LicenseSystemCheck();
+
+            Assert.NotEqual(SboLicenseStatus.Valid, Addon.License.Status);
+            Assert.False(string.IsNullOrEmpty(Addon.License.InvalidReasonText));
+
+            var module = Addon.AddonModules.OfType<ExampleAddon.NotesModule>().Single();
+            int notesForms = SBO.UI.Connection.SboApplication.Forms.All.Count(f => f.TypeEx == ExampleAddon.NotesForm.FormType);
+            module.ModuleLicenseCheck = true;
+            module.ModuleProductIdentifier = "EXA_NOTES";
+            try
+            {
+                Client.Menu(ExampleAddon.NotesModule.MenuUid);
+            }
+            finally
+            {
+                module.ModuleLicenseCheck = false;
+            }
+            Assert.Equal(notesForms, SBO.UI.Connection.SboApplication.Forms.All.Count(f => f.TypeEx == ExampleAddon.NotesForm.FormType));
+        }
+
+        [Fact]
+        public void TsqlIsConvertedToHana()
+        {
+            Assert.Equal("SELECT \"CardCode\" FROM \"OCRD\" WHERE IFNULL(\"CardName\", '') = '' LIMIT 1",
+                TsqlToHanaConverter.ConvertTsqlToHana("SELECT TOP 1 CardCode FROM OCRD WHERE ISNULL(CardName, '') = ''", false));
+        }
+
+        [Fact]
+        public void FileQueryCacheStoresTheConversion()
+        {
+            const string tsql = "SELECT TOP 2 ItemCode FROM OITM";
+
+            var hana = QueryCacheFileController.GetHanaFromTsql(tsql + "\r\n");
+
+            Assert.Equal(TsqlToHanaConverter.ConvertTsqlToHana(tsql, false), hana);
+            Assert.Contains(tsql, File.ReadAllText(System.Windows.Forms.Application.StartupPath + @"\QueryCache.xml"));
+        }
+
+        [Fact]
+        public void DatabaseQueryCacheLeavesTsqlAsItIsOnAnotherDatabaseThanHana()
+        {
+            Assert.False(Addon.IsHanaConnection);
+            Assert.Equal("SELECT TOP 1 ItemCode FROM OITM", new QueryCacheDatabaseController().GetHanaFromTsql("SELECT TOP 1 ItemCode FROM OITM"));
+        }
+
+        [Fact]
+        public void LineSearchSelectsTheNextMatchingGridRow()
+        {
+            var form = new B1Form("Search", "T9_SEARCH", SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 300, 200, true);
+            form.UserDatasources.Add("T9_TERM", SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 50);
+            form.EditTexts.Add("T9_ET", "Search", "T9_TERM").Value = "euro";
+            var table = form.DataTables.Add("T9_DT");
+            table.ExecuteQuery("SELECT CurrCode, CurrName FROM OCRN ORDER BY CurrCode");
+            var grid = form.Grids.Add("T9_GRID", table, 300, 200, SAPbouiCOM.BoMatrixSelect.ms_Single);
+
+            new LineSearchController().DoLineSearch(form, new LineSearchParameters("T9_GRID", "T9_ET", string.Empty, new System.Collections.Generic.List<string> { "CurrName" }));
+
+            var selected = grid.Rows.SelectedRows.Single();
+            Assert.Equal("EUR", grid.DataTable.GetValueAsString("CurrCode", selected.GetDataTableRowIndex()));
+        }
+    }
+}
