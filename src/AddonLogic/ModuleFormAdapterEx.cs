@@ -139,10 +139,10 @@ namespace SBO.AddonLogic
 
                     return true;
                 }
-                catch (Exception ex) when (ex is System.Xml.XmlException || ex is IOException)
+                catch (System.Xml.XmlException ex)
                 {
-                    // A corrupt or unreadable cache file is deleted and the form is rebuilt below,
-                    // so the next save writes a fresh copy.
+                    // A corrupt cache file is deleted and the form is rebuilt below, so the next
+                    // save writes a fresh copy.
                     File.Delete(formPath);
                     Log.WriteDefaultLogEntry("Issue loading from from XML. Recreating file: " + ex);
                 }

@@ -1,3 +1,4 @@
+using System;
 using System.Net.NetworkInformation;
 using SBO.Logging;
 
@@ -7,7 +8,7 @@ namespace SBO.AddonLogic.Control
     {
         /// <summary>
         /// Returns false both when the ping gets no success reply and when it throws a
-        /// PingException.
+        /// PingException, or, where the name can't be resolved, a SocketException.
         /// </summary>
         public bool IsInternetAvailable()
         {
@@ -20,7 +21,7 @@ namespace SBO.AddonLogic.Control
                 var reply = ping.Send("www.bing.com", 10 * 1000);
                 internetAvailable = reply?.Status == IPStatus.Success;
             }
-            catch (PingException pingException)
+            catch (Exception pingException) when (pingException is PingException || pingException is System.Net.Sockets.SocketException)
             {
                 internetAvailable = false;
                 Log.WriteDefaultLogEntry("Error during ping " + pingException.Message, LogEntryType.Error);

@@ -26,7 +26,7 @@ namespace SBO.AddonLogic.View
 		private DateTime _lastDateNotified = DateTime.MinValue;
 
 
-		private SetMissingCurrencyRatesForm(List<CurrencyRateCheckEntry> missingRates) : base(SboTranslation.SetMissingExchangeRates)
+		private SetMissingCurrencyRatesForm(List<CurrencyRateCheckEntry> missingRates) : base(SboTranslation.SetMissingExchangeRates, BoFormBorderStyle.fbs_Sizable, 570, 370)
 		{
 			_currencyRatesSetController = new CurrencyRatesSetController(new B1BOB());
 			_currencyRatesSetController.NotifyProgress += NotifyProgress;

@@ -42,7 +42,9 @@ namespace SBO.Tests.AddonLogic
 
             Client.Menu(ExampleAddon.NotesModule.MenuUid);
             var form = Client.LastForm(ExampleAddon.NotesForm.FormType);
-            Assert.NotNull(form);
+            Client.Type(form, "EXA_1", "hello");
+            Client.Press(form, "EXA_2");
+            Assert.Contains("status [Success] Note saved: hello", _addon.ClientOutput);
         }
 
         [Fact]
