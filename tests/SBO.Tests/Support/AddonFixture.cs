@@ -29,8 +29,9 @@ namespace SBO.Tests.Support
             Console.SetOut(TextWriter.Synchronized(new StringWriter(Output)));
 
             var addonData = new AddonData("EXAMPLE_ADDON", "Example Add-on", false, true);
+            // The example's module, and one of the tests' own, whose forms and tables are the tests'.
             var module = new StartedModule(addonData);
-            var thread = new Thread(() => Addon.Start(addonData, new AddonModules { module })) { IsBackground = true };
+            var thread = new Thread(() => Addon.Start(addonData, new AddonModules { new ExampleAddon.NotesModule(addonData), module })) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             if (!module.Started.Wait(TimeSpan.FromMinutes(3)))
@@ -47,12 +48,17 @@ namespace SBO.Tests.Support
             get { lock (Output) return Output.ToString(); }
         }
 
-        private sealed class StartedModule : ExampleAddon.NotesModule
+        private sealed class StartedModule : ModuleAdapter
         {
             public readonly ManualResetEventSlim Started = new ManualResetEventSlim();
 
             public StartedModule(AddonData addonData) : base(addonData)
             {
+            }
+
+            public override AddonEventFilter SetupEventFilter()
+            {
+                return new AddonEventFilter();
             }
 
             public override void PostStartup()
