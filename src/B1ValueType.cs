@@ -8,6 +8,7 @@ namespace SBO
     {
         Null,
         String,
+        Standard = String,
         Integer,
         Int = Integer,
         Double,
@@ -40,7 +41,6 @@ namespace SBO
         Quantity,
         SByte,
         ShortText,
-        Standard,
         String2,
         StringId,
         Text,

@@ -212,7 +212,8 @@ namespace SBO
                 if (type == typeof(DateTime)) return B1ValueType.DateTime;
                 if (type == typeof(B1Time)) return B1ValueType.Time;
                 if (type == typeof(bool)) return B1ValueType.Boolean;
-                if (type == typeof(object)) return B1ValueType.Object;
+                // Sub-object lists (document lines, addresses, ...) are read as they are.
+                if (type == typeof(object) || typeof(System.Collections.IList).IsAssignableFrom(type)) return B1ValueType.Object;
             }
             throw new NotSupportedException(string.Format("The property '{0}' of type '{1}' has no value type", propertyInfo.Name, type.FullName));
         }

@@ -1110,6 +1110,7 @@ namespace SAPbobsCOM
         public DateTime CancelDate { get => Get<DateTime>(); set => Set(value); }
         public string CardCode { get => Get<string>(); set => Set(value); }
         public string CardName { get => Get<string>(); set => Set(value); }
+        public string FatherCard { get => Get<string>(); set => Set(value); }
         public BoCardTypes CardType { get => Get<BoCardTypes>(); set => Set(value); }
         public string CentralBankIndicator { get => Get<string>(); set => Set(value); }
         public DateTime ClosingDate { get => Get<DateTime>(); set => Set(value); }
@@ -1175,7 +1176,9 @@ namespace SAPbobsCOM
         public BoYesNoEnum InsuranceOperation347 { get => Get<BoYesNoEnum>(); set => Set(value); }
         public string InventoryAccount { get => Get<string>(); set => Set(value); }
         public BoYesNoEnum IsPayToBank { get => Get<BoYesNoEnum>(); set => Set(value); }
+        public string ItemCode { get => Get<string>(); set => Set(value); }
         public string ItemName { get => Get<string>(); set => Set(value); }
+        public string Mainsupplier { get => Get<string>(); set => Set(value); }
         public int ItemsGroupCode { get => Get<int>(); set => Set(value); }
         public string JournalMemo { get => Get<string>(); set => Set(value); }
         public int LanguageCode { get => Get<int>(); set => Set(value); }

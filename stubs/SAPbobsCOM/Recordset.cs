@@ -216,6 +216,10 @@ namespace SAPbobsCOM
         {
             sql = InlineExecuteSql(sql);
             sql = InlineVariables(sql);
+            // SQL Server reads a 'yyyyMMdd[ HH:mm:ss[:fff]]' literal as that date; dates are stored here as yyyy-MM-dd HH:mm:ss text.
+            sql = Regex.Replace(sql, @"'(\d{8})(?: (\d\d:\d\d:\d\d)(?::\d{3})?)?'", m =>
+                DateTime.TryParseExact(m.Groups[1].Value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) && d.Year >= 1753
+                    ? "'" + d.ToString("yyyy-MM-dd ", CultureInfo.InvariantCulture) + (m.Groups[2].Success ? m.Groups[2].Value : "00:00:00") + "'" : m.Value);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"(?<![\w'])N'", "'");
             sql = Regex.Replace(sql, @"('(?:[^']|'')*')\s*\+", "$1 ||");

@@ -21,8 +21,9 @@ namespace SBO.DataAccess.DI
                     return B1UserTable.AddRecord(@object);
                 case UserTableAddOption.DoNotReloadTableInformation:
                 case UserTableAddOption.AutoIncrementCode:
-                    // The record comes without a code: the next code of the table is taken, and
-                    // the name is set to it.
+                case UserTableAddOption.InsertIfNotExists:
+                    // The record comes without a code: the next code of the table, which no record
+                    // has yet, is taken, and the name is set to it.
                     return B1UserTable.AddRecord(@object, true, true);
                 case UserTableAddOption.InsertWithGuid:
                     return B1UserTable.AddRecordWithGuidAsCode(@object, true);
