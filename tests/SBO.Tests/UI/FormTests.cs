@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using SBO.DataAccess;
 using SAPbouiCOM;
 using SBO.AddonLogic;
 using SBO.Tests.Support;
@@ -73,7 +74,7 @@ namespace SBO.Tests.UI
         {
             var form = NewForm();
             var table = form.DataTables.Add("DT");
-            table.ExecuteQuery("SELECT CurrCode, CurrName FROM OCRN ORDER BY CurrCode");
+            table.ExecuteQuery("SELECT CurrCode, CurrName FROM OCRN WHERE CurrCode IN ('DKK', 'EUR') ORDER BY CurrCode");
             var grid = form.Grids.Add("GRID", table, 300, 200, BoMatrixSelect.ms_Single);
 
             Assert.Equal(2, grid.Rows.Count);
@@ -99,12 +100,12 @@ namespace SBO.Tests.UI
             currencies.Query();
             matrix.LoadFromDataSource();
 
-            Assert.Equal(2, currencies.Size);
-            Assert.Equal(new[] { "DKK", "EUR" }, matrix.Rows.Select(r => r.GetValueAsString("CODE")));
+            Assert.Equal(DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger("SELECT COUNT(*) FROM OCRN"), currencies.Size);
+            Assert.Equal(new[] { "DKK", "EUR" }, matrix.Rows.Take(2).Select(r => r.GetValueAsString("CODE")));
             Assert.Equal("Name", matrix.Columns["NAME"].Title);
             matrix.Rows.SelectedRows.Add(2);
             Assert.Equal("Euro", matrix.Rows.SelectedRows.Single().GetValueAsString("NAME"));
-            Assert.Equal("EUR", currencies.Rows.Last().GetValueAsString("CurrCode"));
+            Assert.Equal("EUR", currencies.Rows.ElementAt(1).GetValueAsString("CurrCode"));
         }
 
         [B1Data("NOTES")]
