@@ -20,6 +20,8 @@ namespace SBO.Tests.Support
             CompanyFolder = Path.Combine(Path.GetTempPath(), "sbo-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(CompanyFolder);
             Environment.SetEnvironmentVariable("SBO_COMPANY_DIR", CompanyFolder);
+            // The add-on's user folder (event log, cached forms) starts empty too.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(CompanyFolder, "config"));
             // The add-on's folder is the program's; its helper programs live in its resource folder.
             var resourceFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "ResourceFolder");
             Directory.CreateDirectory(resourceFolder);
