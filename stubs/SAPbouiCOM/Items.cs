@@ -723,6 +723,8 @@ namespace SAPbouiCOM
 
         public GridColumn Item(object index)
         {
+            // Every grid has its row header column besides the data table's columns.
+            if ("RowsHeader".Equals(index)) return _grid.Column("RowsHeader");
             if (_grid.DataTable == null) throw new COMException("The grid has no data table");
             return _grid.Column(_grid.DataTable.Columns.Item(index).Name);
         }
