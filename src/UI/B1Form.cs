@@ -182,7 +182,7 @@ namespace SBO.UI
 
         private static string GetXmlPath(string formType)
         {
-            return Addon.AddonData.GetUserCachedDataFolder() + @"\" + formType + "_" + Addon.LanguageIdentifier + ".xml";
+            return System.IO.Path.Combine(Addon.AddonData.GetUserCachedDataFolder(), formType + "_" + Addon.LanguageIdentifier + ".xml");
         }
 
         #endregion

@@ -1015,7 +1015,14 @@ namespace SAPbobsCOM
         }
 
         public Fields Fields => new FieldsClass(_company.Columns(_table).Where(c => c.Key.StartsWith("U_", StringComparison.OrdinalIgnoreCase))
-            .Select(c => (Field)new FieldClass(c.Key, Sql.TypeOf(c.Value, null), () => _row().TryGetValue(c.Key, out var v) ? v : null, v => _row()[c.Key] = v)).ToList());
+            .Select(c => (Field)new FieldClass(c.Key, Sql.TypeOf(c.Value, null), () => _row().TryGetValue(c.Key, out var v) ? v : null, v => _row()[c.Key] = v) { Size = SizeOf(c.Value) }).ToList());
+
+        /// <summary>The size a column is declared with: 254 for NVARCHAR(254); 0 when it has none.</summary>
+        private static int SizeOf(string type)
+        {
+            var open = type.IndexOf('(');
+            return open >= 0 && int.TryParse(type.Substring(open + 1).TrimEnd(')').Split(',')[0], out var size) ? size : 0;
+        }
     }
 
     public class DataBrowserClass : DataBrowser

@@ -94,6 +94,7 @@ namespace SAPbobsCOM
         private int _errorCode;
         private string _errorText = string.Empty;
         internal string NewObjectKey = string.Empty;
+        private string _loginContext;
 
         public object Application { get; set; }
         public string CompanyDB { get; set; } = "SBODEMO";
@@ -137,13 +138,22 @@ namespace SAPbobsCOM
                     cmd.ExecuteNonQuery();
                     BusinessObject.CreateDocumentTables(db);
                 }
-                using (var check = new SqliteCommand("SELECT COUNT(*) FROM OUSR WHERE USER_CODE = @u", db))
+                // A login context from the client's session stands for the password; it serves one Connect.
+                var byContext = _loginContext != null;
+                _loginContext = null;
+                using (var check = new SqliteCommand("SELECT Password FROM OUSR WHERE USER_CODE = @u", db))
                 {
                     check.Parameters.AddWithValue("@u", UserName);
-                    if (Convert.ToInt32(check.ExecuteScalar()) == 0)
+                    var password = check.ExecuteScalar();
+                    if (password == null)
                     {
                         db.Dispose();
                         return SetError(-4008, "Wrong user name: " + UserName);
+                    }
+                    if (!byContext && Convert.ToString(password) != (Password ?? string.Empty))
+                    {
+                        db.Dispose();
+                        return SetError(-4008, "Wrong password for user: " + UserName);
                     }
                 }
                 Db = db;
@@ -207,7 +217,7 @@ namespace SAPbobsCOM
 
         public string GetContextCookie() => Guid.NewGuid().ToString("N");
 
-        public void SetSboLoginContext(string context) { }
+        public void SetSboLoginContext(string context) => _loginContext = context;
 
         public void GetLastError(out int errCode, out string errMsg)
         {

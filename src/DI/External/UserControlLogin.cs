@@ -248,7 +248,7 @@ namespace SBO.DI.External
             }
             else
             {
-                currentlySelected.Path = MyAddonsFolderController.GetStoredConnectionFolder() + "\\" + Guid.NewGuid() + ".xml";
+                currentlySelected.Path = System.IO.Path.Combine(MyAddonsFolderController.GetStoredConnectionFolder(), Guid.NewGuid() + ".xml");
             }
 
             StoredConnectionController.SaveStoredConnection(currentlySelected);

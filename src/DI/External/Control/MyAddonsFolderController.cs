@@ -10,7 +10,7 @@ namespace SBO.DI.External.Control
 		/// </summary>
 		public static string GetFolderPath()
 		{
-			var folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\My Add-ons";
+			var folderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My Add-ons");
 
 			if (!Directory.Exists(folderPath))
 			{
@@ -22,13 +22,13 @@ namespace SBO.DI.External.Control
 
 		public static string GetLastLoginFile()
 		{
-			return GetFolderPath() + @"\Shared Login Information.xml";
+			return Path.Combine(GetFolderPath(), "Shared Login Information.xml");
 		}
 
 		public static string GetStoredConnectionFolder()
 		{
 			// Also creates the parent folder through GetFolderPath before this subfolder.
-			var connectionFolderPath = GetFolderPath() + @"\StoredConnections";
+			var connectionFolderPath = Path.Combine(GetFolderPath(), "StoredConnections");
 
 			if (!Directory.Exists(connectionFolderPath))
 			{

@@ -25,7 +25,7 @@ namespace SBO.DI.External.Control
 			// Resolve the server type before decrypting, so an unknown server code fails before
 			// the password is touched.
 			var serverType = ServerTypeController.GetSapValueFromCode(storedConnection.ServerType);
-			var password = EncryptionController.Decrypt(storedConnection.Password, "ENCRYPTION_KEY_PLACEHOLDER");
+			var password = EncryptionController.Decrypt(storedConnection.Password, EncryptionController.EncryptPassword);
 
 			// Always logs in with English, whatever language the stored connection holds.
 			Connection.Connect(storedConnection.Server, storedConnection.Username, password, storedConnection.Database, null, SAPbobsCOM.BoSuppLangs.ln_English, serverType);
