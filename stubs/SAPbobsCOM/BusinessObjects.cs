@@ -1015,7 +1015,11 @@ namespace SAPbobsCOM
         }
 
         public Fields Fields => new FieldsClass(_company.Columns(_table).Where(c => c.Key.StartsWith("U_", StringComparison.OrdinalIgnoreCase))
-            .Select(c => (Field)new FieldClass(c.Key, Sql.TypeOf(c.Value, null), () => _row().TryGetValue(c.Key, out var v) ? v : null, v => _row()[c.Key] = v)).ToList());
+            .Select(c => (Field)new FieldClass(c.Key, Sql.TypeOf(c.Value, null), () => _row().TryGetValue(c.Key, out var v) ? v : null, v => _row()[c.Key] = v)
+            {
+                // The declared length, as in NVARCHAR(254).
+                Size = int.TryParse(System.Text.RegularExpressions.Regex.Match(c.Value ?? string.Empty, @"\((\d+)\)").Groups[1].Value, out var size) ? size : 0
+            }).ToList());
     }
 
     public class DataBrowserClass : DataBrowser

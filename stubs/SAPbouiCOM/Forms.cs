@@ -432,7 +432,7 @@ namespace SAPbouiCOM
                     Esc(item.UniqueID), (int)item.Type, item.Left, item.Top, item.Width, item.Height, item.Visible ? 1 : 0, item.Enabled ? 1 : 0, item.FromPane, item.ToPane, Esc(item.Description), Esc(item.LinkTo));
                 if (item.Specific is ItemSpecific s)
                 {
-                    sb.AppendFormat("<specific caption=\"{0}\">", Esc(s.Caption));
+                    sb.AppendFormat("<specific caption=\"{0}\"{1}>", Esc(s.Caption), s is Grid grid && grid.DataTable != null ? " DataTable=\"" + Esc(grid.DataTable.UniqueID) + "\"" : "");
                     if (s.DataBind.DataBound) sb.AppendFormat("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\"/>", Esc(s.DataBind.TableName), Esc(s.DataBind.Alias));
                     sb.Append("</specific>");
                 }

@@ -24,6 +24,7 @@ namespace SBO.DataAccess.DI
                 case UserTableAddOption.DoNotReloadTableInformation:
                 case UserTableAddOption.AutoIncrementCode:
                 case UserTableAddOption.InsertIfNotExists:
+                case UserTableAddOption.IgnoreOnDuplicateKey:
                     // The record comes without a code: the next code of the table, which no record
                     // has yet, is taken, and the name is set to it.
                     return B1UserTable.AddRecord(@object, true, true);

@@ -99,5 +99,63 @@ namespace SBO.Tests.AddonLogic
             Assert.Equal("partner@notes.example", PartnerInformationController.GetPartnerInformation().Email);
         }
 
+        [Fact]
+        public void KnownErrorFromTheLocalCatalogueShowsItsSolutionInsteadOfTheErrorForm()
+        {
+            Addon.ShowError(new InvalidOperationException("Notes archive is offline"));
+
+            Assert.Contains("status [Error] Archive", _addon.ClientOutput);
+            Assert.DoesNotContain("encountered an error: Notes archive is offline", _addon.ClientOutput);
+        }
+
+        [Fact]
+        public void EulaFormShowsTheAgreementAndStoresTheAcceptedVersion()
+        {
+            var eula = Addon.AddonData.GetAddonFolder() + @"\Eula.txt";
+            File.WriteAllText(eula, "Terms of _ADDON_NAME_");
+            // The client was restarted after the first start created the add-on's tables.
+            Addon.RequiresRestart = false;
+            try
+            {
+                EulaVersionForm.OpenForm(new Version(1, 2, 3, 4));
+            }
+            finally
+            {
+                Addon.RequiresRestart = true;
+                File.Delete(eula);
+            }
+
+            var form = Client.LastForm(EulaVersionForm.FormType);
+            Assert.Equal("Terms of Example Add-on", new B1Form(form.UniqueID).UserDatasources["BOY_4"].ValueAsString);
+            Client.Press(form, "BOY_2");
+            Assert.Equal(new Version(1, 2, 3, 4), EulaVersionController.GetEulaVersionFromDatabase(Addon.AddonData.ProductIdentifier).Version);
+        }
+
+        [Fact]
+        public void DatabaseInformationFormSavesTheTypedUserName()
+        {
+            // As after a restart: the settings row is read from the add-on's table, which the first start created.
+            DatabaseInformationController.Refresh();
+            DatabaseInformationInternalForm.OpenForm();
+            var form = Client.LastForm(DatabaseInformationInternalForm.FormType);
+            Client.Type(form, "BOY_3", "notes_reader");
+            ChangeThenPress(form, "1");
+
+            Assert.Equal("notes_reader", DatabaseInformationController.GetDatabaseInformation().DatabaseUsername);
+        }
+
+        [Fact]
+        public void HelpButtonOpensTheHelpOfItsLinkedItem()
+        {
+            // The framework's own help entry for the licence administration's "Max allowed version".
+            var form = new B1Form("Licence", "BOY_SBO_LICENSEEX", BoFormBorderStyle.fbs_Fixed, 300, 200, true);
+            form.EditTexts.Add("BOY_E05", "Max allowed version");
+            var help = form.Buttons.AddHelpButton("BOY_E05");
+
+            Client.Press(form.InnerForm, help.UniqueID);
+
+            var helpForm = Client.LastForm(HelpButtonForm.FormType);
+            Assert.StartsWith("If you have a maintenance license", new B1Form(helpForm.UniqueID).UserDatasources["BOY_3"].ValueAsString);
+        }
     }
 }

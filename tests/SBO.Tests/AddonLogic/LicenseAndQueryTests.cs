@@ -3,6 +3,7 @@ using System.Linq;
 using SBO.AddonLogic;
 using SBO.AddonLogic.Control;
 using SBO.AddonLogic.Model;
+using SBO.AddonLogic.View;
 using SBO.Tests.Support;
 using SBO.UI;
 using SBOLicense;
@@ -43,6 +44,29 @@ namespace SBO.Tests.AddonLogic
                 module.ModuleLicenseCheck = false;
             }
             Assert.Equal(notesForms, SBO.UI.Connection.SboApplication.Forms.All.Count(f => f.TypeEx == ExampleAddon.NotesForm.FormType));
+        }
+
+        [Fact]
+        public void FailedLicenseCheckShowsTheReasonAndItsImportStoresAPastedLicenceWithoutPassingIt()
+        {
+            // The worker runs the check, then the message it queued.
+            Addon.LicenseSystemCheck()?.Invoke();
+            var failed = Client.LastForm(LicenseCheckFailedForm.FormType);
+            Assert.Equal(Addon.License.InvalidReasonText, new B1Form(failed.UniqueID).UserDatasources["BOY_U1"].ValueAsString);
+
+            // Licence administration: without a loaded licence it leads to the offline import.
+            Client.Press(failed, "BOY_B01");
+            var import = Client.LastForm(ImportOfflineLicenseForm.FormType);
+            import.Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
+            Client.Press(import, "1");
+            Assert.Contains("status [Error] You have not pasted in valid license data yet", _addon.ClientOutput);
+
+            Client.Type(import, "BOY_TF01", "T9-PASTED-LICENCE");
+            import.Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
+            Client.Press(import, "1");
+            Assert.Equal("T9-PASTED-LICENCE", LicenseChecker.GetEncryptedLicenseFromDatabase(Addon.AddonData.ProductIdentifier));
+            Assert.Contains("form closed: " + import.UniqueID, _addon.ClientOutput);
+            Assert.NotEqual(SboLicenseStatus.Valid, Addon.License.Status);
         }
 
         [Fact]
