@@ -35,6 +35,8 @@ namespace SBO.Tests.UI
             const string name = "EXA_LOGIN_TEST";
             var lastLogin = StoredConnectionController.GetLastLoginConnection();
             var lazy = Addon.LazyDiApiConnection;
+            // A run that stopped half-way may have left the connection stored.
+            foreach (var left in StoredConnectionController.GetStoredConnections().Where(x => x.Name == name)) File.Delete(left.Path);
             // The dialog logs in itself: no lazy connection through the client's session meanwhile.
             Addon.LazyDiApiConnection = false;
             DiConnection.Disconnect();
@@ -160,6 +162,8 @@ namespace SBO.Tests.UI
                     var hosted = new FreePlacementHosterForm(20, 10, 40, 30) { ParentB1Form = form };
                     hosted.InitializeForm();
                     Assert.Equal(new System.Drawing.Rectangle(10, 20, form.ClientWidth - 40, form.ClientHeight - 60), hosted.Bounds);
+                    // Windows are left to no thread that has ended: Mono's X11 driver may crash on them.
+                    hosted.Dispose();
                     control.FindForm().Close();
                 });
             }
@@ -210,20 +214,21 @@ namespace SBO.Tests.UI
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(WaitFor(() => control != null && control.IsHandleCreated && OnUi(control, () => control.Visible)));
+            Assert.True(WaitFor(() => control != null && control.InvokeRequired && OnUi(control, () => control.Visible)));
             return control;
         }
 
+        /// <summary>The open form once its own thread has made its window: till then Mono's Invoke runs on the caller.</summary>
         private static T OpenForm<T>() where T : Form
         {
-            return Application.OpenForms.OfType<T>().FirstOrDefault(f => !f.IsDisposed);
+            return Application.OpenForms.OfType<T>().FirstOrDefault(f => !f.IsDisposed && f.InvokeRequired);
         }
 
         /// <summary>Closes the message box the user sees and returns its text.</summary>
         private static string CloseMessageBox()
         {
             Form box = null;
-            Assert.True(WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null));
+            Assert.True(WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.InvokeRequired)) != null));
             var text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
             box.BeginInvoke(new Action(box.Close));
             return text;
