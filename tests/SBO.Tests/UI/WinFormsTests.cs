@@ -200,7 +200,7 @@ namespace SBO.Tests.UI
                 Find<TextBox>(form, "textBoxPassword").Text = password;
             });
             form.BeginInvoke(new Action(() => Find<Button>(form, "buttonOk").PerformClick()));
-            Assert.True(WaitFor(() => OpenForm<DatabaseInformationForm>() == null));
+            Assert.True(WaitFor(() => OpenForm<DatabaseInformationForm>() == null && !form.IsHandleCreated));
         }
 
         /// <summary>Creates the control on a new STA thread, shows it there and returns once it is shown.</summary>
