@@ -1,1 +1,0 @@
-namespace SBO.DataAccess.AdoNet { } namespace SBO.DataAccess.Hana { }
