@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SAPbobsCOM;
 using SBO.AddonLogic;
+using SBO.AddonLogic.Model;
 using SBO.DI.Metadata;
 using SBO.UI;
 using SBO.UI.Events;
@@ -50,6 +51,12 @@ namespace ExampleAddon
             var filter = new AddonEventFilter();
             filter.Add(B1EventTypes.MenuClick);
             return filter;
+        }
+
+        // A notes form that an earlier run left open gets a RELOAD button, which opens a new one.
+        public override List<DeadFormAction> SetupDebugDeadFormActions()
+        {
+            return new List<DeadFormAction> { new DeadFormAction(NotesForm.FormType, form => new NotesForm()) };
         }
 
         public override void EventMenu(B1MenuEvent pVal, B1Form eventForm)

@@ -1005,7 +1005,11 @@ namespace SBO.AddonLogic
 
 				Log.WriteExtendedDefaultLogEntry("RegisterFormsWithAttributeAutomatically for module: " + module, ExtendedLogCategory.Startup);
 				ModuleFormAdapterExFormController.RegisterFormsWithAttributeAutomatically(module);
+				ModuleFormAdapterExFormController.DeadFormActions.AddRange(module.SetupDebugDeadFormActions() ?? new List<DeadFormAction>());
 			}
+
+			// Forms of the add-on's types that an earlier run left open in the client are marked dead.
+			ModuleFormAdapterExFormController.MarkCurrentOpenFormsAsDead();
 
 			Log.WriteExtendedDefaultLogEntry("RegisterAddonModuleForms - End", ExtendedLogCategory.Startup);
 		}
@@ -1230,6 +1234,7 @@ namespace SBO.AddonLogic
 			// Forms hosted by HosterController are added to the merged filter before the fixed
 			// entries below.
 			HosterController.AddHostedFormsToEventFilter(mergeFilter);
+			ModuleFormAdapterExFormController.SetupEventFilterForDeadForms(mergeFilter);
 
 			mergeFilter.Add(BoEventTypes.et_MENU_CLICK);
 			mergeFilter.Add(BoEventTypes.et_FORM_LOAD, new string[] { "BOY_SBO_LICENSEEX" });
@@ -2170,6 +2175,10 @@ namespace SBO.AddonLogic
 				else if (itemEvent.EventType == BoEventTypes.et_ITEM_PRESSED && itemEvent.ItemUID.StartsWith("BOY_HE_") && !itemEvent.BeforeAction && itemEvent.BubbleEvent)
 				{
 					TriggerHelpButton(itemEvent, formInstance);
+				}
+				else if (itemEvent.IsItemPressed(ModuleFormAdapterExFormController.DeadFormReloadButtonItemUid, EventState.ActionSuccess))
+				{
+					DeadFormHelper.ReloadDeadFormInstance(itemEvent, formInstance);
 				}
 				else if (itemEvent.EventTypeEx == B1EventTypes.ItemPressed && itemEvent.BeforeAction && itemEvent.ItemUID.StartsWith("BOYSBOH"))
 				{

@@ -26,10 +26,14 @@ namespace SBO.Tests.Support
             var resourceFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "ResourceFolder");
             Directory.CreateDirectory(resourceFolder);
             File.Copy(typeof(UacFileWriter.Program).Assembly.Location, Path.Combine(resourceFolder, "UacFileWriter.exe"), true);
+            foreach (string picture in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(Addon).Assembly.Location), "ResourceFolder")))
+                File.Copy(picture, Path.Combine(resourceFolder, Path.GetFileName(picture)), true);
             // No user types at the client: message boxes take their default button.
             Console.SetIn(new StringReader(string.Empty));
             Console.SetOut(TextWriter.Synchronized(new StringWriter(Output)));
 
+            // A notes form that an earlier run of the add-on left open in the client.
+            SAPbouiCOM.Application.Current.Forms.AddEx(new SAPbouiCOM.FormCreationParams { UniqueID = EarlierRunForm, FormType = ExampleAddon.NotesForm.FormType }).Visible = true;
             var addonData = new AddonData("EXAMPLE_ADDON", "Example Add-on", false, true);
             // The example's module, and one of the tests' own, whose forms and tables are the tests'.
             var module = new StartedModule(addonData);
@@ -41,6 +45,8 @@ namespace SBO.Tests.Support
                 throw new TimeoutException("The add-on did not start:" + Environment.NewLine + ClientOutput);
             }
         }
+
+        public const string EarlierRunForm = "EXA_EARLIER";
 
         public string CompanyFolder { get; }
 
