@@ -33,7 +33,8 @@ CREATE TABLE UDO1 (Code NVARCHAR(20), SonNum INTEGER, TableName NVARCHAR(20), Lo
 CREATE TABLE UDO2 (Code NVARCHAR(20), ColumnNum INTEGER, ColAlias NVARCHAR(18), ColumnDesc NVARCHAR(30));
 CREATE TABLE OCRD (CardCode NVARCHAR(15) PRIMARY KEY, CardName NVARCHAR(100), CardType CHAR(1) DEFAULT 'C', GroupCode INTEGER, Currency NVARCHAR(3), Country NVARCHAR(3),
   Address NVARCHAR(100), ZipCode NVARCHAR(20), City NVARCHAR(100), Phone1 NVARCHAR(20), E_Mail NVARCHAR(100), LicTradNum NVARCHAR(32), ListNum INTEGER DEFAULT 1,
-  GroupNum INTEGER, SlpCode INTEGER, VatStatus CHAR(1) DEFAULT 'Y', validFor CHAR(1) DEFAULT 'Y', frozenFor CHAR(1) DEFAULT 'N', CreateDate DATETIME,
+  GroupNum INTEGER, SlpCode INTEGER, VatStatus CHAR(1) DEFAULT 'Y', validFor CHAR(1) DEFAULT 'Y', validFrom DATETIME, validTo DATETIME, frozenFor CHAR(1) DEFAULT 'N',
+  frozenFrom DATETIME, frozenTo DATETIME, CreateDate DATETIME,
   FatherCard NVARCHAR(15), ChannlBP NVARCHAR(15), DscntObjct INTEGER DEFAULT -1, DscntRel CHAR(1));
 CREATE TABLE CRD1 (CardCode NVARCHAR(15), LineNum INTEGER, Address NVARCHAR(50), AdresType CHAR(1), Street NVARCHAR(100), City NVARCHAR(100), ZipCode NVARCHAR(20),
   Country NVARCHAR(3));
@@ -42,7 +43,7 @@ CREATE TABLE OCPR (CntctCode INTEGER PRIMARY KEY, CardCode NVARCHAR(15), LineNum
 CREATE TABLE OITB (ItmsGrpCod INTEGER PRIMARY KEY, ItmsGrpNam NVARCHAR(20));
 CREATE TABLE OITM (ItemCode NVARCHAR(50) PRIMARY KEY, ItemName NVARCHAR(100), ItmsGrpCod INTEGER DEFAULT 100, InvntItem CHAR(1) DEFAULT 'Y', SellItem CHAR(1) DEFAULT 'Y',
   PrchseItem CHAR(1) DEFAULT 'Y', GLMethod INTEGER, VatGourpSa NVARCHAR(8), OnHand NUMERIC(19,6) DEFAULT 0, validFor CHAR(1) DEFAULT 'Y', frozenFor CHAR(1) DEFAULT 'N',
-  CreateDate DATETIME,
+  validFrom DATETIME, validTo DATETIME, frozenFrom DATETIME, frozenTo DATETIME, CreateDate DATETIME,
   QryGroup1 CHAR(1) DEFAULT 'N', QryGroup2 CHAR(1) DEFAULT 'N', QryGroup3 CHAR(1) DEFAULT 'N', QryGroup4 CHAR(1) DEFAULT 'N', QryGroup5 CHAR(1) DEFAULT 'N',
   QryGroup6 CHAR(1) DEFAULT 'N', QryGroup7 CHAR(1) DEFAULT 'N', QryGroup8 CHAR(1) DEFAULT 'N', QryGroup9 CHAR(1) DEFAULT 'N', QryGroup10 CHAR(1) DEFAULT 'N',
   QryGroup11 CHAR(1) DEFAULT 'N', QryGroup12 CHAR(1) DEFAULT 'N', QryGroup13 CHAR(1) DEFAULT 'N', QryGroup14 CHAR(1) DEFAULT 'N',
@@ -175,6 +176,9 @@ CREATE TABLE ODSC (CountryCod NVARCHAR(3), BankCode NVARCHAR(30), BankName NVARC
 CREATE TABLE DSC1 (Country NVARCHAR(3), BankCode NVARCHAR(30), Branch NVARCHAR(50), Account NVARCHAR(50), IBAN NVARCHAR(50), Street NVARCHAR(100),
   Block NVARCHAR(100), City NVARCHAR(100), County NVARCHAR(100), State NVARCHAR(3), ZipCode NVARCHAR(20));
 CREATE TABLE OHFC (AbsEntry INTEGER PRIMARY KEY, Hidden CHAR(1) DEFAULT 'N');
+CREATE TABLE OWGT (UnitCode INTEGER PRIMARY KEY, UnitDisply NVARCHAR(20), UnitName NVARCHAR(20), WightInMG NUMERIC(19,6));
+CREATE TABLE OLGT (UnitCode INTEGER PRIMARY KEY, UnitDisply NVARCHAR(20), UnitName NVARCHAR(20), VolDisply NVARCHAR(20), SizeInMM NUMERIC(19,6));
+CREATE TABLE OLNG (Code INTEGER PRIMARY KEY, Name NVARCHAR(100), ShortName NVARCHAR(10), SysLang INTEGER);
 
 INSERT INTO OADM (CompnyName, Country, MainCurncy, SysCurrncy) VALUES ('$COMPANYDB$', 'DK', 'DKK', 'EUR');
 INSERT INTO ADM1 (City) VALUES ('');
@@ -186,6 +190,10 @@ INSERT INTO OCRN (CurrCode, CurrName, DocCurrCod) VALUES ('EUR', 'Euro', 'EUR');
 INSERT INTO OPLN (ListNum, ListName) VALUES (1, 'Base price');
 INSERT INTO OITB (ItmsGrpCod, ItmsGrpNam) VALUES (100, 'Items');
 INSERT INTO OWHS (WhsCode, WhsName) VALUES ('01', 'General warehouse');
+INSERT INTO OWGT (UnitCode, UnitDisply, UnitName, WightInMG) VALUES (1, 'mg', 'Milligram', 1), (2, 'g', 'Gram', 1000), (3, 'kg', 'Kilogram', 1000000);
+INSERT INTO OLGT (UnitCode, UnitDisply, UnitName, VolDisply, SizeInMM) VALUES (1, 'mm', 'Millimetre', 'mm3', 1), (2, 'cm', 'Centimetre', 'cm3', 10), (3, 'm', 'Metre', 'm3', 1000);
+-- The languages' codes are the client's language numbers.
+INSERT INTO OLNG (Code, Name, ShortName, SysLang) VALUES (3, 'English', 'EN', 3), (9, 'German', 'DE', 9), (11, 'Danish', 'DA', 11);
 -- The add-on framework's licence server setting, pointed at this machine, where nothing answers.
 CREATE TABLE [@BOY_SBO_LICCONF] (Code NVARCHAR(50) PRIMARY KEY, Name NVARCHAR(100), [U_BOY_URL] NVARCHAR(200));
 INSERT INTO OUTB (TableName, Descr, TblNum, ObjectType, UsedInObj, LogTable) SELECT 'BOY_SBO_LICCONF', 'Elderix License Conf', IFNULL(MAX(TblNum), 0) + 1, 0, 'N', NULL FROM OUTB;

@@ -94,5 +94,34 @@ namespace SBO.Tests.Businesslogic
             Assert.Equal("1000-01-200", AccountSegmentationController.GetAccountSegmentsByCode("_SYS00000001", true));
             Assert.Equal("100001200", AccountSegmentationController.GetAccountSegmentsByCode("_SYS00000001", false));
         }
+
+        [Fact]
+        public void WeightAndLengthUnitsLanguagesAndFrozenPartner()
+        {
+            Assert.Equal(2500, B1WeightHelper.GetWeightInSpecificUnit(3, 2.5, 2));
+            Assert.Equal(2.5, B1LengthAndVolumeHelper.GetLengthOrVolumeInSpecificUnit(2, 250, 3));
+            Assert.Equal("12", DynamicItemData.RemoveSymbolCodes("12 kg"));
+            Assert.Equal("Kilogram", ValidValuesHelper.Common.WeightUoM["3"]);
+            Assert.Equal("Centimetre", ValidValuesHelper.Common.LengthAndWidthUoM["2"]);
+
+            var languages = new LanguageHelper().GetLanguages();
+            Assert.Equal("German", languages[9].Name);
+            Assert.Equal("German", ValidValuesHelper.Common.Languages["9"]);
+            Assert.Equal(new ObjectNameTranslation(9).FormTypes["139"], TranslationHelper.GetObjectNameFromFormTypeAndLangCode("139", 9));
+            Assert.Equal("Unknown langcode: 4", TranslationHelper.GetObjectNameFromFormTypeAndLangCode("139", 4));
+
+            Insert("INSERT INTO OCRD (CardCode, CardName, frozenFor, frozenFrom, frozenTo) VALUES (@p0, 'Frozen customer', 'Y', @p1, @p2)",
+                "FR-C1", new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+            var command = new DataLayerCommand("SELECT validFor, validFrom, validTo, frozenFor, frozenFrom, frozenTo FROM OCRD WHERE CardCode = @cardCode");
+            command.AddParameter("@cardCode", "FR-C1");
+            using (var partner = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecord(command))
+            {
+                Func<DateTime, bool> active = date => MasterDataLogic.IsBusinessPartnerActive(partner.GetValueAsString("validFor") == "Y",
+                    partner.GetValueAsDateTime("validFrom"), partner.GetValueAsDateTime("validTo"), partner.GetValueAsString("frozenFor") == "Y",
+                    partner.GetValueAsDateTime("frozenFrom"), partner.GetValueAsDateTime("frozenTo"), date);
+                Assert.False(active(new DateTime(2024, 3, 31)));
+                Assert.True(active(new DateTime(2024, 4, 1)));
+            }
+        }
     }
 }
