@@ -1686,8 +1686,8 @@ namespace SAPbobsCOM
 
         public Recordset GetItemPrice(string cardCode, string itemCode, double quantity, DateTime date)
         {
-            var price = new CompanyServiceClass(_company).GetItemPrice(new ItemPriceParamsClass { CardCode = cardCode, ItemCode = itemCode, InventoryQuantity = quantity, Date = date });
-            return Query("SELECT @p0 AS Price, @p1 AS Currency", price.Price, price.Currency);
+            var price = new CompanyServiceClass(_company).UnitPrice(cardCode, itemCode, quantity, date);
+            return Query("SELECT @p0 AS Price, @p1 AS Currency", price.Price * (100 - price.Discount) / 100, price.Currency);
         }
 
         public string ConvertEnumValueToValidValue(string enumName, int enumValue) => throw Refused("ConvertEnumValueToValidValue");

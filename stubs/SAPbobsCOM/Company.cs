@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Mono.Data.Sqlite;
 
@@ -324,18 +325,67 @@ namespace SAPbobsCOM
 
         public GeneralService GetGeneralService(string code) => new GeneralServiceClass(_company, code);
 
-        /// <summary>The price of the item in the price list of the business partner (the first list without one).</summary>
+        /// <summary>The partner's price of the item on the date for the quantity: Price is the amount for the whole quantity before the discount.</summary>
         public ItemPriceReturnParams GetItemPrice(ItemPriceParams priceParams)
         {
-            var rows = _company.Rows("SELECT T0.Price, T0.Currency FROM ITM1 T0 WHERE T0.ItemCode = @p0 AND T0.PriceList = "
-                + "IFNULL((SELECT ListNum FROM OCRD WHERE CardCode = @p1), 1)", priceParams.ItemCode, priceParams.CardCode);
-            if (rows.Count == 0) throw new StandInException(-2028, "No price found for item " + priceParams.ItemCode);
+            var price = UnitPrice(priceParams.CardCode, priceParams.ItemCode, priceParams.InventoryQuantity, priceParams.Date);
+            price.Price *= priceParams.InventoryQuantity;
+            return price;
+        }
+
+        /// <summary>
+        /// The unit price before the discount, the discount and the currency: from the partner's special price for the item (OSPP), its period
+        /// on the date (SPP1) and in that its volume line for the quantity (SPP2), the most specific there is, each row holding its price after
+        /// its discount; else the price on the partner's price list (the first list without one) with the partner's discount group discount.
+        /// </summary>
+        internal ItemPriceReturnParamsClass UnitPrice(string cardCode, string itemCode, double quantity, DateTime date)
+        {
+            var special = _company.Rows("SELECT Price, Discount, Currency FROM ("
+                + "SELECT 0 AS Level, T1.Amount, T1.Price, T1.Discount, T0.Currency FROM SPP1 T0 JOIN SPP2 T1 ON T1.ItemCode = T0.ItemCode "
+                + "AND T1.CardCode = T0.CardCode AND T1.SPP1LNum = T0.LINENUM WHERE T0.ItemCode = @p0 AND T0.CardCode = @p1 "
+                + "AND IFNULL(T0.FromDate, @p2) <= @p2 AND IFNULL(T0.ToDate, @p2) >= @p2 AND T1.Amount <= @p3 "
+                + "UNION ALL SELECT 1, 0, Price, Discount, Currency FROM SPP1 WHERE ItemCode = @p0 AND CardCode = @p1 "
+                + "AND IFNULL(FromDate, @p2) <= @p2 AND IFNULL(ToDate, @p2) >= @p2 "
+                + "UNION ALL SELECT 2, 0, Price, Discount, Currency FROM OSPP WHERE ItemCode = @p0 AND CardCode = @p1) ORDER BY Level, Amount DESC LIMIT 1",
+                itemCode, cardCode, date.Date, quantity);
+            if (special.Count > 0)
+            {
+                var discount = Convert.ToDouble(special[0]["Discount"] ?? 0.0, CultureInfo.InvariantCulture);
+                return new ItemPriceReturnParamsClass
+                {
+                    Price = Convert.ToDouble(special[0]["Price"] ?? 0.0, CultureInfo.InvariantCulture) * 100 / (100 - discount),
+                    Currency = Convert.ToString(special[0]["Currency"]),
+                    Discount = discount
+                };
+            }
+            var rows = _company.Rows("SELECT T0.Price, T0.Currency, T1.DscntObjct, T1.DscntRel FROM ITM1 T0 LEFT JOIN OCRD T1 ON T1.CardCode = @p1 "
+                + "WHERE T0.ItemCode = @p0 AND T0.PriceList = IFNULL(T1.ListNum, 1)", itemCode, cardCode);
+            if (rows.Count == 0) throw new StandInException(-2028, "No price found for item " + itemCode);
             return new ItemPriceReturnParamsClass
             {
                 Price = Convert.ToDouble(rows[0]["Price"] ?? 0.0, CultureInfo.InvariantCulture),
                 Currency = Convert.ToString(rows[0]["Currency"]),
-                Discount = 0
+                Discount = GroupDiscount(cardCode, itemCode, Convert.ToInt32(rows[0]["DscntObjct"] ?? -1), Convert.ToString(rows[0]["DscntRel"]))
             };
+        }
+
+        /// <summary>
+        /// The partner's discount group discount for the item: its discount for the item's group (52) or manufacturer (43), or those for the
+        /// item's properties (8), taken by the partner's relation: highest (H), lowest (L), average (A) or total (S).
+        /// </summary>
+        private double GroupDiscount(string cardCode, string itemCode, int objectType, string relation)
+        {
+            var item = _company.Rows("SELECT * FROM OITM WHERE ItemCode = @p0", itemCode);
+            var discounts = new List<double>();
+            foreach (var group in _company.Rows("SELECT ObjKey, Discount FROM OSPG WHERE CardCode = @p0 AND ObjType = @p1", cardCode, objectType))
+            {
+                var key = Convert.ToString(group["ObjKey"], CultureInfo.InvariantCulture);
+                var matches = objectType == 8 ? Convert.ToString(item[0]["QryGroup" + key]) == "Y"
+                    : Convert.ToString(item[0][objectType == 43 ? "FirmCode" : "ItmsGrpCod"], CultureInfo.InvariantCulture) == key;
+                if (matches) discounts.Add(Convert.ToDouble(group["Discount"] ?? 0.0, CultureInfo.InvariantCulture));
+            }
+            if (discounts.Count == 0) return 0;
+            return relation == "L" ? discounts.Min() : relation == "A" ? discounts.Average() : relation == "S" ? discounts.Sum() : discounts.Max();
         }
     }
 

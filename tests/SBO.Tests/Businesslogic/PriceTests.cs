@@ -67,5 +67,30 @@ namespace SBO.Tests.Businesslogic
             var viaService = new SpecialPricesController().GetItemPrice("PR-C3", "PR-I1", 1, DateTime.Today);
             Assert.Equal(new object[] { "DKK", 100m, 100m }, new object[] { viaService.Currency, viaService.UnitPriceBeforeDiscount, viaService.UnitPriceAfterDiscount });
         }
+
+        [Fact]
+        public void PartnerPriceFromSpecialPricePeriodVolumeAndPriceListWithDiscountGroup()
+        {
+            Insert("INSERT INTO OITM (ItemCode, ItemName) VALUES (@p0, 'Partner priced item')", "PS-I1");
+            Insert("INSERT INTO ITM1 (ItemCode, LineNum, PriceList, Price, Currency) VALUES (@p0, 0, 1, @p1, 'DKK')", "PS-I1", 250.0);
+            Insert("INSERT INTO OCRD (CardCode, CardName, ListNum) VALUES (@p0, 'Special partner', 1)", "PS-C1");
+            Insert("INSERT INTO OCRD (CardCode, CardName, ListNum, DscntObjct) VALUES (@p0, 'Group partner', 1, 52)", "PS-C2");
+            Insert("INSERT INTO OSPP (ItemCode, CardCode, Price, Currency, Discount, ListNum, EXPAND) VALUES (@p0, @p1, @p2, 'DKK', @p3, 1, 'Y')", "PS-I1", "PS-C1", 200.0, 20.0);
+            Insert("INSERT INTO SPP1 (ItemCode, CardCode, LINENUM, Price, Currency, Discount, ListNum, FromDate, ToDate, Expand) VALUES (@p0, @p1, 0, @p2, 'DKK', @p3, 1, @p4, @p5, 'Y')",
+                "PS-I1", "PS-C1", 225.0, 10.0, new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+            Insert("INSERT INTO SPP2 (ItemCode, CardCode, SPP1LNum, LINENUM, Amount, Price, Discount) VALUES (@p0, @p1, 0, 0, @p2, @p3, @p4)", "PS-I1", "PS-C1", 10.0, 187.5, 25.0);
+            Insert("INSERT INTO OSPG (CardCode, ObjType, ObjKey, Discount) VALUES (@p0, 52, 100, @p1)", "PS-C2", 5.0);
+            var prices = new SpecialPricesController();
+
+            var special = prices.GetItemPrice("PS-C1", "PS-I1", 4, new DateTime(2025, 6, 1));
+            Assert.Equal(new object[] { "DKK", 1000m, 250m, 20m, 200m }, new object[] { special.Currency, special.FullPriceForAllQuantityWithoutDiscount,
+                special.UnitPriceBeforeDiscount, special.DiscountPercentage, special.UnitPriceAfterDiscount });
+            Assert.Equal(225m, prices.GetItemPrice("PS-C1", "PS-I1", 4, new DateTime(2024, 6, 1)).UnitPriceAfterDiscount);
+            var volume = prices.GetItemPrice("PS-C1", "PS-I1", 12, new DateTime(2024, 6, 1));
+            Assert.Equal(new[] { 3000m, 25m, 187.5m }, new[] { volume.FullPriceForAllQuantityWithoutDiscount, volume.DiscountPercentage, volume.UnitPriceAfterDiscount });
+
+            var listed = prices.GetItemPrice("PS-C2", "PS-I1", 4, new DateTime(2024, 6, 1));
+            Assert.Equal(new[] { 1000m, 5m, 237.5m }, new[] { listed.FullPriceForAllQuantityWithoutDiscount, listed.DiscountPercentage, listed.UnitPriceAfterDiscount });
+        }
     }
 }
