@@ -25,6 +25,7 @@ namespace SBO.Tests.Support
             // The add-on's folder is the program's; its helper programs live in its resource folder.
             var resourceFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "ResourceFolder");
             Directory.CreateDirectory(resourceFolder);
+            File.Copy(typeof(SendFeedback.Program).Assembly.Location, Path.Combine(resourceFolder, "SendFeedback.exe"), true);
             File.Copy(typeof(UacFileWriter.Program).Assembly.Location, Path.Combine(resourceFolder, "UacFileWriter.exe"), true);
             // No user types at the client: message boxes take their default button.
             Console.SetIn(new StringReader(string.Empty));
