@@ -89,9 +89,14 @@ namespace SBO.UI
             get { return new B1Form(Connection.SboApplication.Forms.ActiveForm); }
         }
 
+        /// <summary>
+        /// The open form with this uid, or null when no such form is open.
+        /// </summary>
         public static B1Form GetForm(string formUid)
         {
-            return new B1Form(formUid);
+            B1Form form;
+            IsFormOpen(formUid, false, out form);
+            return form;
         }
 
         public static bool IsFormOpen(string formUid, bool selectIfOpen)
