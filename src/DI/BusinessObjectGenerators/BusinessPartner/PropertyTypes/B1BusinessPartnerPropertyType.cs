@@ -17,7 +17,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner.PropertyTypes
         CardCode,
         [B1BusinessObjectPropertyInformation("CardName", "CardName", B1BusinessObjectPropertyValueType.String, 100)]
         CardName,
-        [B1BusinessObjectPropertyInformation("CardType", "CardType", B1BusinessObjectPropertyValueType.BoCardTypes)]
+        [B1BusinessObjectPropertyInformation("CardType", "CardType", B1BusinessObjectPropertyValueType.BoCardTypes, 1)]
         CardType,
         [B1BusinessObjectPropertyInformation("FatherCard", "FatherCard", B1BusinessObjectPropertyValueType.String, 15, linkedTable: "OCRD", linkedField: "CardCode")]
         FatherCard,
