@@ -704,6 +704,7 @@ namespace SAPbobsCOM
             { BoObjectTypes.oPaymentTermsTypes, new[] { "OCTG", "GroupNum" } },
             { BoObjectTypes.oPriceLists, new[] { "OPLN", "ListNum" } },
             { BoObjectTypes.oMessages, new[] { "OALR", "Code", "Recipients=OAIB" } },
+            { BoObjectTypes.oInternalMessages, new[] { "OALR", "Code", "Recipients=OAIB" } },
             { BoObjectTypes.oInvoices, Document("OINV", "INV1") },
             { BoObjectTypes.oCreditNotes, Document("ORIN", "RIN1") },
             { BoObjectTypes.oDeliveryNotes, Document("ODLN", "DLN1") },
@@ -775,7 +776,10 @@ namespace SAPbobsCOM
         internal static BusinessObject Create(CompanyClass company, BoObjectTypes objectType)
         {
             Tables.TryGetValue(objectType, out var map);
-            return new BusinessObject(company, objectType, map?[0], map?[1], map?.Skip(2) ?? new string[0]);
+            var created = new BusinessObject(company, objectType, map?[0], map?[1], map?.Skip(2) ?? new string[0]);
+            // A new item has one price line for each price list.
+            if (objectType == BoObjectTypes.oItems) created.Child("PriceList").Rows = company.Rows("SELECT ListNum AS PriceList FROM OPLN ORDER BY ListNum");
+            return created;
         }
 
         internal static string Column(string property) => ColumnNames.TryGetValue(property, out var column) ? column : property;
@@ -786,7 +790,7 @@ namespace SAPbobsCOM
             return (T)Sql.ToProperty(typeof(T), value);
         }
 
-        internal void Set(object value, [System.Runtime.CompilerServices.CallerMemberName] string property = null) => Values[Column(property)] = value;
+        internal override void Set(object value, [System.Runtime.CompilerServices.CallerMemberName] string property = null) => Values[Column(property)] = value;
 
         internal ChildLines Child(string property)
         {
@@ -950,7 +954,7 @@ namespace SAPbobsCOM
             return (T)Sql.ToProperty(typeof(T), value);
         }
 
-        internal void Set(object value, [System.Runtime.CompilerServices.CallerMemberName] string property = null) => Current[BusinessObject.Column(property)] = value;
+        internal override void Set(object value, [System.Runtime.CompilerServices.CallerMemberName] string property = null) => Current[BusinessObject.Column(property)] = value;
 
         public int Count => Rows.Count;
         public UserFields UserFields => new UserFieldsClass(_owner.Company, _table, () => Current);
@@ -1077,8 +1081,50 @@ namespace SAPbobsCOM
         }
     }
 
+    /// <summary>
+    /// The business-object generators write enum properties by late binding (Type.InvokeMember with SetProperty) with the
+    /// enumeration's number, an int, as the data API takes it: each such property has an int setter here, which the objects' own
+    /// properties hide.
+    /// </summary>
+    public abstract class LateBoundEnums
+    {
+        internal abstract void Set(object value, [System.Runtime.CompilerServices.CallerMemberName] string property = null);
+
+        public int ApplyTaxOnFirstInstallment { set => Set((BoYesNoEnum)value); }
+        public int ArchiveNonremovableSalesQuotation { set => Set((BoYesNoEnum)value); }
+        public int BackOrder { set => Set((BoYesNoEnum)value); }
+        public int BlockDunning { set => Set((BoYesNoEnum)value); }
+        public int CardType { set => Set((BoCardTypes)value); }
+        public int Confirmed { set => Set((BoYesNoEnum)value); }
+        public int ConsumerSalesForecast { set => Set((BoYesNoEnum)value); }
+        public int DeferredTax { set => Set((BoYesNoEnum)value); }
+        public int DistributeExpense { set => Set((BoYesNoEnum)value); }
+        public int DocType { set => Set((BoDocumentTypes)value); }
+        public int GLMethod { set => Set((BoGLMethods)value); }
+        public int HandWritten { set => Set((BoYesNoEnum)value); }
+        public int InsuranceOperation347 { set => Set((BoYesNoEnum)value); }
+        public int IsPayToBank { set => Set((BoYesNoEnum)value); }
+        public int LineStatus { set => Set((BoStatus)value); }
+        public int MaximumCashDiscount { set => Set((BoYesNoEnum)value); }
+        public int PartialSupply { set => Set((BoYesNoEnum)value); }
+        public int PaymentBlock { set => Set((BoYesNoEnum)value); }
+        public int Pick { set => Set((BoYesNoEnum)value); }
+        public int ReserveInvoice { set => Set((BoYesNoEnum)value); }
+        public int RevisionPo { set => Set((BoYesNoEnum)value); }
+        public int Rounding { set => Set((BoYesNoEnum)value); }
+        public int SendInternal { set => Set((BoYesNoEnum)value); }
+        public int ShowSCN { set => Set((BoYesNoEnum)value); }
+        public int TaxLiable { set => Set((BoYesNoEnum)value); }
+        public int TaxOnly { set => Set((BoYesNoEnum)value); }
+        public int UseBaseUnits { set => Set((BoYesNoEnum)value); }
+        public int UseCorrectionVATGroup { set => Set((BoYesNoEnum)value); }
+        public int UseShpdGoodsAct { set => Set((BoYesNoEnum)value); }
+        public int WTLiable { set => Set((BoYesNoEnum)value); }
+    }
+
+#pragma warning disable CS0108 // the enum properties below hide the int setters of LateBoundEnums on purpose
     public partial class BusinessObject :
-        Documents, BusinessPartners, Items, ItemGroups, Warehouses, Messages, Users, UserPermissionTree, AddressExtension,
+        LateBoundEnums, Documents, BusinessPartners, Items, ItemGroups, Warehouses, Messages, Users, UserPermissionTree, AddressExtension,
         UserTable, JournalVouchers, AccountSegmentationCategories, AccountSegmentations, ActivityLocations, ActivityStatus,
         ActivityTypes, AdditionalExpenses, AlternateCatNum, Attachments2, BPPriorities, BankPages, Banks,
         BillOfExchangeTransaction, Budget, BudgetDistribution, BudgetScenarios, BusinessPartnerGroups, BusinessPlaces,
@@ -1264,7 +1310,7 @@ namespace SAPbobsCOM
     }
 
     public partial class ChildLines :
-        Document_Lines, Document_SpecialLines, DocumentsAdditionalExpenses, BPAddresses, ContactEmployees, ItemWarehouseInfo,
+        LateBoundEnums, Document_Lines, Document_SpecialLines, DocumentsAdditionalExpenses, BPAddresses, ContactEmployees, ItemWarehouseInfo,
         Items_Prices, Recipients, UserPermission, UserPermissionForms
     {
         public string AccountCode { get => Get<string>(); set => Set(value); }

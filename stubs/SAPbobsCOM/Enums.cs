@@ -3,7 +3,7 @@
 namespace SAPbobsCOM
 {
     public enum BoActivities { cn_Campaign = 0, cn_Conversation = 1, cn_Meeting = 2, cn_Note = 3, cn_Other = 4, cn_Task = 5 }
-    public enum BoCardTypes { cCustomer = 0, cLid = 1, cSupplier = 2 }
+    public enum BoCardTypes { cCustomer = 0, cLid = 2, cSupplier = 1 }
     public enum BoCorInvItemStatus { ciis_ShouldBe = 1, ciis_Was = 0 }
     public enum BoDataServerTypes { dst_DB_2 = 2, dst_HANADB = 9, dst_MAXDB = 5, dst_MSSQL = 1, dst_MSSQL2005 = 4, dst_MSSQL2008 = 6, dst_MSSQL2012 = 7, dst_MSSQL2014 = 8, dst_MSSQL2016 = 10, dst_MSSQL2017 = 11, dst_MSSQL2019 = 15, dst_MSSQL2022 = 16, dst_SYBASE = 3 }
     public enum BoDocLineType { dlt_Alternative = 1, dlt_Regular = 0 }
