@@ -219,7 +219,8 @@ namespace SAPbouiCOM
         public string ServerName => Env("SBO_SERVER", "localhost");
         public string Name => Env("SBO_COMPANY_NAME", DatabaseName);
         public string Localization => Env("SBO_LOCALIZATION", "");
-        public string InstallationId => Env("SBO_INSTALLATION_ID", "");
+        /// <summary>The stand-in company's own installation number, fixed like a real installation's.</summary>
+        public string InstallationId => "0000012345";
         public string SystemId => Env("SBO_SYSTEM_ID", "");
         public int CurrentPeriod => DateTime.Today.Month;
         public string ServerDate => DateTime.Now.ToString("d", CultureInfo.CurrentCulture);

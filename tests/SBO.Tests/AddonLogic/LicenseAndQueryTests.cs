@@ -67,6 +67,8 @@ namespace SBO.Tests.AddonLogic
             Assert.Equal("T9-PASTED-LICENCE", LicenseChecker.GetEncryptedLicenseFromDatabase(Addon.AddonData.ProductIdentifier));
             Assert.Contains("form closed: " + import.UniqueID, _addon.ClientOutput);
             Assert.NotEqual(SboLicenseStatus.Valid, Addon.License.Status);
+            // The licence is stored under the company's installation number, so the server components refuse it too.
+            Assert.NotEqual(string.Empty, LicenseChecker.ValidateLicenseForServerComponent(Addon.AddonData.ProductIdentifier, Addon.AddonData.AddonHumanName));
         }
 
         [Fact]
