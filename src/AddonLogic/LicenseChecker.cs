@@ -517,7 +517,8 @@ namespace SBO.AddonLogic
 
 
         /// <summary>
-        /// Maps each status one to one; a value with no case throws ArgumentOutOfRangeException.
+        /// Maps each status one to one, and ExpiredOrWrongProduct (a component the licence does not
+        /// hold) to NotValid; a value with no case throws ArgumentOutOfRangeException.
         /// </summary>
         public static Status ConvertSboLicenseStatus(SboLicenseStatus status)
         {
@@ -536,6 +537,7 @@ namespace SBO.AddonLogic
                 case SboLicenseStatus.LicenseExpired:
                     return Status.LicenseExpired;
                 case SboLicenseStatus.NotValid:
+                case SboLicenseStatus.ExpiredOrWrongProduct:
                     return Status.NotValid;
                 case SboLicenseStatus.Valid:
                     return Status.Valid;
