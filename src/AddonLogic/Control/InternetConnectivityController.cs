@@ -18,7 +18,9 @@ namespace SBO.AddonLogic.Control
                 var ping = new Ping();
                 // Waits up to 10 seconds (10 * 1000 ms) for the reply, so this call can block that
                 // long.
-                var reply = ping.Send("www.bing.com", 10 * 1000);
+                // The environment variable BOY_CONNECTIVITY_HOST names the host; unset, it is www.bing.com.
+                var host = Environment.GetEnvironmentVariable("BOY_CONNECTIVITY_HOST");
+                var reply = ping.Send(string.IsNullOrEmpty(host) ? "www.bing.com" : host, 10 * 1000);
                 internetAvailable = reply?.Status == IPStatus.Success;
             }
             catch (Exception pingException) when (pingException is PingException || pingException is System.Net.Sockets.SocketException)

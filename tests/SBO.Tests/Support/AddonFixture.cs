@@ -22,6 +22,8 @@ namespace SBO.Tests.Support
             Environment.SetEnvironmentVariable("SBO_COMPANY_DIR", CompanyFolder);
             // The add-on's user folder (event log, cached forms) starts empty too.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(CompanyFolder, "config"));
+            // The connectivity check of the licence forms pings this machine, not a public host.
+            Environment.SetEnvironmentVariable("BOY_CONNECTIVITY_HOST", "127.0.0.1");
             // The add-on's folder is the program's; its helper programs live in its resource folder.
             var resourceFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "ResourceFolder");
             Directory.CreateDirectory(resourceFolder);
