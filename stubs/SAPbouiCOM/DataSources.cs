@@ -265,17 +265,21 @@ namespace SAPbouiCOM
         public DataColumns Columns { get; }
         public DataRows Rows { get; }
         public bool IsEmpty => Data.Count == 0;
+        /// <summary>The query the rows came from, if they did; a form's XML keeps it.</summary>
+        internal string Query { get; private set; }
 
         public void Clear()
         {
             Data.Clear();
             Columns.List.Clear();
+            Query = null;
         }
 
         public void ExecuteQuery(string sql)
         {
             List<object[]> rows = Db.Query(sql, new object[0], out List<string> names);
             Clear();
+            Query = sql;
             for (int c = 0; c < names.Count; c++)
             {
                 object sample = rows.Select(r => r[c]).FirstOrDefault(v => v != null && !(v is DBNull));

@@ -233,11 +233,21 @@ namespace SAPbouiCOM
             ValidValue chosen = combo.ValidValues.Find(value)
                                 ?? combo.ValidValues.Cast<ValidValue>().FirstOrDefault(v => v.Description == value)
                                 ?? throw new ArgumentException("no value " + value + " in " + itemUid);
-            Raise(form, itemUid, BoEventTypes.et_COMBO_SELECT, () =>
+            SelectCombo(combo, chosen);
+        }
+
+        /// <summary>A combo box value chosen (combo select), in a matrix cell with the cell's column and row.</summary>
+        internal static void SelectCombo(ComboBase combo, ValidValue chosen)
+        {
+            Raise(combo.Item.Form, combo.Item.UniqueID, BoEventTypes.et_COMBO_SELECT, () =>
             {
                 combo.Raw = chosen.Value;
-                ChangeMode(form, item);
-            }, e => e.ItemChanged = true);
+                ChangeMode(combo.Item.Form, combo.Item);
+            }, e =>
+            {
+                e.ItemChanged = true;
+                if (combo._column != null) { e.ColUID = combo._column.UniqueID; e.Row = combo._row; }
+            });
         }
 
         internal static void CloseForm(Form form)

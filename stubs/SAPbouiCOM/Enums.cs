@@ -38,12 +38,14 @@ namespace SAPbouiCOM
     public enum BoFormObjectEnum { fo_None, fo_Users }
     public enum BoFormStateEnum { fs_Minimized, fs_Maximized, fs_Restore, fs_Visible }
     public enum BoGridColumnType { gct_EditText, gct_ComboBox, gct_CheckBox, gct_Picture }
+    // The languages (here and in BoSuppLangs) carry the data API's numbers, the codes OLNG.SysLang holds.
     public enum BoLanguages
     {
-        ln_English, ln_English_Gb, ln_English_Cy, ln_English_Sg, ln_Danish, ln_Norwegian, ln_Swedish, ln_Finnish, ln_German, ln_Dutch,
-        ln_French, ln_Italian, ln_Spanish, ln_Spanish_Ar, ln_Spanish_La, ln_Spanish_Pa, ln_Portuguese, ln_Portuguese_Br, ln_Polish,
-        ln_Czech_Cz, ln_Slovak_Sk, ln_Hungarian, ln_Greek, ln_Russian, ln_Serbian, ln_Turkish_Tr, ln_Hebrew, ln_Chinese,
-        ln_TrdtnlChinese_Hk, ln_Japanese_Jp, ln_Korean_Kr
+        ln_Hebrew = 1, ln_Spanish_Ar = 2, ln_English = 3, ln_Polish = 5, ln_English_Sg = 6, ln_Spanish_Pa = 7, ln_English_Gb = 8, ln_German = 9,
+        ln_Serbian = 10, ln_Danish = 11, ln_Norwegian = 12, ln_Italian = 13, ln_Hungarian = 14, ln_Chinese = 15, ln_Dutch = 16, ln_Finnish = 17,
+        ln_Greek = 18, ln_Portuguese = 19, ln_Swedish = 20, ln_English_Cy = 21, ln_French = 22, ln_Spanish = 23, ln_Russian = 24,
+        ln_Spanish_La = 25, ln_Czech_Cz = 26, ln_Slovak_Sk = 27, ln_Korean_Kr = 28, ln_Portuguese_Br = 29, ln_Japanese_Jp = 30,
+        ln_Turkish_Tr = 31, ln_TrdtnlChinese_Hk = 35
     }
     public enum BoLinkedObject { lf_None }
     public enum BoMatrixLayoutType { lt_Normal }
@@ -64,11 +66,13 @@ namespace SAPbouiCOM
     public enum BoSeriesMode { sf_Add }
     public enum BoSkinStyle { ss_Default }
     public enum BoStatusBarMessageType { smt_None, smt_Warning, smt_Error, smt_Success }
+    // Numbered as BoLanguages.
     public enum BoSuppLangs
     {
-        ln_English, ln_English_Gb, ln_Danish, ln_Norwegian, ln_Swedish, ln_Finnish, ln_German, ln_Dutch, ln_French, ln_Italian,
-        ln_Spanish, ln_Spanish_La, ln_Portuguese, ln_Portuguese_Br, ln_Polish, ln_Czech_Cz, ln_Slovak_Sk, ln_Hungarian, ln_Greek,
-        ln_Russian, ln_Ukrainian, ln_Turkish_Tr, ln_Hebrew, ln_Arabic, ln_Chinese, ln_TrdtnlChinese_Hk, ln_Japanese_Jp, ln_Korean_Kr
+        ln_Hebrew = 1, ln_English = 3, ln_Polish = 5, ln_English_Gb = 8, ln_German = 9, ln_Danish = 11, ln_Norwegian = 12, ln_Italian = 13,
+        ln_Hungarian = 14, ln_Chinese = 15, ln_Dutch = 16, ln_Finnish = 17, ln_Greek = 18, ln_Portuguese = 19, ln_Swedish = 20, ln_French = 22,
+        ln_Spanish = 23, ln_Russian = 24, ln_Spanish_La = 25, ln_Czech_Cz = 26, ln_Slovak_Sk = 27, ln_Korean_Kr = 28, ln_Portuguese_Br = 29,
+        ln_Japanese_Jp = 30, ln_Turkish_Tr = 31, ln_Arabic = 32, ln_Ukrainian = 33, ln_TrdtnlChinese_Hk = 35
     }
     // The flag values are those UI/FormItems/B1Item.cs maps to and from ints.
     public enum BoTextStyle

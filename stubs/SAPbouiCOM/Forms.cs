@@ -287,8 +287,9 @@ namespace SAPbouiCOM
                     Try(result, () =>
                     {
                         DataTable table = form.DataSources.DataTables.Add(dt.GetAttribute("Uid"));
-                        foreach (XmlElement col in dt.GetElementsByTagName("Column"))
-                            table.Columns.Add(col.GetAttribute("Uid"), (BoFieldsType)Int(col, "Type", 1), Int(col, "MaxLength", 0));
+                        XmlElement query = Children(dt, "Query").FirstOrDefault();
+                        if (query != null) table.ExecuteQuery(query.InnerText);
+                        else table.LoadFromXML(dt.OuterXml);
                     });
                 }
             }
@@ -418,11 +419,11 @@ namespace SAPbouiCOM
             sb.Append("</action></userdatasources><DataTables><action type=\"add\">");
             for (int i = 0; i < sources.DataTables.Count; i++)
             {
+                // A table filled by a query keeps the query, run again on loading; any other keeps its rows.
                 DataTable table = sources.DataTables.Item(i);
-                sb.AppendFormat("<DataTable Uid=\"{0}\"><Columns>", Esc(table.UniqueID));
-                foreach (DataColumn column in table.Columns.List)
-                    sb.AppendFormat("<Column Uid=\"{0}\" Type=\"{1}\" MaxLength=\"{2}\"/>", Esc(column.Name), (int)column.Type, column.Size);
-                sb.Append("</Columns></DataTable>");
+                var x = System.Xml.Linq.XElement.Parse(table.SerializeAsXML(table.Query == null ? BoDataTableXmlSelect.dxs_All : BoDataTableXmlSelect.dxs_MetaData));
+                if (table.Query != null) x.AddFirst(new System.Xml.Linq.XElement("Query", table.Query));
+                sb.Append(x.ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
             }
             sb.Append("</action></DataTables></datasources><items><action type=\"add\">");
             for (int i = 0; i < form.Items.Count; i++)
@@ -433,13 +434,28 @@ namespace SAPbouiCOM
                 if (item.Specific is ItemSpecific s)
                 {
                     sb.AppendFormat("<specific caption=\"{0}\"{1}>", Esc(s.Caption), s is Grid grid && grid.DataTable != null ? " DataTable=\"" + Esc(grid.DataTable.UniqueID) + "\"" : "");
-                    if (s.DataBind.DataBound) sb.AppendFormat("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\"/>", Esc(s.DataBind.TableName), Esc(s.DataBind.Alias));
+                    sb.Append(DataBindXml(s.DataBind)).Append(ValidValuesXml(s.ValidValuesStore));
+                    if (s is Matrix matrix)
+                    {
+                        sb.Append("<columns><action type=\"add\">");
+                        foreach (Column c in matrix.Columns.All)
+                            sb.AppendFormat("<column uid=\"{0}\" type=\"{1}\" title=\"{2}\" description=\"{3}\" visible=\"{4}\" AffectsFormMode=\"{5}\" width=\"{6}\" disp_desc=\"{7}\" editable=\"{8}\" right_just=\"{9}\" val_on=\"{10}\" val_off=\"{11}\">{12}{13}</column>",
+                                Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), Esc(c.Description), c.Visible ? 1 : 0, c.AffectsFormMode ? 1 : 0, c.Width, c.DisplayDesc ? 1 : 0,
+                                c.Editable ? 1 : 0, c.RightJustified ? 1 : 0, Esc(c.ValOn), Esc(c.ValOff), DataBindXml(c.DataBind), ValidValuesXml(c.ValidValues));
+                        sb.Append("</action></columns>");
+                    }
                     sb.Append("</specific>");
                 }
                 sb.Append("</item>");
             }
             return sb.Append("</action></items></form></action></forms></Application>").ToString();
         }
+
+        private static string DataBindXml(DataBind bind) =>
+            bind.DataBound ? string.Format("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\"/>", Esc(bind.TableName), Esc(bind.Alias)) : "";
+
+        private static string ValidValuesXml(ValidValues values) => values.Count == 0 ? "" : "<ValidValues><action type=\"add\">" +
+            string.Concat(values.Cast<ValidValue>().Select(v => "<ValidValue value=\"" + Esc(v.Value) + "\" description=\"" + Esc(v.Description) + "\"/>")) + "</action></ValidValues>";
 
         private static string Esc(string s) => System.Security.SecurityElement.Escape(s ?? "");
     }

@@ -89,8 +89,8 @@ namespace SAPbouiCOM
     public class ItemSpecific
     {
         private string _value = "";
-        private readonly Column _column;
-        private readonly int _row;
+        internal readonly Column _column;
+        internal readonly int _row;
         internal readonly ValidValues ValidValuesStore;
 
         internal ItemSpecific(Item item, Column column, int row)
@@ -185,7 +185,8 @@ namespace SAPbouiCOM
         public BoExpandType ExpandType { get; set; }
         public string Value { get => Raw; set => Raw = value; }
         public ValidValue Selected => ValidValues.Find(Raw);
-        public void Select(object index, BoSearchKey searchKey = BoSearchKey.psk_Index) => Raw = ValidValues.Lookup(index, searchKey).Value;
+        /// <summary>A value chosen by the program is chosen as by the user: the client raises the same events.</summary>
+        public void Select(object index, BoSearchKey searchKey = BoSearchKey.psk_Index) => Driver.SelectCombo(this, ValidValues.Lookup(index, searchKey));
         public void SelectExclusive(object index, BoSearchKey searchKey = BoSearchKey.psk_Index) => Select(index, searchKey);
     }
 
