@@ -211,11 +211,12 @@ namespace SAPbobsCOM
 
         internal static string Quote(string name) => "[" + name.Replace("]", "]]") + "]";
 
-        /// <summary>TOP n becomes LIMIT n, ISNULL( IFNULL( (ISNULL is an operator in SQLite), N'..' a plain literal, + beside a string literal ||.</summary>
+        /// <summary>TOP n becomes LIMIT n, ISNULL( IFNULL( (ISNULL is an operator in SQLite), N'..' a plain literal, + beside a string literal ||, DELETE without FROM DELETE FROM.</summary>
         internal static string Translate(string sql)
         {
             sql = InlineExecuteSql(sql);
             sql = InlineVariables(sql);
+            sql = Regex.Replace(sql, @"^\s*DELETE\s+(?!FROM\b)", "DELETE FROM ", RegexOptions.IgnoreCase);
             // SQL Server reads a 'yyyyMMdd[ HH:mm:ss[:fff]]' literal as that date; dates are stored here as yyyy-MM-dd HH:mm:ss text.
             sql = Regex.Replace(sql, @"'(\d{8})(?: (\d\d:\d\d:\d\d)(?::\d{3})?)?'", m =>
                 DateTime.TryParseExact(m.Groups[1].Value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) && d.Year >= 1753
