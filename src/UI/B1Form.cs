@@ -512,9 +512,13 @@ namespace SBO.UI
             Top = Connection.SboApplication.Desktop.Height - Height - margin;
         }
 
+        /// <summary>
+        /// A form whose build stopped before its inner form was created keeps no title to add to.
+        /// </summary>
         public void AddEnviromentInformationToTitle()
         {
-            Title += FormTitleWithEnvironmentInformationGenerator.GetEnvironmentInformation();
+            if (InnerForm != null)
+                Title += FormTitleWithEnvironmentInformationGenerator.GetEnvironmentInformation();
         }
 
         /// <summary>

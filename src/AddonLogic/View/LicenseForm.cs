@@ -195,7 +195,7 @@ namespace SBO.AddonLogic.View
         private void ValidateAndSaveUserAssignments(B1ItemEvent pVal)
         {
             var license = Addon.License;
-            var productIdentifiers = new List<string> { Addon.License.ProductIdentifier };
+            var productIdentifiers = new List<string> { Addon.AddonData.ProductIdentifier };
             productIdentifiers.AddRange(Addon.License.Components.Select(x => x.Value.ProductIdentifier));
 
             var userAssignmentCollections = new Dictionary<string, UserAssignmentCollection>();
@@ -208,7 +208,7 @@ namespace SBO.AddonLogic.View
 
                 // The main product takes its seat limit from the license itself; a component takes
                 // it from its own entry in Components.
-                var maxAllowedUser = productIdentifier == license.ProductIdentifier
+                var maxAllowedUser = productIdentifier == Addon.AddonData.ProductIdentifier
                     ? license.NumberOfUsers
                     : license.Components[productIdentifier].NumberOfUsers;
 
@@ -277,9 +277,9 @@ namespace SBO.AddonLogic.View
 
             // Ticking a component is meant to also assign the main product to that user. The main
             // product is therefore updated first, in the silent "via component" mode.
-            if (pVal.ColUID != license.ProductIdentifier)
+            if (pVal.ColUID != Addon.AddonData.ProductIdentifier)
             {
-                UpdateAssignedUserCount(license.ProductIdentifier, pVal, true);
+                UpdateAssignedUserCount(Addon.AddonData.ProductIdentifier, pVal, true);
             }
 
             UpdateAssignedUserCount(pVal.ColUID, pVal, false);
@@ -296,7 +296,7 @@ namespace SBO.AddonLogic.View
         {
             var license = Addon.License;
 
-            var maxAllwowedUser = productIdentifier == license.ProductIdentifier
+            var maxAllwowedUser = productIdentifier == Addon.AddonData.ProductIdentifier
                         ? license.NumberOfUsers
                         : license.Components[productIdentifier].NumberOfUsers;
 
@@ -484,7 +484,7 @@ namespace SBO.AddonLogic.View
                 }
                 UdsValidFromTo.ValueAsString = license.AdditionalData.MaintenanceFrom.ToShortDateString() + " - " + license.AdditionalData.MaintenanceTo.ToShortDateString();
             }
-            StaticLastUpdated.Caption = SboTranslation.LastOnlineCheck + ": " + LicenseChecker.GetLastUpdatedFromServer(license.ProductIdentifier).ToShortDateString();
+            StaticLastUpdated.Caption = SboTranslation.LastOnlineCheck + ": " + LicenseChecker.GetLastUpdatedFromServer(Addon.AddonData.ProductIdentifier).ToShortDateString();
 
             // Columns must exist before DisplayUserData writes into them, and the counter fields
             // must exist before their datasources are set.
@@ -504,7 +504,7 @@ namespace SBO.AddonLogic.View
             DataTableAssignedUsers.Columns.Add(DataTable.AssignedUsers.Columns.User, BoFieldsType.ft_AlphaNumeric, 254);
             DataTableAssignedUsers.Columns.Add(DataTable.AssignedUsers.Columns.Username, BoFieldsType.ft_AlphaNumeric, 254);
             DataTableAssignedUsers.Columns.Add(DataTable.AssignedUsers.Columns.UserId, BoFieldsType.ft_AlphaNumeric, 254);
-            DataTableAssignedUsers.Columns.Add(license.ProductIdentifier, BoFieldsType.ft_AlphaNumeric, 254);
+            DataTableAssignedUsers.Columns.Add(Addon.AddonData.ProductIdentifier, BoFieldsType.ft_AlphaNumeric, 254);
             // Components are sorted the same way here and in AddAndPlaceAssignedUserComponents, so
             // the grid columns and the counters follow the same order.
             foreach (var component in license.Components.OrderByDescending(x => x.Value.SortOrder))
@@ -524,7 +524,7 @@ namespace SBO.AddonLogic.View
 
             var assignedUserElements = new List<B1Item>();
 
-            AddAssignedUserComponents(license.ProductIdentifier, license.ProductName, assignedUserElements);
+            AddAssignedUserComponents(Addon.AddonData.ProductIdentifier, license.ProductName, assignedUserElements);
             foreach (var additionalComponent in license.Components.OrderByDescending(x => x.Value.SortOrder))
             {
                 var component = additionalComponent.Value;
@@ -614,10 +614,10 @@ namespace SBO.AddonLogic.View
             Notification.StatusbarWarning(SboTranslation.LoadingUserAssignments);
 
             var license = Addon.License;
-            var colLicense = GridAssignedUsers.CheckBoxColumns[license.ProductIdentifier];
-            DisplayUserData(license.ProductIdentifier);
-            UserDatasources[_assignedUserFieldUdsDictionary[license.ProductIdentifier]].ValueAsString
-                = string.Format("{0}/{1}", GetAssignedUsers(license.ProductIdentifier), license.NumberOfUsers);
+            var colLicense = GridAssignedUsers.CheckBoxColumns[Addon.AddonData.ProductIdentifier];
+            DisplayUserData(Addon.AddonData.ProductIdentifier);
+            UserDatasources[_assignedUserFieldUdsDictionary[Addon.AddonData.ProductIdentifier]].ValueAsString
+                = string.Format("{0}/{1}", GetAssignedUsers(Addon.AddonData.ProductIdentifier), license.NumberOfUsers);
             colLicense.SetInfo(75, license.ProductName ?? "");
 
             foreach (var additionalComponent in license.Components)
@@ -660,7 +660,7 @@ namespace SBO.AddonLogic.View
             // Rows are created only for the main product's assignment list. Components write by
             // index into those same rows, which assumes their lists have the same users in the
             // same order.
-            if (Addon.License.ProductIdentifier == productIdentifier)
+            if (Addon.AddonData.ProductIdentifier == productIdentifier)
             {
                 dataTable.Rows.Add(assignments.Count);
             }
