@@ -11,7 +11,9 @@ namespace SAPbouiCOM
     /// Reads one action a line from standard input and raises, on the add-on's UI thread (the thread that
     /// got the application and later runs the message loop), the events the client would raise:
     /// menu &lt;MenuUID&gt;, press &lt;FormUID&gt; &lt;ItemUID&gt;, set &lt;FormUID&gt; &lt;ItemUID&gt; &lt;value&gt;,
-    /// select &lt;FormUID&gt; &lt;ItemUID&gt; &lt;value&gt;, close &lt;FormUID&gt;, form &lt;FormUID&gt;, forms, quit.
+    /// select &lt;FormUID&gt; &lt;ItemUID&gt; &lt;value&gt;, cell &lt;FormUID&gt; &lt;ItemUID&gt; &lt;ColUID&gt; &lt;row&gt; &lt;value&gt;,
+    /// click &lt;FormUID&gt; &lt;ItemUID&gt; &lt;ColUID&gt; &lt;row&gt;, link &lt;FormUID&gt; &lt;ItemUID&gt; &lt;ColUID&gt; &lt;row&gt;,
+    /// close &lt;FormUID&gt;, form &lt;FormUID&gt;, forms, quit. A grid counts its rows from 0, a matrix from 1.
     /// While a message box waits, the next line is its answer: the number of a button.
     /// </summary>
     internal static class Driver
@@ -120,15 +122,20 @@ namespace SAPbouiCOM
         private static void Execute(string line)
         {
             if (line.Length == 0) return;
-            string[] words = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
-            string command = words[0].ToLowerInvariant();
+            string command = line.Split(' ')[0].ToLowerInvariant();
+            string[] words = line.Split(new[] { ' ' }, command == "cell" ? 6 : command == "set" || command == "select" ? 4 : 5, StringSplitOptions.RemoveEmptyEntries);
             string Arg(int i) => i < words.Length ? words[i] : throw new ArgumentException("usage: " + Usage(command));
+            Item GridItem() => FindForm(Arg(1)).Items.Item(Arg(2));
+            int Row() => int.TryParse(Arg(4), out int row) ? row : throw new ArgumentException("usage: " + Usage(command));
             switch (command)
             {
                 case "menu": ClickMenu(Arg(1)); break;
                 case "press": Press(FindForm(Arg(1)), FindForm(Arg(1)).Items.Item(Arg(2))); break;
                 case "set": SetValue(FindForm(Arg(1)), Arg(2), words.Length > 3 ? words[3] : ""); break;
                 case "select": SelectValue(FindForm(Arg(1)), Arg(2), Arg(3)); break;
+                case "cell": TypeIntoCell(GridItem(), Arg(3), Row(), words.Length > 5 ? words[5] : ""); break;
+                case "click": ClickCell(GridItem(), Arg(3), Row()); break;
+                case "link": PressLink(GridItem(), Arg(3), Row()); break;
                 case "close": CloseForm(FindForm(Arg(1))); break;
                 case "form": PrintForm(FindForm(Arg(1))); break;
                 case "forms":
@@ -139,7 +146,7 @@ namespace SAPbouiCOM
                     App.RaiseAppEvent(BoAppEventTypes.aet_ShutDown);
                     break;
                 default:
-                    Show("unknown action; use: menu, press, set, select, close, form, forms, quit");
+                    Show("unknown action; use: menu, press, set, select, cell, click, link, close, form, forms, quit");
                     break;
             }
         }
@@ -152,6 +159,9 @@ namespace SAPbouiCOM
                 case "press": return "press <FormUID> <ItemUID>";
                 case "set": return "set <FormUID> <ItemUID> <value>";
                 case "select": return "select <FormUID> <ItemUID> <value>";
+                case "cell": return "cell <FormUID> <ItemUID> <ColUID> <row> <value>";
+                case "click":
+                case "link": return command + " <FormUID> <ItemUID> <ColUID> <row>";
                 default: return command + " <FormUID>";
             }
         }
@@ -203,9 +213,94 @@ namespace SAPbouiCOM
                 CloseForm(form);
         }
 
+        /// <summary>
+        /// A click on a cell of a grid or matrix: click, then item pressed; a check-box cell is ticked or unticked,
+        /// and a click on the row header (column RowsHeader) selects the row where the selection mode lets it.
+        /// </summary>
         internal static void ClickCell(Item item, string columnUid, int row)
         {
-            Raise(item.Form, item.UniqueID, BoEventTypes.et_CLICK, null, e => { e.ColUID = columnUid; e.Row = row; });
+            Action<ItemEvent> fill = e => { e.ColUID = columnUid; e.Row = row; };
+            var cell = new GridCell(item, columnUid, row);
+            if (!Raise(item.Form, item.UniqueID, BoEventTypes.et_CLICK, null, fill)) return;
+            Raise(item.Form, item.UniqueID, BoEventTypes.et_ITEM_PRESSED, () =>
+            {
+                if (columnUid == GridCell.RowHeader) cell.Select();
+                else if (cell.IsCheckBox && cell.Editable)
+                {
+                    cell.Value = cell.Value == cell.On ? cell.Off : cell.On;
+                    ChangeMode(item.Form, item);
+                }
+            }, fill);
+        }
+
+        /// <summary>Typing into a cell of a grid or matrix (validate).</summary>
+        internal static void TypeIntoCell(Item item, string columnUid, int row, string value)
+        {
+            var cell = new GridCell(item, columnUid, row);
+            if (columnUid == GridCell.RowHeader || cell.IsCheckBox || !cell.Editable) throw new ArgumentException("cell " + columnUid + " " + row + " takes no typed value");
+            Raise(item.Form, item.UniqueID, BoEventTypes.et_VALIDATE, () =>
+            {
+                cell.Value = value;
+                ChangeMode(item.Form, item);
+            }, e => { e.ColUID = columnUid; e.Row = row; e.ItemChanged = true; });
+        }
+
+        /// <summary>A click on a cell's link arrow (matrix link pressed); the stand-in opens no linked object after it.</summary>
+        internal static void PressLink(Item item, string columnUid, int row)
+        {
+            if (!new GridCell(item, columnUid, row).HasLink) throw new ArgumentException("column " + columnUid + " has no link arrow");
+            Raise(item.Form, item.UniqueID, BoEventTypes.et_MATRIX_LINK_PRESSED, null, e => { e.ColUID = columnUid; e.Row = row; });
+        }
+
+        /// <summary>A cell as the user sees it: in a grid (rows from 0, the value its data table holds) or in a matrix (rows from 1).</summary>
+        private sealed class GridCell
+        {
+            internal const string RowHeader = "RowsHeader";
+            private readonly Grid _grid;
+            private readonly GridColumn _gridColumn;
+            private readonly Matrix _matrix;
+            private readonly Column _column;
+            private readonly string _columnUid;
+            private readonly int _row;
+
+            internal GridCell(Item item, string columnUid, int row)
+            {
+                _grid = item.Specific as Grid;
+                _matrix = item.Specific as Matrix;
+                _columnUid = columnUid;
+                _row = row;
+                if (_grid == null && _matrix == null) throw new ArgumentException("item " + item.UniqueID + " is no grid or matrix");
+                if (_grid != null ? row < 0 || row >= _grid.Rows.Count : row < 1 || row > _matrix.RowCount) throw new ArgumentException("no row " + row + " in " + item.UniqueID);
+                if (columnUid == RowHeader) return;
+                if (_grid != null) _gridColumn = _grid.Columns.Item(columnUid);
+                else _column = _matrix.Columns.Item(columnUid);
+            }
+
+            internal bool IsCheckBox => _grid != null ? _gridColumn.Type == BoGridColumnType.gct_CheckBox : _column.Type == BoFormItemTypes.it_CHECK_BOX;
+            internal bool Editable => _gridColumn?.Editable ?? _column.Editable;
+            internal bool HasLink => _grid != null ? _gridColumn.LinkedObjectType != "" : _column.Type == BoFormItemTypes.it_LINKED_BUTTON;
+            internal string On => _column?.ValOn ?? "Y";
+            internal string Off => _column?.ValOff ?? "N";
+
+            internal string Value
+            {
+                get => _grid != null ? Db.Text(_grid.DataTable.GetValue(_columnUid, _row)) : _column.GetCell(_row);
+                set
+                {
+                    if (_grid != null) _grid.DataTable.SetValue(_columnUid, _row, value);
+                    else _column.SetCell(_row, value);
+                }
+            }
+
+            internal void Select()
+            {
+                if (_grid != null && _grid.SelectionMode != BoMatrixSelect.ms_None)
+                {
+                    _grid.Rows.SelectedRows.Clear();
+                    _grid.Rows.SelectedRows.Add(_row);
+                }
+                else if (_matrix != null && _matrix.SelectionMode != BoMatrixSelect.ms_None) _matrix.SelectRow(_row, true, false);
+            }
         }
 
         private static void ChangeMode(Form form, Item item)
@@ -261,11 +356,11 @@ namespace SAPbouiCOM
                 switch (item.Specific)
                 {
                     case Matrix m:
-                        shown = m.RowCount + " rows: " + string.Join(" | ", Enumerable.Range(1, m.RowCount).Select(r =>
+                        shown = m.RowCount + " rows: " + string.Join(" | ", Enumerable.Range(1, m.RowCount).Select(r => (m.IsRowSelected(r) ? "[selected] " : "") +
                             string.Join(", ", m.Columns.All.Select(c => c.UniqueID + "=" + c.Values[r - 1]))));
                         break;
                     case Grid g:
-                        shown = g.DataTable == null ? "no data" : g.DataTable.Rows.Count + " rows: " + string.Join(" | ", Enumerable.Range(0, g.DataTable.Rows.Count).Select(r =>
+                        shown = g.DataTable == null ? "no data" : g.DataTable.Rows.Count + " rows: " + string.Join(" | ", Enumerable.Range(0, g.DataTable.Rows.Count).Select(r => (g.Rows.IsSelected(r) ? "[selected] " : "") +
                             string.Join(", ", g.DataTable.Columns.List.Select(c => c.Name + "=" + Db.Text(g.DataTable.GetValue(c.Name, r))))));
                         break;
                     case CheckBox c: shown = (c.Checked ? "[x] " : "[ ] ") + c.Caption; break;
