@@ -18,5 +18,11 @@ namespace SBO.Tests.Support
         public static void Type(Form form, string itemUid, string value) => ((EditText)form.Items.Item(itemUid).Specific).Value = value;
 
         public static string Text(Form form, string itemUid) => ((EditText)form.Items.Item(itemUid).Specific).Value;
+
+        public static void TypeIntoCell(Form form, string itemUid, string columnUid, int row, string value) => Driver.TypeIntoCell(form.Items.Item(itemUid), columnUid, row, value);
+
+        public static void ClickCell(Form form, string itemUid, string columnUid, int row) => Driver.ClickCell(form.Items.Item(itemUid), columnUid, row);
+
+        public static void PressLink(Form form, string itemUid, string columnUid, int row) => Driver.PressLink(form.Items.Item(itemUid), columnUid, row);
     }
 }
