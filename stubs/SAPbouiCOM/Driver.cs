@@ -19,7 +19,8 @@ namespace SAPbouiCOM
     internal static class Driver
     {
         private static readonly object OutputLock = new object();
-        private static readonly AutoResetEvent MayRead = new AutoResetEvent(false);
+        // One release a line that may be read: the next action's, or a waiting message box's answer.
+        private static readonly SemaphoreSlim MayRead = new SemaphoreSlim(0);
         private static System.Windows.Forms.Control _uiThread;
         private static Thread _reader;
         private static volatile bool _endOfInput;
@@ -66,12 +67,12 @@ namespace SAPbouiCOM
         private static void ReadLoop()
         {
             // The first line is read once the message loop runs (or a message box waits before that).
-            Post(() => MayRead.Set());
+            Post(() => MayRead.Release());
             while (true)
             {
-                MayRead.WaitOne();
+                MayRead.Wait();
                 string line = Console.In.ReadLine();
-                BoxAnswer box = _box;
+                BoxAnswer box = Interlocked.Exchange(ref _box, null);
                 if (line == null)
                 {
                     _endOfInput = true;
@@ -88,7 +89,7 @@ namespace SAPbouiCOM
                 {
                     try { Execute(line.Trim()); }
                     catch (Exception ex) { Show("error: " + ex.Message); }
-                    finally { MayRead.Set(); }
+                    finally { MayRead.Release(); }
                 });
             }
         }
@@ -109,9 +110,8 @@ namespace SAPbouiCOM
             {
                 var box = new BoxAnswer();
                 _box = box;
-                MayRead.Set();
+                MayRead.Release();
                 box.Answered.WaitOne();
-                _box = null;
                 if (int.TryParse(box.Line?.Trim(), out int chosen) && chosen >= 1 && chosen <= 3 && !string.IsNullOrEmpty(buttons[chosen - 1]))
                     answer = chosen;
             }

@@ -13,7 +13,7 @@ using static SBO.Tests.Businesslogic.PriceTests;
 
 namespace SBO.Tests.UI
 {
-    /// <summary>The client user's jobs in grids: typing into cells, ticking, selecting rows and following cell links.</summary>
+    /// <summary>The client user's jobs in grids: typing into cells, ticking, selecting rows and following cell links; and typed answers to message boxes.</summary>
     [Collection(AddonCollection.Name)]
     public class DriverJobTests
     {
@@ -71,6 +71,25 @@ namespace SBO.Tests.UI
 
                 Assert.Contains("BOY_G1 grid: 1 rows: ", client.WaitFor("BOY_B2"));
                 Assert.Equal(second == "T14 export" ? "T14 import" : "T14 export", client.Sql("SELECT GROUP_CONCAT(U_BOY_COMPONAME) FROM [@BOY_SBO_SCALOG]"));
+            }
+        }
+
+        [Fact]
+        public void TheEventLogsMessageBoxFromAThreadOfItsOwnTakesTheAnswerAndTheNextLineIsAnAction()
+        {
+            // The event log's folder is opened by a program started on a thread of its own, which shows in a message box that there is none.
+            var folder = System.IO.Path.Combine(_addon.CompanyFolder, "eventlog");
+            System.IO.Directory.CreateDirectory(folder);
+            using (var client = new LicensedAddon(folder))
+            {
+                client.WaitFor("needs a restart of the client");
+                client.Type("1");
+                client.Type("menu SBO_" + LicensedAddon.ProductIdentifier + "_E");
+                client.WaitFor("message box: Cannot find the specified file");
+                // The answer and the next action are typed at once.
+                client.Type("1\nforms");
+
+                Assert.Contains("message box answered: 1", client.WaitFor("form 169 "));
             }
         }
 
