@@ -27,7 +27,6 @@ namespace SBO.Tests.AddonLogic
             var server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
             var folder = Path.Combine(_addon.CompanyFolder, "licensed");
-            Directory.CreateDirectory(folder);
             using (var client = new LicensedAddon(folder))
             {
                 // The first start waits for the restart message before it starts the check.

@@ -10,7 +10,7 @@ namespace SBO.Tests.Support
 {
     /// <summary>
     /// An add-on that checks its licence, started from its start in a process of its own (the test assembly is
-    /// its program) over the company database in the folder given; the test types the client user's actions and
+    /// its program) over the company database in the folder given (made if missing); the test types the client user's actions and
     /// reads what the client shows.
     /// </summary>
     public sealed class LicensedAddon : IDisposable
@@ -41,6 +41,7 @@ namespace SBO.Tests.Support
                 UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = folder
             };
             _companyFolder = companyFolder;
+            Directory.CreateDirectory(companyFolder);
             start.EnvironmentVariables["SBO_COMPANY_DIR"] = companyFolder;
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(companyFolder, "config");
             _process = Process.Start(start);

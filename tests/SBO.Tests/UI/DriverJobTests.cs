@@ -49,7 +49,6 @@ namespace SBO.Tests.UI
         {
             // An add-on with server components logs their check-ins: its own start, over a company of its own.
             var folder = System.IO.Path.Combine(_addon.CompanyFolder, "checkin");
-            System.IO.Directory.CreateDirectory(folder);
             using (var client = new LicensedAddon(folder))
             {
                 client.WaitFor("needs a restart of the client");
@@ -79,7 +78,6 @@ namespace SBO.Tests.UI
         {
             // The event log's folder is opened by a program started on a thread of its own, which shows in a message box that there is none.
             var folder = System.IO.Path.Combine(_addon.CompanyFolder, "eventlog");
-            System.IO.Directory.CreateDirectory(folder);
             using (var client = new LicensedAddon(folder))
             {
                 client.WaitFor("needs a restart of the client");
