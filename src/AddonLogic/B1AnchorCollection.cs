@@ -142,9 +142,16 @@ namespace SBO.AddonLogic
                     {
                         itemOther.Left = isHebrew ? itemLeft + (-originalItem.FormWidthDuringAdd + originalFormWidth) : itemLeft;
                     }
-                    else
+                    else if (formItemType == BoFormItemTypes.it_GRID
+                             || formItemType == BoFormItemTypes.it_MATRIX
+                             || formItemType == BoFormItemTypes.it_RECTANGLE)
                     {
                         itemOther.Left = itemLeft + diffWidth;
+                    }
+                    else
+                    {
+                        var rightBuffer = originalItem.FormWidthDuringAdd - itemLeft;
+                        itemOther.Left = formWidth - rightBuffer;
                     }
 
                     if (resizeHTop)
