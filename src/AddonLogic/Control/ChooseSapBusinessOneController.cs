@@ -37,7 +37,7 @@ namespace SBO.AddonLogic.Control
 		{
 			// Writes the same layout read above; the date needs the same format or reads will fail
 			// and return null.
-			File.WriteAllText(GetPath(), $"{model.ProcessId}|{model.ValidUntil.ToString(DateTimeFormat)}|{model.LastSelectedNumberOfMinutes}");
+			File.WriteAllText(GetPath(), $"{model.ProcessId}|{model.ValidUntil.ToString(DateTimeFormat, CultureInfo.InvariantCulture)}|{model.LastSelectedNumberOfMinutes}");
 		}
 
 		private static string GetPath()
