@@ -137,9 +137,9 @@ namespace SBO.AddonLogic.Control
                             FeatureFlag flag;
                             if (line.Contains(":"))
                             {
-                                // Empty parts are dropped, so "ID:" gives a single part and
-                                // parts[1] throws; text after a second colon is lost.
-                                var parts = line.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                                // Split at the first colon only, so "ID:" gives an empty value and
+                                // later colons stay in the value.
+                                var parts = line.Split(new[] { ':' }, 2);
                                 // Only the ID is trimmed; the value keeps its spaces.
                                 flag = new FeatureFlag(parts[0].Trim().ToUpperInvariant(), parts[1]);
                             }
