@@ -117,9 +117,9 @@ namespace SBO.AddonLogic.Control
                     // Every Replace is preceded by ToUpperInvariant, so the whole override text
                     // and every substituted folder path come out upper-cased. Placeholders
                     // therefore match in any case, and the result relies on Windows paths being
-                    // case-insensitive. Surrounding whitespace and line breaks in the file are not
+                    // case-insensitive. Surrounding whitespace and line breaks in the file are
                     // trimmed.
-                    path = sr.ReadToEnd().ToUpperInvariant().Replace(
+                    path = sr.ReadToEnd().Trim().ToUpperInvariant().Replace(
                             "<COMMONAPPLICATIONDATA>",
                             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData))
                         .ToUpperInvariant().Replace(
