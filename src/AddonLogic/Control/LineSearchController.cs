@@ -361,10 +361,9 @@ namespace SBO.AddonLogic.Control
                 {
                     foreach (LineSearchExcludeParameters column in model.ExcludeColumns)
                     {
-                        // The exclude value is compared as the matrix returns it, without
-                        // lowercasing, while the XML path lowercases it. Exclude lists therefore
-                        // have to suit whichever path runs.
-                        string value = matrix.Columns[column.ColumnUid].GetValueAsString(searchPosition);
+                        // The exclude value is lowercased before comparing, as on the grid and XML
+                        // paths, so exclude lists hold lowercase text whichever path runs.
+                        string value = matrix.Columns[column.ColumnUid].GetValueAsString(searchPosition).ToLowerInvariant();
 
                         if (column.Excludevalues.Contains(value))
                         {
