@@ -53,6 +53,7 @@ namespace SBO.AddonLogic.Control
                 }
 
                 //server type changed so we need update cache
+                _cachedConfigurations?.Remove(LastRequestedQueryCache);
                 DataLayerHelper.GetBestPossibleDataLayerInstance().UserTable.RemoveRecord(LastRequestedQueryCache);
                 return false;
             }
