@@ -105,7 +105,7 @@ namespace SBO.AddonLogic.Control
             {
                 lock (_lockObject)
                 {
-                    _caches.Add(query);
+                    _caches = new List<FileQueryCacheHana>(_caches) { query };
                     SaveCaches();
                 }
             }
@@ -136,7 +136,7 @@ namespace SBO.AddonLogic.Control
             {
                 lock (_lockObject)
                 {
-                    GetQueryCache().RemoveAll(x => x.Version < currentVersion);
+                    _caches = GetQueryCache().Where(x => x.Version >= currentVersion).ToList();
                     SaveCaches();
                 }
             }
