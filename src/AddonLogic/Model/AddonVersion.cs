@@ -34,9 +34,14 @@ namespace SBO.AddonLogic.Model
         /// </summary>
         public Version Version
         {
-            // Throws ArgumentOutOfRangeException if any stored part is negative, for example a
-            // record read with unset parts.
-            get { return new Version(VersionMajor, VersionMinor, VersionBuild, VersionRevision); }
+            // Throws ArgumentOutOfRangeException if the major or minor part is negative; a negative
+            // build or revision is read as a missing part.
+            get
+            {
+                if (VersionBuild < 0) return new Version(VersionMajor, VersionMinor);
+                if (VersionRevision < 0) return new Version(VersionMajor, VersionMinor, VersionBuild);
+                return new Version(VersionMajor, VersionMinor, VersionBuild, VersionRevision);
+            }
             set
             {
                 VersionMajor = value.Major;
