@@ -73,9 +73,9 @@ namespace SBO.AddonLogic
                 var form = ModuleForms.FirstOrDefault(x => x.UniqueId == uniqueId);
                 if (form != null)
                 {
-                    // Convert.ChangeType needs T to be the form's type or a type it converts to; a
-                    // mismatch throws instead of returning default.
-                    return (T)Convert.ChangeType(form.Form, typeof(T));
+                    // T may be the form's type, a base type or interface of it, or a type it
+                    // converts to; a mismatch throws instead of returning default.
+                    return form.Form is T ? (T)(object)form.Form : (T)Convert.ChangeType(form.Form, typeof(T));
                 }
                 // An unknown unique id yields default(T), which is null for form classes.
                 return default(T);
@@ -89,7 +89,7 @@ namespace SBO.AddonLogic
                 var form = ModuleForms.FirstOrDefault(x => x.UniqueId == uniqueId && x.FormType == formType);
                 if (form != null)
                 {
-                    return (T)Convert.ChangeType(form.Form, typeof(T));
+                    return form.Form is T ? (T)(object)form.Form : (T)Convert.ChangeType(form.Form, typeof(T));
                 }
 
                 return default(T);
