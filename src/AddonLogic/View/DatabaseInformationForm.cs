@@ -48,6 +48,7 @@ namespace SBO.AddonLogic.View
             else
             {
                 radioButtonWindowsAuthentication.Checked = false;
+                radioButtonUsenameAndPassword.Checked = true;
                 SwitchToUsernameAndPassword();
             }
         }
