@@ -290,6 +290,7 @@ namespace SBO.AddonLogic.View
             {
                 CloseSelf();
                 Addon.ShowError(e);
+                return;
             }
 
             // This message loop runs on the thread for the life of the control. Exceptions from
@@ -297,12 +298,12 @@ namespace SBO.AddonLogic.View
             try
             {
                 Application.ThreadException += ApplicationThreadException;
-                var applicationContext = new ApplicationContext();
+                _applicationContext = new ApplicationContext();
 
                 // Set just before the loop starts, so WndProc only refreshes on paint once the
                 // form is fully set up.
                 _formIsLoaded = true;
-                Application.Run(applicationContext);
+                Application.Run(_applicationContext);
             }
             catch (Exception e)
             {
@@ -331,6 +332,7 @@ namespace SBO.AddonLogic.View
         }
 
         private bool _formIsLoaded;
+        private ApplicationContext _applicationContext;
         private const int WM_PAINT = 15;
 
         //Override the message-processing handler
@@ -419,6 +421,10 @@ namespace SBO.AddonLogic.View
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                _applicationContext?.ExitThread();
             }
             base.Dispose(disposing);
         }
