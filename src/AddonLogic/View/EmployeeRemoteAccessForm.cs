@@ -79,10 +79,10 @@ namespace SBO.AddonLogic.View
                 {
                     parentForm.Freeze();
                     // Reloads the employee on the parent by searching on item "33" with the saved
-                    // id and pressing "2", so the parent shows the updated data.
+                    // id and pressing "1", so the parent shows the updated data.
                     parentForm.SwitchToFind();
                     parentForm.EditTexts["33"].ValueAsInteger = employeeId;
-                    parentForm.Buttons["2"].Click();
+                    parentForm.Buttons["1"].Click();
                     parentForm.UnFreeze();
                 }
                     
