@@ -1152,6 +1152,9 @@ namespace SBO.AddonLogic.View
                 chooseFormListTable.SetValue(DataTable.ChooseFromLists.Columns.IsSystem, rowCounter, lst.IsSystem);
                 // The conditions are shown as their XML text.
                 chooseFormListTable.SetValue(DataTable.ChooseFromLists.Columns.Condition, rowCounter, lst.GetConditions().GetAsXml());
+                string openedBy;
+                usedBy.TryGetValue(lst.UniqueID, out openedBy);
+                chooseFormListTable.SetValue(DataTable.ChooseFromLists.Columns.OpenedBy, rowCounter, openedBy ?? string.Empty);
 
                 rowCounter++;
             }
