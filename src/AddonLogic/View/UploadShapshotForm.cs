@@ -106,6 +106,16 @@ namespace SBO.AddonLogic.View
 
 					try
 					{
+						client.MakeDirectory(Addon.CurrentInstallationId + "");
+					}
+					catch (Exception ex)
+					{
+						Log.WriteDefaultLogEntry("Error creating ftp folder " + ex + " | " + Addon.CurrentInstallationId);
+						//Folder could not be created (perhaps it alredy exits)
+					}
+
+					try
+					{
 						client.MakeDirectory(targetFolder);
 					}
 					catch (Exception ex)
