@@ -148,7 +148,7 @@ namespace SBO
                         break;
                     case B1ValueType.Time:
                         B1Time time = ((B1Time)map.PropertyInfo.GetValue(@object, null));
-                        valueAsString = time.Hour + time.Minute.ToString();
+                        valueAsString = time.Hour + time.Minute.ToString("00", CultureInfo.InvariantCulture);
                         break;
                     case B1ValueType.Boolean:
                         valueAsString = ((bool)map.PropertyInfo.GetValue(@object, null)) ? "Y" : "N";
@@ -192,6 +192,9 @@ namespace SBO
                             valueAsString = nullableDouble.Value.ToString(CultureInfo.InvariantCulture);
                         }
 
+                        break;
+                    case B1ValueType.Text:
+                        valueAsString = ((string) map.PropertyInfo.GetValue(@object, null)) ?? string.Empty;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("map");
@@ -355,6 +358,8 @@ namespace SBO
                 Type typeOfLineObject = subTableMap.PropertyInfo.PropertyType.GetGenericArguments()[0];
                 List<ObjectGeneratorHelper.PropertyMap> propertyMap
                     = ObjectGeneratorHelper.GetB1PropertyIdentiferMap(typeOfLineObject);
+                List<ObjectGeneratorHelper.SubObjectMap> lineSubObjectMaps
+                    = ObjectGeneratorHelper.GetB1PropertySubObjectMap(typeOfLineObject);
 
                 foreach (XmlNode linesObject in childNode.ChildNodes)
                 {
@@ -368,6 +373,26 @@ namespace SBO
                         {
                             this.SetPropertyValueOnObject(objectFieldEntries.InnerText,
                                 lineObjectToPutValuesOn, map);
+                            continue;
+                        }
+
+                        foreach (var objectMap in lineSubObjectMaps)
+                        {
+                            var subMap = ObjectGeneratorHelper.GetB1PropertyIdentiferMap(
+                                    objectMap.PropertyInfo.PropertyType, default(B1PropertyIdentifierType), false)
+                                .FirstOrDefault(x => x.PropertyIdentifier.Uid == objectFieldEntries.Name);
+                            if (subMap == null)
+                            {
+                                continue;
+                            }
+
+                            IB1Object subObject = (IB1Object)objectMap.PropertyInfo.GetValue(lineObjectToPutValuesOn, null);
+                            if (subObject == null)
+                            {
+                                subObject = (IB1Object)Activator.CreateInstance(objectMap.PropertyInfo.PropertyType);
+                                objectMap.PropertyInfo.SetValue(lineObjectToPutValuesOn, subObject, null);
+                            }
+                            this.SetPropertyValueOnObject(objectFieldEntries.InnerText, subObject, subMap);
                         }
                     }
 
