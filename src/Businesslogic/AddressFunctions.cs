@@ -223,9 +223,8 @@ namespace SBO.Businesslogic
             // Find corresponding long versions
             string countryLong = instance.GetValueAsString("SELECT Name FROM OCRY WHERE Code = '" + country?.Replace("'", "''") + "'");
 
-            // The state is always taken from the business partner's bill-to state, not from the
-            // address being formatted.
-            string stateLong = instance.GetValueAsString("SELECT Name FROM OCST WHERE Code = '" + bp.BillToState?.Replace("'", "''") + "' AND Country = '" + country?.Replace("'", "''") + "'");
+            // The state is taken from the address being formatted.
+            string stateLong = instance.GetValueAsString("SELECT Name FROM OCST WHERE Code = '" + address.StateCode?.Replace("'", "''") + "' AND Country = '" + country?.Replace("'", "''") + "'");
             
             // Get current address format
             string format = GetFormatByBusinessPartner(bp.CardCode);
@@ -281,9 +280,8 @@ namespace SBO.Businesslogic
             format = format.Replace("$5", address.StateCode);
 
             // $6 = country
-            format = format.Replace("$6[P]", ToFirstCase(country));
-            // Guarded because the country can be null; ToFirstCase is called above without this
-            // check.
+            format = format.Replace("$6[P]", ToFirstCase(country ?? string.Empty));
+            // Guarded because the country can be null.
             if (country != null)
             {
                 format = format.Replace("$6[U]", country.ToUpperInvariant());
