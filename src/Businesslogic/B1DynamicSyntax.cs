@@ -434,9 +434,9 @@ namespace SBO.Businesslogic
                 // in a single step.
                 if (Regex.IsMatch(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    // This Match call has no IgnoreCase, unlike the IsMatch above, so a keyword in
-                    // lower case passes the check but yields an empty item UID.
-                    string itemUid = Regex.Match(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]").Groups[1].ToString();
+                    // This Match call ignores case like the IsMatch above, so a keyword in
+                    // lower case yields the same item UID.
+                    string itemUid = Regex.Match(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString();
                     int result = 0;
 
                     if (eventForm != null)
@@ -469,7 +469,7 @@ namespace SBO.Businesslogic
                 {
                     // Parameters are "itemUid" or "itemUid|row". Empty parts are removed, so
                     // "grid||3" is read as item "grid" and row "3".
-                    var parameters = Regex.Match(input, @"\$\[IS_ROW_SELECTED\((.*)\)\]").Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                    var parameters = Regex.Match(input, @"\$\[IS_ROW_SELECTED\((.*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
                     string itemUid = parameters[0];
 
@@ -526,7 +526,7 @@ namespace SBO.Businesslogic
                 // other characters leaves the keyword unchanged.
                 if (Regex.IsMatch(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    var parameters = Regex.Match(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]").Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                    var parameters = Regex.Match(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
                     // Check parameter count also for exact two
                     if (parameters.Length != 2)
@@ -566,7 +566,7 @@ namespace SBO.Businesslogic
             {
                 if (Regex.IsMatch(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
-                    var parameters = Regex.Match(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]").Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                    var parameters = Regex.Match(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
                     // Check parameter count also for exact two
                     if (parameters.Length != 2)
@@ -864,7 +864,7 @@ namespace SBO.Businesslogic
                 var startOfNextMonth = startOfMonth.AddMonths(1);
                 // Taken from the next month's first day, because adding a month to endOfMonth
                 // would give the wrong end, e.g. 30 Apr + 1 month gives 30 May.
-                var endOfNextMonth = endOfMonth.AddMonths(1);
+                var endOfNextMonth = startOfNextMonth.AddMonths(1).AddDays(-1);
                 // The week starts on the current culture's first day, so week keywords depend on
                 // the client's regional settings.
                 var startOfWeek = today.StartOfWeek(CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek);
