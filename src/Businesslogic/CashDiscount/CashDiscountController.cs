@@ -33,6 +33,7 @@ namespace SBO.Businesslogic.CashDiscount
             // such groups never appear in the result.
             sb.AppendFormat(@" JOIN CDC1 T2 ON T1.DiscCode = T2.CdcCode ");
             sb.AppendFormat(@" JOIN OCDC T3 ON T2.CdcCode = T3.Code ");
+            sb.AppendFormat(@" ORDER BY T1.GroupNum, T2.NumOfDays, T2.[Month], T2.[Day] ");
 
             var returnValue = new List<CashDiscount>();
             using (var rs = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sb.ToString()))
