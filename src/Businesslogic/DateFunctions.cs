@@ -26,14 +26,20 @@ namespace SBO.Businesslogic
             // January of next year, so a past week number resolves to that week in the coming
             // year.
             DateTime result = GetIso8601WeekFromDateTime(DateTime.Now) > week ? new DateTime(DateTime.Now.Year + 1, 1, 1) : new DateTime(DateTime.Now.Year, 1, 1);
+            // Step to the Monday of week 1, the week that holds 4 January.
+            result = result.AddDays(3);
+            while (result.DayOfWeek != DayOfWeek.Monday)
+            {
+                result = result.AddDays(-1);
+            }
             bool weekFound = false;
-            // The loop returns the first date whose ISO week matches, and it never ends for a week
+            // The loop returns the first Monday whose ISO week matches, and it never ends for a week
             // number that no date in the search range reaches, such as 0 or above 53.
             while (!weekFound)
             {
-                // Starting on 1 January, the first match can be a day after Monday, for example 1
-                // January falling on a Thursday in week 1.
-                if (GetIso8601WeekFromDateTime(result) == week)
+                // Only Mondays are accepted, so the result is always the first day of the ISO
+                // week.
+                if (GetIso8601WeekFromDateTime(result) == week && result.DayOfWeek == DayOfWeek.Monday)
                 {
                     weekFound = true;
                 }
