@@ -738,8 +738,8 @@ namespace SBO.Businesslogic.DocumentsHandler.Control
                 if (!string.IsNullOrEmpty(rd.TaxCode))
                     oLines.TaxCode = rd.TaxCode;
 
-                if (!string.IsNullOrEmpty(rd.WtLiable))
-                    oLines.TaxLiable = rd.WtLiable == "Y" ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
+                if (!string.IsNullOrEmpty(rd.TaxStatus))
+                    oLines.TaxLiable = rd.TaxStatus == "Y" ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
 
                 if (!string.IsNullOrEmpty(rd.TaxOnly))
                     oLines.TaxOnly = rd.TaxOnly == "Y" ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
