@@ -529,7 +529,7 @@ namespace SBO.Businesslogic
                             value = boCb.Checked ? "Y" : "N";
                             break;
                         case DynamicItemDataFormatType.Number:
-                            value = Convert.ToInt32(boCb.ValOn);
+                            value = boCb.Checked ? 1 : 0;
                             break;
                         case DynamicItemDataFormatType.Date:
                         case DynamicItemDataFormatType.Currency:
@@ -966,7 +966,7 @@ namespace SBO.Businesslogic
                 }
             }
 
-            return currCy;
+            return found ? currCy : string.Empty;
         }
 
         /// <summary>
