@@ -41,11 +41,11 @@ namespace SBO.Businesslogic
                 .Where(x => (!string.IsNullOrWhiteSpace(x.Currency) && x.Currency != _localCurrency && currenciesInSystem.Contains(x.Currency)) && (x.Date != DateTime.MinValue)).Distinct()
                 .ToList();
 
-            // With nothing left to check, no query is run, and the invalid currencies and dates
-            // found above are not returned.
+            // With nothing left to check, no query is run, and only the invalid currencies and
+            // dates found above are returned.
             if (validEntries.Count == 0)
             {
-                return new MissingRatesResult(new List<CurrencyRateCheckEntry>(), new List<string>(), new List<DateTime>());
+                return new MissingRatesResult(new List<CurrencyRateCheckEntry>(), invalidCurrencies, invalidDates);
             }
 
             // Only the date part is compared, which matches the rate dates read back from ORTT.
