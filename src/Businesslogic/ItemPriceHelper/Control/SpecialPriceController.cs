@@ -26,8 +26,8 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
         }
 
         /// <summary>
-        /// The order matters because each step reads the cache filled by the one before it. Add
-        /// throws on duplicate keys, so calling this twice without ClearCache fails.
+        /// The order matters because each step reads the cache filled by the one before it. Rows
+        /// read again overwrite their entries, so this can be called twice without ClearCache.
         /// </summary>
         public static void FillCache()
         {
@@ -41,7 +41,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
             if (_cachedSpecialPrices == null)
             {
                 // The dictionary is only created when absent, so entries added earlier by single
-                // lookups stay and can make Add throw on a duplicate key.
+                // lookups stay and are overwritten by the rows read here.
                 _cachedSpecialPrices = new Dictionary<string, SpecialPrice>();
             }
 
@@ -76,7 +76,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
                     }
 
                     var specialPrice = new SpecialPrice(cardCode, pricelist, discount, price, priceBeforeDiscount, currency, autoUpdates, expand);
-                    _cachedSpecialPrices.Add(key, specialPrice);
+                    _cachedSpecialPrices[key] = specialPrice;
                 }
             }
 
@@ -147,7 +147,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
                     }
 
                     var specialPrice = new SpecialPricePeriodDiscount(cardCode, pricelist, discount, priceWithDiscount, priceBeforeDiscount, currency, autoUpdates, expand, lineNumber);
-                    _cachedSpecialPricePeriodDiscount.Add(key, specialPrice);
+                    _cachedSpecialPricePeriodDiscount[key] = specialPrice;
                 }
             }
 
@@ -195,7 +195,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
                     var key = parent.BpCardCode + "|" + itemCode + "|" + parent.LineNum + "|" + amount;
 
                     var specialPriceVolumenDiscount = new SpecialPriceVolumenDiscount(discount, priceAfterDiscount);
-                    _cachedSpecialPriceVolumenDiscount.Add(key, specialPriceVolumenDiscount);
+                    _cachedSpecialPriceVolumenDiscount[key] = specialPriceVolumenDiscount;
                 }
             }
 
