@@ -174,19 +174,19 @@ namespace SBO.Businesslogic
                 }
                 else if (validFrom == DateTime.MinValue)
                 {
-                    // With only validTo set, the record is already inactive on the validTo day
-                    // itself (validTo <= date). This differs from the frozen and two-date cases,
+                    // With only validTo set, the record is inactive after the validTo day
+                    // (validTo < date). This matches the frozen and two-date cases,
                     // where end dates count as inside the range.
-                    if (validTo <= dateToCheck)
+                    if (validTo < dateToCheck)
                     {
                         validFlag = false;
                     }
                 }
                 else if (validTo == DateTime.MinValue)
                 {
-                    // With only validFrom set, the record is inactive on the validFrom day itself
-                    // (validFrom >= date).
-                    if (validFrom >= dateToCheck)
+                    // With only validFrom set, the record is inactive before the validFrom day
+                    // (validFrom > date).
+                    if (validFrom > dateToCheck)
                     {
                         validFlag = false;
                     }
