@@ -369,9 +369,9 @@ namespace SBO.DI
       {
          lock (this)
          {
-             // After MoveLast the counter equals RecordCount, so EoF reports true even though the
-             // COM cursor is on the last row.
-             _counter = RecordCount;
+             // After MoveLast the counter points at the last row, so EoF stays false while the
+             // COM cursor is on the last row. On an empty result the counter stays 0.
+             _counter = Math.Max(RecordCount - 1, 0);
              this._innerRecordset.MoveLast();
          }
       }
