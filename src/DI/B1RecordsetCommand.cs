@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.DataAccess.DI;
@@ -20,6 +21,7 @@ namespace SBO.DI
     {
         private QueryParsingOptions _options;
         private IHanaQueryCacheController _hanaQueryCacheController;
+        private QueryParsingOptions? _sourceOptions;
 
         public StringBuilder Sql
         {
@@ -87,10 +89,12 @@ namespace SBO.DI
 
             if (AddonLogic.Addon.IsHanaConnection)
             {
+                if (_sourceOptions == null) _sourceOptions = _options;
+                _options = _sourceOptions.Value;
                 var sql = GetSqlToExecuteAsHana();
                 // The text is already HANA SQL with the values put in, so parsing is turned off to
-                // keep the recordset from converting it a second time. This changes the options of
-                // this instance for all later calls.
+                // keep the recordset from converting it a second time. The options given at
+                // construction are still used for the translation on later calls.
                 _options = QueryParsingOptions.NoParsing;
                 return sql;
             }
@@ -192,6 +196,7 @@ namespace SBO.DI
 
             // Replace whole strings at first to avoid errors when one params is contained as part of another param
             // I.e. #1 could be replaced and then would appear in "#103" for example
+            var replacements = new Dictionary<string, string>();
             foreach (var parameter in Parameters.OrderByDescending(x => x.ParameterName.Length))
             {
                 // Replacement is plain text substitution, so each name is replaced wherever it
@@ -201,6 +206,7 @@ namespace SBO.DI
                 // Names built by B1RecordsetCommandParameter already start with "@"; this handles
                 // names set some other way.
                 if(!paramName.StartsWith("@")) paramName = "@" + paramName;
+                if (replacements.ContainsKey(paramName)) continue;
 
                 switch (parameter.ParameterType)
                 {
@@ -208,32 +214,35 @@ namespace SBO.DI
                         // ToString is called on the value, so a null string value throws
                         // NullReferenceException here. On the SQL Server path the cast gives null
                         // and the Replace call on it throws instead.
-                        result = result.Replace(paramName, "N'" + parameter.ParameterValue.ToString().Replace("'", "''") + "'");
+                        replacements[paramName] = "N'" + parameter.ParameterValue.ToString().Replace("'", "''") + "'";
 
                         break;
                     case B1RecordsetCommandParameterType.Integer:
                         var intParametervalue = (int)parameter.ParameterValue;
-                        result = result.Replace(paramName, intParametervalue.ToString(CultureInfo.InvariantCulture));
+                        replacements[paramName] = intParametervalue.ToString(CultureInfo.InvariantCulture);
 
                         break;
                     case B1RecordsetCommandParameterType.Double:
                         var doubleValue = (double)parameter.ParameterValue;
-                        result = result.Replace(paramName,doubleValue.ToString(CultureInfo.InvariantCulture));
+                        replacements[paramName] = doubleValue.ToString(CultureInfo.InvariantCulture);
 
                         break;
                     case B1RecordsetCommandParameterType.Decimal:
                         var decimalValue = (decimal)parameter.ParameterValue;
-                        result = result.Replace(paramName, decimalValue.ToString(CultureInfo.InvariantCulture));
+                        replacements[paramName] = decimalValue.ToString(CultureInfo.InvariantCulture);
                         break;
                     case B1RecordsetCommandParameterType.DateTime:
                         DateTime dateTimeValue = (DateTime)parameter.ParameterValue;
-                        result = result.Replace(paramName, "'" + dateTimeValue.ToString("yyyyMMdd") + "'");
+                        replacements[paramName] = "'" + dateTimeValue.ToString("yyyyMMdd") + "'";
 
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("parameterType");
                 }
             }
+
+            if (replacements.Count > 0)
+                result = Regex.Replace(result, string.Join("|", replacements.Keys.OrderByDescending(k => k.Length).Select(Regex.Escape).ToArray()), m => replacements[m.Value]);
 
             return new StringBuilder(result);
         }
