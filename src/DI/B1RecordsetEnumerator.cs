@@ -30,6 +30,7 @@ namespace SBO.DI
         {
             // Each call reads RecordCount afresh, so rows added to the recordset after this call
             // are not seen by the returned enumerator.
+            _recordset.MoveFirst();
             return new B1RecordsetEnumerator(_recordset);
         }
 
