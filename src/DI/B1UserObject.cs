@@ -808,7 +808,7 @@ namespace SBO.DI
                         object nullValue = map.PropertyInfo.GetValue(@object, null);
                         if (identifier.DoNotSetIfThisValue == null || nullValue != (object)identifier.DoNotSetIfThisValue)
                         {
-                            udo[fieldUid].ValueAsString = nullValue.ToString();
+                            udo[fieldUid].ValueAsString = Convert.ToString(nullValue);
                         }
 
                         break;
