@@ -449,10 +449,9 @@ namespace SBO.DI
                     sb.AppendFormat(" SET @NewCode = (SELECT MAX(CAST(Code AS INT))+1 as nextcode FROM [@{0}] WHERE ISNUMERIC(Code)=1)", this.InnerUserTable.TableName);
                     sb.AppendFormat(" DECLARE @NewName INT");
                     sb.AppendFormat(" SET @NewName = (SELECT MAX(CAST(Name AS INT))+1 as nextcode FROM [@{0}] WHERE ISNUMERIC(Name)=1)", this.InnerUserTable.TableName);
-                    // If either MAX is NULL, this comparison is not true and the ELSE branch
-                    // returns @NewName. That means a table with numeric codes but no numeric names
-                    // yields NULL, not @NewCode.
-                    sb.AppendFormat(" IF(@NewCode > @NewName)");
+                    // If @NewName is NULL, @NewCode is returned. If only @NewCode is NULL, the
+                    // comparison is not true and the ELSE branch returns @NewName.
+                    sb.AppendFormat(" IF(@NewName IS NULL OR @NewCode > @NewName)");
                     sb.AppendFormat(" BEGIN");
                     sb.AppendFormat(" \tSELECT @NewCode");
                     sb.AppendFormat(" END");
