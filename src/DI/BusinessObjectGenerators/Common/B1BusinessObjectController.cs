@@ -52,6 +52,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
 
                     case B1ValueType.Integer:
+                    case B1ValueType.NullableInteger:
                     case B1ValueType.Numeric:
                         {
                             // When the read returns null, nothing is written and the field keeps
@@ -69,6 +70,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
 
                     case B1ValueType.Double:
+                    case B1ValueType.NullableDouble:
                         {
                             // ReSharper disable once PossibleInvalidOperationException
                             var doubleValue = map.ValueType == B1ValueType.NullableDouble ? GetValueAsNullableDouble(map, businessObject) : GetValueAsDouble(map, businessObject);
@@ -84,6 +86,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
 
                     case B1ValueType.Decimal:
+                    case B1ValueType.NullableDecimal:
                         {
                             // ReSharper disable once PossibleInvalidOperationException
                             var decimalValue = map.ValueType == B1ValueType.NullableDecimal ? GetValueAsNullableDecimal(map, businessObject) : GetValueAsDecimal(map, businessObject);
@@ -98,6 +101,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
 
                     case B1ValueType.DateTime:
+                    case B1ValueType.NullableDateTime:
                         {
                             // ReSharper disable once PossibleInvalidOperationException
                             var dateTimeValue = map.ValueType == B1ValueType.NullableDateTime ? GetValueAsNullableDateTime(map, businessObject) : GetValueAsDateTime(map, businessObject);
@@ -120,6 +124,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
 
                     case B1ValueType.YesNo:
+                    case B1ValueType.Boolean:
+                    case B1ValueType.NullableBoolean:
                         {
                             // ReSharper disable once InconsistentNaming
                             var boolValue = map.ValueType == B1ValueType.NullableBoolean ? GetValueAsNullableBoolean(map, businessObject) : GetValueAsBoolean(map, businessObject); ;
@@ -226,6 +232,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                             switch (mapType)
                             {
                                 case B1ValueType.DateTime:
+                                case B1ValueType.NullableDateTime:
                                     {
                                         var dateTimeValue = mapType == B1ValueType.NullableDateTime ? GetValueAsNullableDateTime(map, businessObject) : GetValueAsDateTime(map, businessObject);
                                         if (dateTimeValue != null)
@@ -264,6 +271,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                                     value = GetValueAsString(map, businessObject).ToUpperInvariant() == "Y" ? 1 : 0;
                                     break;
                                 case B1ValueType.YesNo:
+                                case B1ValueType.Boolean:
                                     value = GetValueAsBoolean(map, businessObject) ? 1 : 0;
                                     break;
                                 case B1ValueType.Integer:
@@ -593,14 +601,14 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                             switch (mapType)
                             {
                                 case B1ValueType.String:
-                                    // "L" and "C" both give 2. Everything else gives 0, so the
-                                    // value 1 is never produced from a letter and can only be
-                                    // reached through a numeric source.
+                                    // "L" gives 2 and "C" gives 1. Everything else gives 0.
                                     switch (GetValueAsString(map, businessObject).ToUpperInvariant())
                                     {
                                         case "L":
-                                        case "C":
                                             value = 2;
+                                            break;
+                                        case "C":
+                                            value = 1;
                                             break;
                                         default: // T A P
                                             value = 0;
@@ -751,9 +759,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         private static decimal GetValueAsDecimal(IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject)
         {
-            // The source property must be a double. Its value is read as double and then
-            // converted, so a property declared as decimal throws in GetValueAsDouble.
-            return Convert.ToDecimal(GetValueAsDouble(map, businessObject), CultureInfo.InvariantCulture);
+            // The source property may be a decimal or a double. Its value is converted to decimal.
+            return Convert.ToDecimal(map.PropertyInfo.GetValue(businessObject, null), CultureInfo.InvariantCulture);
         }
 
         internal static double? GetValueAsNullableDouble(IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject)
