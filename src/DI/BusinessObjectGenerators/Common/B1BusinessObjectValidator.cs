@@ -55,7 +55,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         private void BackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            var result = (IEnumerable<BusinessObjectValidationError>)e.Result;
+            var result = e.Error == null ? (IEnumerable<BusinessObjectValidationError>)e.Result : null;
             DoRunAsyncCompleted(new ValidationCompletedEventArgs(result));
         }
 
