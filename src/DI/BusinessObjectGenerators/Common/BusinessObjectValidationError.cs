@@ -36,9 +36,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
         public string TargetProperty { get; set; }
         public override string ToString()
         {
-            // Message is used as a format string, so braces inside the stored values throw
-            // FormatException.
-            return string.Format(Message);
+            // Message is returned as is, so braces inside the stored values are kept.
+            return Message;
         }
     }
 }
