@@ -13,6 +13,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
     {
         private static List<string> _cachedCardCodes;
         private static List<string> _cachedItemCodes;
+        private static CardCodeFilter _cachedCardCodeFilter;
+        private static ItemCodeFilter _cachedItemCodeFilter;
         private static Dictionary<string, List<string>> _dynamicValidationCache;
 
         internal static void ValidateCardCodeExist(string sourceLocationDetails, IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject, CardCodeFilter cardCodeFilter, ref List<BusinessObjectValidationError> result)
@@ -22,9 +24,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             // An empty code is not checked, so optional references pass.
             if (string.IsNullOrEmpty(valueAsString)){ return; }
             
-            // The list is cached on the first call with whatever filter that call used; later
-            // calls with a different filter still use the first list until RefreshCache.
-            if (_cachedCardCodes == null)
+            // The list is cached with the filter that loaded it; a call with a different filter
+            // reloads it.
+            if (_cachedCardCodes == null || _cachedCardCodeFilter != cardCodeFilter)
             {
                 var sqlQuery = "SELECT CardCode FROM OCRD WHERE 1=1 ";
                 switch (cardCodeFilter)
@@ -71,6 +73,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                 // One query loads all codes into memory, and each later check is a linear
                 // List.Contains.
                 _cachedCardCodes = DataLayerHelper.GetBestPossibleDataLayerInstance().GetListOfStrings(sqlQuery).Select(x => x.ToUpperInvariant()).ToList();
+                _cachedCardCodeFilter = cardCodeFilter;
             }
 
             if (_cachedCardCodes.Contains(valueAsString) == false)
@@ -92,12 +95,12 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         internal static void ValidateItemCodeExist(string sourceLocationDetails, IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject, ItemCodeFilter itemCodeFilter, ref List<BusinessObjectValidationError> result)
         {
-            // Same rules as the card code check: ignores case, skips empty values, and the first
-            // filter used stays cached.
+            // Same rules as the card code check: ignores case, skips empty values, and the list
+            // is reloaded when the filter changes.
             var valueAsString = B1BusinessObjectController.GetValueAsString(map, businessObject).ToUpperInvariant();
             if (string.IsNullOrEmpty(valueAsString)) { return; }
             
-            if (_cachedItemCodes == null)
+            if (_cachedItemCodes == null || _cachedItemCodeFilter != itemCodeFilter)
             {
                 var sqlQuery = "SELECT ItemCode FROM OITM WHERE 1=1 ";
                 switch (itemCodeFilter)
@@ -127,6 +130,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         }
                 }
                 _cachedItemCodes = DataLayerHelper.GetBestPossibleDataLayerInstance().GetListOfStrings(sqlQuery).Select(x => x.ToUpperInvariant()).ToList();
+                _cachedItemCodeFilter = itemCodeFilter;
             }
             if (_cachedItemCodes.Contains(valueAsString) == false)
             {
@@ -177,11 +181,11 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             
 
             var linkedTable = map.B1BusinessObjectPropertyInformation.LinkedTable;
-            // The cache key is the table name only, so two maps on the same table but on different
-            // fields share the first field's list.
-            if ((_dynamicValidationCache == null) || (_dynamicValidationCache.ContainsKey(linkedTable) == false))
+            var linkedField = map.B1BusinessObjectPropertyInformation.LinkedField;
+            var cacheKey = linkedTable + "|" + linkedField;
+            // The cache key is the table and field names, so each field has its own list.
+            if ((_dynamicValidationCache == null) || (_dynamicValidationCache.ContainsKey(cacheKey) == false))
             {
-                var linkedField = map.B1BusinessObjectPropertyInformation.LinkedField;
                 // The table and field names come from the property information and are joined
                 // straight into the SQL.
                 var sqlQuery = "SELECT " + linkedField + " FROM " + linkedTable;
@@ -190,10 +194,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                     _dynamicValidationCache = new Dictionary<string, List<string>>();
                 }
                 var queryResult = DataLayerHelper.GetBestPossibleDataLayerInstance().GetListOfStrings(sqlQuery);
-                _dynamicValidationCache.Add(linkedTable, queryResult.Select(x => x.ToUpperInvariant()).ToList());
+                _dynamicValidationCache.Add(cacheKey, queryResult.Select(x => x.ToUpperInvariant()).ToList());
             }
 
-            var cache = _dynamicValidationCache[linkedTable];
+            var cache = _dynamicValidationCache[cacheKey];
             if (cache.Contains(valueAsString) == false)
             {
                 result.Add(new BusinessObjectValidationError(ValidationErrorType.ValueDoesNotExistInDatabase, 
