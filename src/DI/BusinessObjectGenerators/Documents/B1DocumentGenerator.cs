@@ -76,13 +76,20 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
         }
 
         /// <summary>
-        /// Builds the document object without saving it; Add calls this and then saves. Callers
-        /// using it directly keep the cached sub-objects until the next Add.
+        /// Builds the document object without saving it; Add calls this and then saves. Each call
+        /// starts with fresh cached sub-objects for the new document.
         /// </summary>
         public override IDocuments GetBusinessObject(IB1BusinessObject businessObject)
         {
             BusinessObject = businessObject;
             SapObject = GetDocumentsObject();
+            _headerUdfFieldsObject = null;
+            _adressExtensionObject = null;
+            _linesObject = null;
+            _lineUdfFieldsObject = null;
+            _specialLinesObject = null;
+            _additionalExpensesObject = null;
+            _additionalExpensesUdfFieldsObject = null;
             // The maps are built once, from the type of the first business object passed in; later
             // calls reuse them even if a record of another type is passed.
             if (HeaderPropertyMaps == null)
