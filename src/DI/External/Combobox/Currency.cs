@@ -149,9 +149,9 @@ namespace SBO.DI.External.Combobox
         /// <returns>Text or null</returns>
         public string GetTextFromKey(int key)
         {
-            // The table stores string keys but this takes an int, so an int key such as -999 never
-            // matches the string "-999" and the result is null.
-            return InnerItem.Values[key]?.ToString();
+            // The table stores string keys, so the int key is looked up by its string form, e.g.
+            // -999 as "-999".
+            return InnerItem.Values[key.ToString(System.Globalization.CultureInfo.InvariantCulture)]?.ToString();
         }
 
         #region --> InnerClass <--
