@@ -127,12 +127,11 @@ namespace SBO.DI.External.Combobox
         }
 
         /// <summary>
-        /// Values is keyed by string, so an int key here never matches a stored entry; the indexer
-        /// then yields null and ToString throws.
+        /// Values is keyed by string, so the int key is looked up by its string form.
         /// </summary>
         public string GetTextFromKey(int key)
         {
-            return InnerItem.Values[key].ToString();
+            return InnerItem.Values[key.ToString()].ToString();
         }
 
         public class InnerItem
