@@ -396,7 +396,7 @@ namespace SBO.DI.Metadata
                             }
                         }
                     }
-                    else
+                    else if (string.IsNullOrEmpty(logTable))
                         userTable.CanLog = BoYesNoEnum.tNO;
 
 
@@ -405,12 +405,13 @@ namespace SBO.DI.Metadata
                         entry.Name = name;
                         entry.CanDelete = canDelete;
                         entry.CanLog = !string.IsNullOrEmpty(logTable);
-                        // The cached lines are replaced by the requested set without upper-casing.
-                        // When udoLines is null, the cache holds no lines.
+                        // The cached lines are replaced by the requested child tables that already
+                        // exist, without upper-casing. When udoLines is null, the cache holds no lines.
+                        var existingLines = entry.Lines;
                         entry.Lines = new List<UdoLineEntry>();
 
                         if (udoLines != null)
-                            entry.Lines.AddRange(udoLines.Select(x => new UdoLineEntry { Code = entry.Code, TableName = x.Key, LogName = x.Value ?? string.Empty }));
+                            entry.Lines.AddRange(udoLines.Where(x => existingLines.Any(l => string.Equals(l.TableName, x.Key, StringComparison.InvariantCultureIgnoreCase))).Select(x => new UdoLineEntry { Code = entry.Code, TableName = x.Key, LogName = x.Value ?? string.Empty }));
 
                         metadataChanges = true;
                         UdoUpdated?.Invoke(new UdoUpdatedEventArgs(uid, name));
@@ -530,7 +531,7 @@ namespace SBO.DI.Metadata
         }
 
         /// <summary>
-        /// Removes the object from the database but leaves the cache entry in place. A missing uid
+        /// Removes the object from the database and from the cache. A missing uid
         /// is silently ignored.
         /// </summary>
         public static void Remove(string uid, ref bool metadataChanges)
@@ -546,6 +547,7 @@ namespace SBO.DI.Metadata
                     }
                     else
                     {
+                        _cachedUdos?.Remove(uid);
                         metadataChanges = true;
                     }
                 }
