@@ -295,9 +295,8 @@ namespace SBO.DI.Metadata
                     GC.Collect();
 
                     Log.WriteDefaultLogEntry("Retry of creating field: " + fieldUid + " in table: " + tableUid);
-                    // The retry goes through the overload without linkedSystemObject, so a linked
-                    // system object is not sent on the second attempt.
-                    Add(tableUid, fieldUid, description, size, type, subType, defaultValue, mandatory, linkedTable, validValues, ref metadataChanges, false);
+                    // The retry sends the same linked system object on the second attempt.
+                    Add(tableUid, fieldUid, description, size, type, subType, defaultValue, mandatory, linkedTable, validValues, linkedSystemObject, ref metadataChanges, false);
                 }
                 else
                 {
