@@ -66,7 +66,7 @@ namespace SBO.DI.Metadata
                     // cache lacks it. Calling GetAllUserDefinedKeys first ensures the list is
                     // loaded before Add touches it.
                     if (!GetAllUserDefinedKeys().Any(userDefinedField => userDefinedField.TableId.EndsWith(tableName.ToUpperInvariant()) && userDefinedField.KeyAlias == keyName.ToUpperInvariant()))
-                        _cachedUserDefinedKeys.Add(new KeyEntry(tableName, keyName));
+                        _cachedUserDefinedKeys.Add(new KeyEntry(tableName.ToUpperInvariant(), keyName.ToUpperInvariant()));
 
                     metadataChanges = true;
                     KeyAdded?.Invoke(new KeyAddedEventArgs(keyName, tableName, field.ToArray()));
