@@ -141,8 +141,9 @@ namespace SBO.DI.Metadata
 				}
 				else if (retry && GetLastError.ErrorNumber == -1120)
 				{
-					// The first DI object is dropped and collected before the retry, which creates
+					// The first DI object is released and collected before the retry, which creates
 					// its own object.
+					if (System.Runtime.InteropServices.Marshal.IsComObject(sapUserTablesMd)) System.Runtime.InteropServices.Marshal.ReleaseComObject(sapUserTablesMd);
 					sapUserTablesMd = null;
 					GC.Collect();
 					Log.WriteDefaultLogEntry("Retry of creating table: " + tableName);
@@ -155,8 +156,11 @@ namespace SBO.DI.Metadata
 			}
 			finally
 			{
-				// The COM object is not released explicitly here; dropping the reference and
-				// forcing a collection lets the runtime release it.
+				// The COM object is released explicitly here unless the retry path already did so.
+				if (sapUserTablesMd != null && System.Runtime.InteropServices.Marshal.IsComObject(sapUserTablesMd))
+				{
+					System.Runtime.InteropServices.Marshal.ReleaseComObject(sapUserTablesMd);
+				}
 				sapUserTablesMd = null;
 				GC.Collect();
 			}
