@@ -54,7 +54,7 @@ namespace SBO.Feedback.Control
             var databaseRoot = new XElement(DatabaseRoot);
 
             databaseRoot.Add(new XElement(DatabaseName, _database.DatabaseName));
-            databaseRoot.Add(new XElement(CompanyName, _database.DatabaseName));
+            databaseRoot.Add(new XElement(CompanyName, _database.CompanyName));
             databaseRoot.Add(new XElement(Localization, _database.Localization));
             // DbInfoSet is written as "Y" or "N", like the other flags in this report.
             databaseRoot.Add(new XElement(DbInfoSet, (_database.DbInfoSet ? "Y" : "N")));
