@@ -256,7 +256,7 @@ namespace SBO.UI.Events
         }
 
         /// <summary>
-        /// The object key is an XML string; this returns the inner XML of the first element with
+        /// The object key is an XML string; this returns the text of the first element with
         /// the given tag, for example
         /// "&lt;DocumentParams&gt;&lt;DocEntry&gt;15&lt;/DocEntry&gt;&lt;/DocumentParams&gt;" gives
         /// "15" for DocEntry.
@@ -281,7 +281,7 @@ namespace SBO.UI.Events
             }
 
             // Only the first match is used if the tag occurs more than once.
-            string nodeValue = nodeList[0].InnerXml;
+            string nodeValue = nodeList[0].InnerText;
 
             if (string.IsNullOrEmpty(nodeValue))
             {
