@@ -14,8 +14,7 @@ namespace SBO.UI.FormItemCollections
   {
     private readonly B1Matrix _innerMatrix;
     /// <summary>
-    /// These caches are never cleared, so after Remove a cached entry can still be returned for
-    /// that uid or index.
+    /// These caches are cleared on every Remove, since uids and indices may no longer match.
     /// </summary>
     private readonly Dictionary<string, Column> _cachedColumnsByColUid = new Dictionary<string, Column>();
     private readonly Dictionary<int, Column> _cachedColumnsByIndex = new Dictionary<int, Column>();
@@ -246,22 +245,38 @@ namespace SBO.UI.FormItemCollections
     }
     #endregion
 
+    private void ClearColumnCaches()
+    {
+      lock (_cachedColumnsByColUid)
+      {
+        _cachedColumnsByColUid.Clear();
+      }
+
+      lock (_cachedColumnsByIndex)
+      {
+        _cachedColumnsByIndex.Clear();
+      }
+    }
+
     /// <summary>
-    /// Removal does not touch the column caches.
+    /// Removal clears the column caches.
     /// </summary>
     public void Remove(B1Column column)
     {
       InnerColumns.Remove(column.UniqueID);
+      ClearColumnCaches();
     }
 
     public void Remove(string colUid)
     {
       InnerColumns.Remove(colUid);
+      ClearColumnCaches();
     }
 
     public void Remove(int index)
     {
       InnerColumns.Remove(index);
+      ClearColumnCaches();
     }
 
     public B1Column this[string colUid]
