@@ -324,9 +324,9 @@ namespace SBO.UI.FormItems
                         break;
                     case BoFormItemTypes.it_COMBO_BOX:
                         var comboBox = (ComboBox)InnerMatrix.GetCellSpecific(UniqueID, rowIndex);
-                        // The value string is used as a search key with psk_Index, so it must be a
-                        // position in the dropdown, not a value or description.
-                        comboBox.Select(value, BoSearchKey.psk_Index);
+                        // The value string is used as a search key with psk_ByValue, so it must be a
+                        // value in the dropdown, not a position or description.
+                        comboBox.Select(value, BoSearchKey.psk_ByValue);
                         break;
                     case BoFormItemTypes.it_CHECK_BOX:
                         var checkBox = (CheckBox)InnerMatrix.GetCellSpecific(UniqueID, rowIndex);
@@ -861,8 +861,8 @@ namespace SBO.UI.FormItems
 
             for (int i = 0; i < noToLoop; i++)
             {
-                // Index 0 is passed with psk_ByDescription as the search key.
-                innerValidValues.Remove(0, BoSearchKey.psk_ByDescription);
+                // Index 0 is passed with psk_Index as the search key.
+                innerValidValues.Remove(0, BoSearchKey.psk_Index);
             }
         }
 
@@ -1025,8 +1025,9 @@ namespace SBO.UI.FormItems
                 return new B1Price(null, 0);
 
             // The currency code is found in the text and stripped out. The parentheses that mark
-            // negative amounts are removed too, so "(12.50)" is parsed as 12.50, not -12.50.
+            // negative amounts are removed too and the amount is negated, so "(12.50)" is parsed as -12.50.
             var currency = Currencies.GetCurrencyFromString(priceAndCurrency);
+            var isNegative = priceAndCurrency.Contains("(");
             priceAndCurrency = priceAndCurrency.Replace(currency.CurrencyCode, string.Empty);
             // Clean for any (-) used by SBO to indicate negative numbers.
             priceAndCurrency = priceAndCurrency.Replace("(", string.Empty);
@@ -1043,6 +1044,9 @@ namespace SBO.UI.FormItems
             {
                 throw new ApplicationException("Error while converting " + priceAndCurrency + "to a number");
             }
+
+            if (isNegative)
+                price = -Math.Abs(price);
 
             return new B1Price(currency, price);
         }
