@@ -469,21 +469,21 @@ namespace SBO.UI.FormItems
                 GridXml oldGrid = CachedXml.SingleOrDefault(u => u.FormType == formType && u.GridUid.ToUpperInvariant() == gridUniqueUid);
                 if (oldGrid != null)
                 {
-                    if (oldGrid.ColumnNumbers.ContainsKey(columnUid.ToUpperInvariant()))
-                    {
-                        return oldGrid.ColumnNumbers[columnUid.ToUpperInvariant()];
-                    }
-
                     // A miss on the cached XML means the column may have been added since then. In
-                    // that case the metadata is serialised again and the old entry is replaced.
-                    int? column = GetColumnNumberFromGridXml(columnUid, oldGrid);
-                    if (column != null)
+                    // that case the metadata is serialised again and the old entry is replaced. A
+                    // number is used only while the grid still has this id there.
+                    int cached;
+                    int? column = oldGrid.ColumnNumbers.TryGetValue(columnUid.ToUpperInvariant(), out cached)
+                        ? cached
+                        : GetColumnNumberFromGridXml(columnUid, oldGrid);
+                    if (column != null && column.Value - 1 < grid.Columns.Count
+                        && string.Equals(grid.Columns[column.Value - 1].UniqueID, columnUid, StringComparison.OrdinalIgnoreCase))
                     {
                         return column;
                     }
                 }
                 // Reads the current metadata of the grid's data table. This is the costly path,
-                // taken on a first lookup or a miss.
+                // taken on a first lookup, a miss or a changed layout.
                 var newGrid = new GridXml(formType, gridUniqueUid, XElement.Parse(grid.DataTable.SerializeAsXml(BoDataTableXmlSelect.dxs_MetaData)));
 
                 if (oldGrid != null)
@@ -518,9 +518,7 @@ namespace SBO.UI.FormItems
             }
         }
         /// <summary>
-        /// Same cache with zero-based numbers, for example the third column gives 2. On a miss it
-        /// does not refresh the stored XML, so columns added after the first lookup are never
-        /// found.
+        /// Same cache with zero-based numbers, for example the third column gives 2.
         /// </summary>
         internal static class GridXmlCacheZeroBased
         {
@@ -549,12 +547,19 @@ namespace SBO.UI.FormItems
                 GridXml oldGrid = CachedXml.SingleOrDefault(u => u.FormType == formType && u.GridUid.ToUpperInvariant() == gridUniqueUid);
                 if (oldGrid != null)
                 {
-                    if (oldGrid.ColumnNumbers.ContainsKey(columnUid.ToUpperInvariant()))
+                    // A number is used only while the grid still has this id there; else the
+                    // metadata is serialised again and the old entry is replaced.
+                    int cached;
+                    int? column = oldGrid.ColumnNumbers.TryGetValue(columnUid.ToUpperInvariant(), out cached)
+                        ? cached
+                        : GetColumnNumberFromGridXml(columnUid, oldGrid);
+                    if (column != null && column.Value < grid.Columns.Count
+                        && string.Equals(grid.Columns[column.Value].UniqueID, columnUid, StringComparison.OrdinalIgnoreCase))
                     {
-                        return oldGrid.ColumnNumbers[columnUid.ToUpperInvariant()];
+                        return column;
                     }
 
-                    return GetColumnNumberFromGridXml(columnUid, oldGrid);
+                    CachedXml.Remove(oldGrid);
                 }
                 var newGrid = new GridXml(formType, gridUniqueUid, XElement.Parse(grid.DataTable.SerializeAsXml(BoDataTableXmlSelect.dxs_MetaData)));
                 CachedXml.Add(newGrid);
