@@ -504,7 +504,7 @@ namespace SBO.UI.FormItems
                         break;
 
                     case BoFormItemTypes.it_COMBO_BOX:
-                        ((ComboBox)InnerItem.Specific).Select(value, BoSearchKey.psk_Index);
+                        ((ComboBox)InnerItem.Specific).Select(value, BoSearchKey.psk_ByValue);
                         break;
 
                     case BoFormItemTypes.it_EXTEDIT:
