@@ -139,7 +139,7 @@ namespace SBO.UI.FormItems
             {
                 if (_innerUds.ValueEx != string.Empty)
                 {
-                    return DateTime.ParseExact(_innerUds.ValueEx, "yyyyMMdd", NumberFormatInfo.InvariantInfo);
+                    return DateTime.ParseExact(_innerUds.ValueEx, "yyyyMMdd", CultureInfo.InvariantCulture);
                 }
                 return DateTime.MinValue;
             }
@@ -147,7 +147,7 @@ namespace SBO.UI.FormItems
             {
                 // Only the date part is written, so the time of day is lost when the value is read
                 // back.
-                _innerUds.ValueEx = value.ToString("yyyyMMdd");
+                _innerUds.ValueEx = value.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
             }
         }
     }
