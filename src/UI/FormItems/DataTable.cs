@@ -532,6 +532,7 @@ namespace SBO.UI.FormItems
                                 column = new B1DataTableColumn(map.PropertyIdentifier.Uid, (decimal)value);
                                 break;
                             case B1ValueType.Date:
+                            case B1ValueType.NullableDate:
                                 column = new B1DataTableColumn(map.PropertyIdentifier.Uid, (DateTime)value);
                                 break;
                             case B1ValueType.Time:
