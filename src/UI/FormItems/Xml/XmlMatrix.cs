@@ -1,5 +1,6 @@
 using SAPbouiCOM;
 using System;
+using System.Security;
 using System.Text;
 
 namespace SBO.UI.FormItems.Xml
@@ -48,22 +49,22 @@ namespace SBO.UI.FormItems.Xml
             xml.AppendFormat("<columns>");
             xml.AppendFormat("<action type=\"add\">");
             // Only the column type and link are written as numbers. Title, description, ValOn,
-            // ValOff and valid values are written as they are, with no escaping.
+            // ValOff and valid values are written as XML-escaped text.
             foreach (XmlMatrixColumn column in Columns.MatrixColumnCollection)
             {
                 xml.AppendFormat("<column ");
                 xml.AppendFormat("uid=\"{0}\" ", column.Uid);
                 xml.AppendFormat("type=\"{0}\" ", Convert.ToInt32(column.Type));
-                xml.AppendFormat("title=\"{0}\" ", column.Title);
-                xml.AppendFormat("description=\"{0}\" ", column.Description);
+                xml.AppendFormat("title=\"{0}\" ", SecurityElement.Escape(column.Title));
+                xml.AppendFormat("description=\"{0}\" ", SecurityElement.Escape(column.Description));
                 xml.AppendFormat("visible=\"{0}\" ", (column.Visible) ? "1" : "0");
                 xml.AppendFormat("AffectsFormMode=\"{0}\" ", (column.AffectsFormMode) ? "1" : "0");
                 xml.AppendFormat("width=\"{0}\" ", column.Width);
                 xml.AppendFormat("disp_desc=\"{0}\" ", (column.DisplayDesc) ? "1" : "0");
                 xml.AppendFormat("editable=\"{0}\" ", (column.Editable) ? "1" : "0");
                 xml.AppendFormat("right_just=\"{0}\" ", (column.RightJustified) ? "1" : "0");
-                xml.AppendFormat("val_on=\"{0}\" ", column.ValOn);
-                xml.AppendFormat("val_off=\"{0}\" ", column.ValOff);
+                xml.AppendFormat("val_on=\"{0}\" ", SecurityElement.Escape(column.ValOn));
+                xml.AppendFormat("val_off=\"{0}\" ", SecurityElement.Escape(column.ValOff));
                 xml.AppendFormat("> ");
                 xml.AppendFormat("<databind databound=\"{0}\" table=\"{1}\" alias=\"{2}\"/> ", (column.DataBind.DataBound) ? "1" : "0", column.DataBind.TableName, column.DataBind.Field);
                 // The ValidValues block is written only when the column has at least one entry.
@@ -73,7 +74,7 @@ namespace SBO.UI.FormItems.Xml
                     xml.AppendFormat("<action type=\"add\">");
                     foreach (System.Collections.Generic.KeyValuePair<string, string> validValue in column.ValidValues)
                     {
-                        xml.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", validValue.Key, validValue.Value);
+                        xml.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", SecurityElement.Escape(validValue.Key), SecurityElement.Escape(validValue.Value));
                     }
                     xml.AppendFormat("</action>");
                     xml.AppendFormat("</ValidValues>");
