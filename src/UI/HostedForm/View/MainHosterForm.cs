@@ -209,8 +209,28 @@ namespace SBO.UI.HostedForm.View
 
         private void RefreshWindowCallback(object state)
         {
-            // The timer runs on a pool thread, so it iterates over a copy to avoid changes to
-            // _forms while it loops.
+            // The timer runs on a pool thread, so the work is passed to the hoster's thread, where
+            // hosted windows are added to _forms. Without a handle there is no thread to pass it
+            // to, and nothing is refreshed.
+            if (!IsHandleCreated)
+            {
+                return;
+            }
+
+            if (InvokeRequired)
+            {
+                try
+                {
+                    BeginInvoke(new Action<object>(RefreshWindowCallback), state);
+                }
+                catch (Exception ex)
+                {
+                    Log.WriteDefaultLogEntry("Exception reloading Hosted Windows: " + ex);
+                }
+                return;
+            }
+
+            // It iterates over a copy so that changes to _forms during the loop do no harm.
             var copy = new List<AbstractHosterForm>();
             copy.AddRange(_forms);
 
