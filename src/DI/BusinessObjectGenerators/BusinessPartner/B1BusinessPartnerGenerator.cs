@@ -62,6 +62,11 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
             BusinessObject = businessObject;
             // TemplateObject supplies the target; every call reassigns SapObject.
             SapObject = B1BusinessObjects.BusinessPartners.TemplateObject;
+            _addressObject = null;
+            _addressUdfFieldsObject = null;
+            _contactPersonObject = null;
+            _contactPersonUdfFieldsObject = null;
+            _headerUdfFieldsObject = null;
 
             // Maps are built here only when Add was called directly, without the batch Add having
             // preloaded them.

@@ -81,6 +81,11 @@ namespace SBO.DI.BusinessObjectGenerators.Item
 			// Starts from the template object each time; the property maps are built once per
 			// generator and reused for later objects of the same generator.
 			SapObject = B1BusinessObjects.Items.TemplateObject;
+			_headerUdfFieldsObject = null;
+			_priceListsObject = null;
+			_pricelistUdfFieldsObject = null;
+			_warehouseObject = null;
+			_warehouseUdfFieldsObject = null;
 
 			// The maps come from the type of the first business object passed, so one generator
 			// instance should only be used for a single business object type.
