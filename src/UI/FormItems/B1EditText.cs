@@ -188,6 +188,7 @@ namespace SBO.UI.FormItems
                 // Split the textValue into the
                 // currency and price parts.
                 B1Currency currency = Currencies.GetCurrencyFromString(textValue);
+                var isNegative = textValue.Contains("(");
 
                 // Chop of the currency.
                 textValue = textValue.Replace(currency.CurrencyCode, string.Empty);
@@ -209,6 +210,9 @@ namespace SBO.UI.FormItems
                     // other errors pass up unchanged.
                     throw new ApplicationException(String.Format("Error while converting {0}to a number", textValue));
                 }
+
+                if (isNegative)
+                    price = -Math.Abs(price);
 
                 // Create a new B1Price object and
                 // fill it with values retrived from
