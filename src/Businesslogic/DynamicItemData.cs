@@ -219,7 +219,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newValue));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -282,7 +282,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newValue));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -346,7 +346,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, v));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -418,7 +418,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, v));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;

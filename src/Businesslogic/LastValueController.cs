@@ -82,7 +82,7 @@ namespace SBO.Businesslogic
                     case LastValueItemValueType.DateTime:
                         // The fixed yyyyMMdd format must match the ParseExact format used when
                         // loading.
-                        value = ((DateTime) valueItem.Value).ToString("yyyyMMdd");
+                        value = ((DateTime) valueItem.Value).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("valueType");

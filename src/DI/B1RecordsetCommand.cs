@@ -148,7 +148,7 @@ namespace SBO.DI
                         parameterDef = parameter.ParameterName + " datetime";
                         // Only the date is passed, in the culture-independent yyyyMMdd form. Any
                         // time of day is dropped.
-                        parameterValue = parameter.ParameterName + "='" + dateTimeValue.ToString("yyyyMMdd") + "'";
+                        parameterValue = parameter.ParameterName + "='" + dateTimeValue.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + "'";
                         break;
 
                     default:
@@ -233,7 +233,7 @@ namespace SBO.DI
                         break;
                     case B1RecordsetCommandParameterType.DateTime:
                         DateTime dateTimeValue = (DateTime)parameter.ParameterValue;
-                        replacements[paramName] = "'" + dateTimeValue.ToString("yyyyMMdd") + "'";
+                        replacements[paramName] = "'" + dateTimeValue.ToString("yyyyMMdd", CultureInfo.InvariantCulture) + "'";
 
                         break;
                     default:

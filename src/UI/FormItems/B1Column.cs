@@ -385,7 +385,7 @@ namespace SBO.UI.FormItems
         {
             // Dates are written as "yyyyMMdd", for example 20240131, the same form
             // GetValueAsDateTime parses back. The time part is dropped.
-            SetValue(rowIndex, value.ToString("yyyyMMdd"));
+            SetValue(rowIndex, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         public void SetValue(int rowIndex, double value)
@@ -444,7 +444,7 @@ namespace SBO.UI.FormItems
 
         public void SetValueWithoutValidation(int rowIndex, DateTime value)
         {
-            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, value.ToString("yyyyMMdd"));
+            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         public void SetValueWithoutValidation(int rowIndex, double value)

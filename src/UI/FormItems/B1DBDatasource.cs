@@ -230,7 +230,7 @@ namespace SBO.UI.FormItems
         {
             // Dates are written as yyyyMMdd with no time part, so 2 March 2021 14:00 is stored as
             // "20210302" and the time is lost. An empty field reads back as DateTime.MinValue.
-            _innerDbds.SetValue(field, recordNumber, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(field, recordNumber, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -241,17 +241,17 @@ namespace SBO.UI.FormItems
         /// <param name="value">Value</param>
         public void SetValue(int index, int recordNumber, DateTime value)
         {
-            _innerDbds.SetValue(index, recordNumber, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(index, recordNumber, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         public void SetValue(string field, DateTime value)
         {
-            _innerDbds.SetValue(field, _innerDbds.Offset, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(field, _innerDbds.Offset, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         public void SetValue(int index, DateTime value)
         {
-            _innerDbds.SetValue(index, _innerDbds.Offset, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(index, _innerDbds.Offset, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         #endregion
@@ -623,7 +623,7 @@ namespace SBO.UI.FormItems
                 // An empty date field maps to DateTime.MinValue. Any other value must match
                 // yyyyMMdd exactly, or the parse throws.
                 if (value != string.Empty)
-                    return DateTime.ParseExact(value, "yyyyMMdd", System.Globalization.NumberFormatInfo.InvariantInfo);
+                    return DateTime.ParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture);
                 else
                     return DateTime.MinValue;
             }
@@ -645,7 +645,7 @@ namespace SBO.UI.FormItems
             {
                 var value = _innerDbds.GetValue(index, recordNumber).Trim();
                 if (value != string.Empty)
-                    return DateTime.ParseExact(value, "yyyyMMdd", System.Globalization.NumberFormatInfo.InvariantInfo);
+                    return DateTime.ParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture);
                 else
                     return DateTime.MinValue;
             }
@@ -666,7 +666,7 @@ namespace SBO.UI.FormItems
             {
                 var value = _innerDbds.GetValue(field, _innerDbds.Offset).Trim();
                 if (value != string.Empty)
-                    return DateTime.ParseExact(value, "yyyyMMdd", System.Globalization.NumberFormatInfo.InvariantInfo);
+                    return DateTime.ParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture);
                 else
                     return DateTime.MinValue;
             }
@@ -687,7 +687,7 @@ namespace SBO.UI.FormItems
             {
                 var value = _innerDbds.GetValue(index, _innerDbds.Offset).Trim();
                 if (value != string.Empty)
-                    return DateTime.ParseExact(value, "yyyyMMdd", System.Globalization.NumberFormatInfo.InvariantInfo);
+                    return DateTime.ParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture);
                 else
                     return DateTime.MinValue;
             }

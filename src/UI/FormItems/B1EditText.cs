@@ -390,7 +390,7 @@ namespace SBO.UI.FormItems
                 try
                 {
                     // The same "yyyyMMdd" pattern keeps the setter and getter in agreement.
-                    InnerEditText.Value = value.ToString("yyyyMMdd");
+                    InnerEditText.Value = value.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {

@@ -255,7 +255,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
             command.AddParameter("@cardCode", specialPrice.BpCardCode);
             // The date is passed as a yyyyMMdd string so comparison with the date columns does not
             // depend on culture.
-            command.AddParameter("@date", date.ToString("yyyyMMdd"));
+            command.AddParameter("@date", date.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
 
             string bpCardCode;
             int pricelist;

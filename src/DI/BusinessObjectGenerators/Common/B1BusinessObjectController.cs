@@ -110,7 +110,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                                 // The yyyyMMdd format is used only for the error message; for
                                 // example, 5 March 2021 becomes "20210305". The field itself
                                 // receives the DateTime.
-                                propertyValueAsString = dateTimeValue.Value.ToString("yyyyMMdd");
+                                propertyValueAsString = dateTimeValue.Value.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                                 udfFields.SetValue(udfUid, dateTimeValue.Value);
                             }
                             break;
