@@ -33,8 +33,8 @@ namespace SBO.UI.FormItems.Xml
             specNode.Append("<specific ");
             specNode.AppendFormat("caption=\"{0}\" ", TransformIllegalXmlChars(Caption));
             specNode.AppendFormat("AffectsFormMode=\"{0}\" ", AffectsFormMode  ? 1 : 0);
-            specNode.AppendFormat("val_on=\"{0}\" ", ValOn);
-            specNode.AppendFormat("val_off=\"{0}\" ", ValOff);
+            specNode.AppendFormat("val_on=\"{0}\" ", TransformIllegalXmlChars(ValOn));
+            specNode.AppendFormat("val_off=\"{0}\" ", TransformIllegalXmlChars(ValOff));
             specNode.Append(">");
             if (!string.IsNullOrEmpty(DatabindAlias))
             {
