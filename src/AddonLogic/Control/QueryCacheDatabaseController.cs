@@ -53,7 +53,7 @@ namespace SBO.AddonLogic.Control
                 }
 
                 //server type changed so we need update cache
-                _cachedConfigurations?.Remove(LastRequestedQueryCache);
+                _cachedConfigurations = _cachedConfigurations?.Where(x => x != LastRequestedQueryCache).ToList();
                 DataLayerHelper.GetBestPossibleDataLayerInstance().UserTable.RemoveRecord(LastRequestedQueryCache);
                 return false;
             }
@@ -126,7 +126,7 @@ namespace SBO.AddonLogic.Control
                     }
                     // The in-memory list is assumed to be loaded already, which GetConfigurations
                     // above guarantees.
-                    _cachedConfigurations.Add(queryCache);
+                    _cachedConfigurations = new List<QueryCache>(_cachedConfigurations) { queryCache };
                     LastRequestedQueryCache = queryCache;
                 }
                 catch (Exception ex)
