@@ -87,5 +87,31 @@ namespace SBO.Tests.AddonLogic
             Assert.DoesNotContain("status [Error]", shown);
             Assert.Equal("anna.remote", EmployeeRemoteAccessController.GetEmployeeData(714).User);
         }
+
+        [Fact]
+        public void RemoteAccessSaveSearchesTheEmployeeOnItsParentInsteadOfCancellingIt()
+        {
+            PriceTests.Insert("INSERT INTO OHEM (empID, firstName, lastName) VALUES (715, @p0, 'Remote')", "Bert");
+            // The employee form as the client has it: "33" the employee number, "1" OK/Find, "2" Cancel.
+            var parent = new SBO.UI.B1Form("Employee", "EXA_EMPLOYEE", BoFormBorderStyle.fbs_Fixed, 300, 200, true);
+            parent.EditTexts.Add("33", "Employee No.");
+            parent.Buttons.AddOk();
+            parent.Buttons.AddCancel();
+            EmployeeRemoteAccessForm.OpenForm(715, parent.UniqueID);
+            var form = Client.LastForm(EmployeeRemoteAccessForm.FormType);
+            var start = _addon.ClientOutput.Length;
+
+            Client.Type(form, "BOY_E1", "bert.remote");
+            Client.Type(form, "BOY_E2", "s3cret");
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+            Client.Press(form, "1");
+
+            var shown = _addon.ClientOutput.Substring(start);
+            Assert.Contains("status [Success] Remote access saved", shown);
+            Assert.DoesNotContain("form closed: " + parent.UniqueID, shown);
+            Assert.Equal(BoFormMode.fm_FIND_MODE, parent.InnerForm.Mode);
+            Assert.Equal(715, parent.EditTexts["33"].ValueAsInteger);
+            parent.Close();
+        }
     }
 }

@@ -111,5 +111,45 @@ namespace SBO.Tests.AddonLogic
             var selected = grid.Rows.SelectedRows.Single();
             Assert.Equal("EUR", grid.DataTable.GetValueAsString("CurrCode", selected.GetDataTableRowIndex()));
         }
+
+        [Fact]
+        public void LineSearchOnAMatrixSkipsARowWhoseExcludeValueIsCapitalised()
+        {
+            var form = new B1Form("Search", "TST_MSEARCH", SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 400, 300, true);
+            form.UserDatasources.Add("TST_MTERM", SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 50);
+            form.EditTexts.Add("TST_MET", "Search", "TST_MTERM").Value = "krone";
+            var currencies = form.DBDatasources.Add("OCRN");
+            var matrix = form.Matrixes.Add("TST_MTX", 300, 200, SAPbouiCOM.BoMatrixSelect.ms_Single);
+            matrix.Columns.AddEditText("CODE", "Code", 50, false, true, "OCRN", "CurrCode");
+            matrix.Columns.AddEditText("NAME", "Name", 100, false, true, "OCRN", "CurrName");
+            currencies.Query();
+            matrix.LoadFromDataSource();
+            var start = _addon.ClientOutput.Length;
+
+            // Exclude lists hold lowercase text, as the grid and large-matrix searches require.
+            var exclude = new System.Collections.Generic.List<LineSearchExcludeParameters>
+            {
+                new LineSearchExcludeParameters("CODE", new System.Collections.Generic.List<string> { "dkk" })
+            };
+            new LineSearchController().DoLineSearch(form, new LineSearchParameters("TST_MTX", "TST_MET", "NAME", new System.Collections.Generic.List<string> { "NAME" }, exclude));
+
+            // Only the excluded DKK row ("Danish krone") holds the term.
+            Assert.Contains("No line containing 'krone' found", _addon.ClientOutput.Substring(start));
+            form.Close();
+        }
+
+        [Fact]
+        public void FeatureFlagValueKeepsItsColonsAndAnEmptyValueCountsAsPresent()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ff-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var flags = new FeatureFlagController();
+
+            flags.AddUpdateFeatureFlagWithoutUsingUacWriter("SERVER", "http://host:8080", folder);
+            Assert.Equal("http://host:8080", flags.GetFeatureFlag("server", folder).Value);
+
+            File.AppendAllText(folder + @"\FeatureFlags.txt", "EMPTY:" + System.Environment.NewLine);
+            Assert.True(flags.IsFeatureFlagPresent("EMPTY", folder));
+        }
     }
 }

@@ -69,5 +69,32 @@ namespace SBO.Tests.Businesslogic
             Assert.Empty(controller.GetMissingRates(entries).MissingRates);
             Assert.True(ExchangeRateCheck.CurrencyRateCheck(day.AddHours(15), "USD"));
         }
+
+        [Fact]
+        public void CashDiscountLinesEnteredOutOfOrderStillGiveTheEarlyDiscount()
+        {
+            Insert("INSERT INTO OCDC (Code, Freight, ByDate, BaseDate) VALUES (@p0, 'N', 'N', 'P')", "CD20");
+            Insert("INSERT INTO CDC1 (CdcCode, LineNum, NumOfDays, Discount, [Day], [Month]) VALUES (@p0, 0, 20, @p1, 0, 0)", "CD20", 1.0);
+            Insert("INSERT INTO CDC1 (CdcCode, LineNum, NumOfDays, Discount, [Day], [Month]) VALUES (@p0, 1, 10, @p1, 0, 0)", "CD20", 3.0);
+            Insert("INSERT INTO OCTG (GroupNum, PymntGroup, DiscCode) VALUES (72, @p0, @p1)", "Net 30, 3% 10 days, 1% 20 days", "CD20");
+
+            var discounts = CashDiscountController.GetCashDiscounts();
+            var posted = DateTime.Today;
+            var document = new CashDiscountDocumentData(posted.AddDays(30), posted, posted, posted, 72);
+
+            Assert.Equal(3m, CashDiscountController.CalculateCashDiscount(discounts, posted.AddDays(5), document).Discount);
+            Assert.Equal(1m, CashDiscountController.CalculateCashDiscount(discounts, posted.AddDays(15), document).Discount);
+        }
+
+        [Fact]
+        public void ExchangeRateCheckReportsInvalidInputWhenNothingIsLeftToCheck()
+        {
+            var controller = new ExchangeRateController(new BestPossibleConnectionContext(), "DKK");
+            var result = controller.GetMissingRates(new[] { new CurrencyRateCheckEntry("XXX", new DateTime(2024, 3, 1)), new CurrencyRateCheckEntry("DKK", DateTime.MinValue) });
+
+            Assert.Equal(new[] { "XXX" }, result.InvalidCurrencies);
+            Assert.Equal(new[] { DateTime.MinValue }, result.InvalidDates);
+            Assert.True(result.HasIssues);
+        }
     }
 }

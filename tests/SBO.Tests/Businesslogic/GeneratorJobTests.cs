@@ -62,5 +62,19 @@ namespace SBO.Tests.Businesslogic
             new B1ItemGenerator().Add(new PricedItem { Code = "GJ-I1", Name = "Priced item", Prices = new List<ItemPrice> { new ItemPrice { List = 1, Price = 250 } } });
             Assert.Equal(1, DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger("SELECT COUNT(*) FROM ITM1 WHERE ItemCode = 'GJ-I1' AND PriceList = 1 AND Price = 250"));
         }
+
+        [Fact]
+        public void SupplierPassesAsItemSupplierButNotAsSalesOrderCustomer()
+        {
+            new B1BusinessPartnerGenerator().Add(new TypedPartner { Code = "GJ-S2", Name = "Second supplier", Type = "S" });
+            var itemValidator = new B1ItemValidator();
+            itemValidator.RefreshCache();
+            Assert.Empty(itemValidator.Validate(new GeneratorTests.Product { Code = "GJ-I2", Name = "x", Supplier = "GJ-S2" }));
+
+            var order = new GeneratorTests.Order { Customer = "GJ-S2", Lines = new List<GeneratorTests.OrderLine>() };
+            var errors = new SBO.DI.BusinessObjectGenerators.Documents.B1DocumentValidator(SBO.Businesslogic.B1DocumentType.SalesOrder).Validate(order);
+
+            Assert.Equal(ValidationErrorType.CardCodeDoesNotExist, Assert.Single(errors).Type);
+        }
     }
 }

@@ -89,5 +89,43 @@ namespace SBO.Tests.Businesslogic
             var docErrors = docValidator.Validate(badOrder).Select(e => e.Type).ToList();
             Assert.Equal("CardCodeDoesNotExist,ItemCodeDoesNotExist", string.Join(",", docErrors));
         }
+
+        public class UdfProduct : IB1BusinessObject
+        {
+            [B1ItemProperty(B1ItemPropertyType.UserDefinedField, udfUid: "U_QTY")] public int? Quantity { get; set; }
+            [B1ItemProperty(B1ItemPropertyType.UserDefinedField, udfUid: "U_AMOUNT")] public decimal Amount { get; set; }
+            [B1ItemProperty(B1ItemPropertyType.UserDefinedField, udfUid: "U_FLAG")] public bool Flag { get; set; }
+        }
+
+        [Fact]
+        public void NullableDecimalAndBoolPropertiesAreWrittenToTheirUserFields()
+        {
+            object quantity = null, amount = null, flag = null;
+            var fields = new FieldsClass(new List<Field>
+            {
+                new FieldClass("U_QTY", BoFieldTypes.db_Numeric, () => quantity, v => quantity = v),
+                new FieldClass("U_AMOUNT", BoFieldTypes.db_Float, () => amount, v => amount = v),
+                new FieldClass("U_FLAG", BoFieldTypes.db_Alpha, () => flag, v => flag = v),
+            });
+            var product = new UdfProduct { Quantity = 7, Amount = 2.5m, Flag = true };
+            var information = B1BusinessObjectController.GetAllB1BusinessObjectPropertyInformation(typeof(B1ItemPropertyType));
+
+            foreach (var map in B1BusinessObjectController.GetPropertyMaps(typeof(UdfProduct), information, typeof(B1ItemPropertyType), true))
+            {
+                B1BusinessObjectController.SetUdfViaReflection(product, map, fields);
+            }
+
+            Assert.Equal(7, System.Convert.ToInt32(quantity));
+            Assert.Equal(2.5, System.Convert.ToDouble(amount));
+            Assert.Equal("Y", flag);
+        }
+
+        [Fact]
+        public void ValidationErrorWithBracesInItsValueConvertsToText()
+        {
+            var errors = new B1ItemValidator().Validate(new Product { Code = "GEN-{0}", Supplier = "NO{BODY}" }).ToList();
+
+            Assert.Contains("'NO{BODY}'", Assert.Single(errors).ToString());
+        }
     }
 }

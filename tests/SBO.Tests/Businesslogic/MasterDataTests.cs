@@ -123,5 +123,26 @@ namespace SBO.Tests.Businesslogic
                 Assert.True(active(new DateTime(2024, 4, 1)));
             }
         }
+
+        [Fact]
+        public void AddressStateDescriptionComesFromTheFormattedAddress()
+        {
+            Insert("INSERT INTO OADF (Code, Format) VALUES (8, @p0)", "$2 $5[D]");
+            Insert("INSERT INTO OCRY (Code, Name, IsEC, AddrFormat, TaxIdDigts) VALUES (@p0, @p1, 'N', 8, 8)", "ZS", "Stateland");
+            Insert("INSERT INTO OCST (Code, Country, Name) VALUES (@p0, @p1, @p2)", "NS", "ZS", "North State");
+            Insert("INSERT INTO OCRD (CardCode, CardName, Country) VALUES (@p0, 'State customer', 'ZS')", "AD-C2");
+
+            var bp = (BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oBusinessPartners);
+            Assert.True(bp.GetByKey("AD-C2"));
+            Assert.Equal("Springfield North State",
+                AddressFunctions.GetAddressAsString(bp, new B1Address("Main St", "1", "Springfield", "1000", "", "NS", "", "")));
+        }
+
+        [Fact]
+        public void CurrencyIsEmptyWhenTheValueHasNone()
+        {
+            Assert.Equal(string.Empty, DynamicItemData.GetCurrencyFromFieldWithCurrencyAndAmount("100.00"));
+            Assert.Equal("EUR", DynamicItemData.GetCurrencyFromFieldWithCurrencyAndAmount("EUR 100.00"));
+        }
     }
 }

@@ -110,5 +110,25 @@ namespace SBO.Tests.Businesslogic
             }
             Assert.False(new IntegerValueSpecificValueContraint(null).IsValid(7));
         }
+
+        [Fact]
+        public void ValidityWithOneDateIncludesThatDay()
+        {
+            var none = DateTime.MinValue;
+            var day = new DateTime(2024, 5, 10);
+
+            Assert.True(MasterDataLogic.IsItemActive(true, none, day, false, none, none, day));
+            Assert.True(MasterDataLogic.IsItemActive(true, day, none, false, none, none, day));
+            Assert.False(MasterDataLogic.IsItemActive(true, none, day, false, none, none, day.AddDays(1)));
+            Assert.False(MasterDataLogic.IsItemActive(true, day, none, false, none, none, day.AddDays(-1)));
+        }
+
+        [Fact]
+        public void RowAndColumnKeywordsInLowerCase()
+        {
+            Assert.Equal("N", B1DynamicSyntax.SpecialKeywords.ReplaceIsColumnVisible(null, "$[is_column_visible(grid|col)]"));
+            Assert.Equal("N", B1DynamicSyntax.SpecialKeywords.ReplaceIsColumnEditable(null, "$[is_column_editable(grid|col)]"));
+            Assert.Equal("N", B1DynamicSyntax.SpecialKeywords.ReplaceIsRowSelected(null, -1, "$[is_row_selected(grid|2)]"));
+        }
     }
 }

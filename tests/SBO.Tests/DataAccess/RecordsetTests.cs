@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SBO.DI;
 using SBO.Tests.Support;
 using Xunit;
@@ -67,6 +68,78 @@ namespace SBO.Tests.DataAccess
 
             Assert.False(Transactions.InTransAction);
             Assert.Equal(commit, new B1UserTable("EXA_NOTES").GetByKey(code));
+        }
+
+        [Fact]
+        public void RowsCanBeWalkedTwice()
+        {
+            var recordset = B1Recordset.DoQuery("SELECT CurrCode FROM OCRN ORDER BY CurrCode");
+            var first = recordset.Rows.Select(r => r.GetValueAsString("CurrCode")).ToList();
+            var second = recordset.Rows.Select(r => r.GetValueAsString("CurrCode")).ToList();
+
+            Assert.True(first.Count > 1);
+            Assert.Equal(first, second);
+        }
+
+        [Fact]
+        public void MoveLastReadsTheLastRow()
+        {
+            var recordset = B1Recordset.DoQuery("SELECT CurrCode FROM OCRN ORDER BY CurrCode");
+            var all = B1Recordset.GetArrayAsStrings("SELECT CurrCode FROM OCRN ORDER BY CurrCode");
+
+            recordset.MoveLast();
+
+            Assert.False(recordset.EoF);
+            Assert.Equal(all.Last(), recordset.GetValueAsString("CurrCode"));
+            recordset.MoveNext();
+            Assert.True(recordset.EoF);
+        }
+
+        [Fact]
+        public void HanaCommandIsTranslatedOnEverySecondRunToo()
+        {
+            OnHana(() =>
+            {
+                var command = new B1RecordsetCommand("SELECT TOP 1 CurrCode FROM OCRN WHERE CurrCode = @Code");
+                command.AddParameter("@Code", "EUR");
+
+                var first = command.GetSqlToExecute().ToString();
+
+                Assert.Equal(first, command.GetSqlToExecute().ToString());
+            });
+        }
+
+        [Fact]
+        public void HanaParameterValueThatLooksLikeAParameterIsKept()
+        {
+            OnHana(() =>
+            {
+                var command = new B1RecordsetCommand("SELECT CurrCode FROM OCRN WHERE CurrName = @Name OR CurrCode = @Code");
+                command.AddParameter("@Name", "@Code");
+                command.AddParameter("@Code", "EUR");
+
+                var sql = command.GetSqlToExecute().ToString();
+
+                Assert.Contains("= N'@Code' OR", sql);
+                Assert.EndsWith("= N'EUR'", sql);
+            });
+        }
+
+        private static void OnHana(Action test)
+        {
+            var databaseType = SBO.AddonLogic.Addon.CurrentDatabaseType;
+            var cacheOption = B1Recordset.QueryCacheOptionsHana;
+            try
+            {
+                SBO.AddonLogic.Addon.CurrentDatabaseType = SAPbobsCOM.BoDataServerTypes.dst_HANADB;
+                B1Recordset.QueryCacheOptionsHana = SBO.DataAccess.DI.B1RecordsetHanaQueryCacheOptions.None;
+                test();
+            }
+            finally
+            {
+                SBO.AddonLogic.Addon.CurrentDatabaseType = databaseType;
+                B1Recordset.QueryCacheOptionsHana = cacheOption;
+            }
         }
     }
 }

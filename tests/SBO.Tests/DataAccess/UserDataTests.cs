@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using SAPbobsCOM;
 using SBO.AddonLogic;
+using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.DI;
+using SBO.DI.External.Combobox;
 using SBO.DI.Metadata;
 using SBO.Tests.Support;
 using Xunit;
@@ -41,6 +43,16 @@ namespace SBO.Tests.DataAccess
 
         [B1Field("U_EXA_TEXT")]
         public string Text { get; set; }
+    }
+
+    [B1Table("@TST_TIMES")]
+    public class TimedEntry : IB1Object
+    {
+        [B1Field("Code")]
+        public string Code { get; set; }
+
+        [B1Field("U_TST_TIME")]
+        public B1Time Time { get; set; }
     }
 
     [Collection(AddonCollection.Name)]
@@ -186,6 +198,86 @@ namespace SBO.Tests.DataAccess
 
             B1UserObject.RemoveUdoEntry(item);
             Assert.False(udo.ExistRecord("I1"));
+        }
+
+        [Fact]
+        public void AutoCodeWithNamesFollowsTheCodesWhenNoNameIsANumber()
+        {
+            var metadataChanges = false;
+            UserDefinedTables.Add("TST_CODES", "Test codes", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            Assert.True(new B1UserTable("TST_CODES") { Code = "00000041", Name = "forty-one" }.Add());
+
+            Assert.Equal("00000042", new B1UserTable("TST_CODES").GetNextAutoCodeWithLeadingZeroes(true));
+        }
+
+        [Fact]
+        public void ObjectFileKeepsAOneDigitMinute()
+        {
+            var helper = new B1ObjectFileHelper(new BestPossibleConnectionContext());
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            helper.WriteFile(new TimedEntry { Code = "T1", Time = new B1Time(9, 5) }, path);
+            var read = helper.ReadFile<TimedEntry>(path);
+            File.Delete(path);
+
+            Assert.Equal("09:05", read.Time.ToString());
+        }
+
+        [Fact]
+        public void ChildTableRequestedTogetherWithAChangedFlagIsAdded()
+        {
+            var changes = false;
+            UserDefinedTables.Add("TST_HEAD", "Test head", BoUTBTableType.bott_MasterData, ref changes);
+            UserDefinedTables.Add("TST_HLINE", "Test head lines", BoUTBTableType.bott_MasterDataLines, ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_HEAD", "Test head", "TST_HEAD", false, true, false, null, ref changes);
+
+            UserDefinedObjects.AddMasterDataUdo("TST_HEAD", "Test head", "TST_HEAD", false, false, false, null,
+                new UserDefinedObjectsLines { { "TST_HLINE", null } }, ref changes);
+
+            Assert.Equal(1, _data.GetValueAsInteger("SELECT COUNT(*) FROM UDO1 WHERE Code = 'TST_HEAD' AND TableName = 'TST_HLINE'"));
+        }
+
+        [Fact]
+        public void ChangingCanDeleteKeepsLoggingOn()
+        {
+            var changes = false;
+            UserDefinedTables.Add("TST_LOGD", "Test logged", BoUTBTableType.bott_MasterData, ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_LOGD", "Test logged", "TST_LOGD", false, true, false, null, "TST_ALOGD", ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_LOGD", "Test logged", "TST_LOGD", false, false, false, null, "TST_ALOGD", ref changes);
+
+            Assert.Equal("Y", _data.GetValueAsString("SELECT CanLog FROM OUDO WHERE Code = 'TST_LOGD'"));
+        }
+
+        [Fact]
+        public void RemovedUdoIsCreatedAgain()
+        {
+            var changes = false;
+            UserDefinedTables.Add("TST_GONE", "Test removed", BoUTBTableType.bott_MasterData, ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_GONE", "Test removed", "TST_GONE", false, true, false, null, ref changes);
+            UserDefinedObjects.Remove("TST_GONE", ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_GONE", "Test removed", "TST_GONE", false, true, false, null, ref changes);
+
+            Assert.Equal(1, _data.GetValueAsInteger("SELECT COUNT(*) FROM OUDO WHERE Code = 'TST_GONE'"));
+        }
+
+        [Fact]
+        public void KeyAddedWithALowerCaseNameIsFoundWithoutAReload()
+        {
+            var changes = false;
+            UserDefinedTables.Add("TST_KEYS", "Test keys", BoUTBTableType.bott_NoObject, ref changes);
+            UserDefinedFields.AddAlphaRegular("TST_KEYS", "TST_REF", "Reference", 20, ref changes);
+            UserDefinedKeys.Add("tst_ref", "@TST_KEYS", "U_TST_REF", false, ref changes);
+
+            Assert.True(UserDefinedKeys.ExistKey("TST_KEYS", "tst_ref"));
+        }
+
+        [Fact]
+        public void ComboboxTextsAreFoundByTheirIntKeys()
+        {
+            new Currency.InnerItem("-999", "- All Currencies -");
+            new PaymentMethod.InnerItem("-998", "- All payment methods -");
+
+            Assert.Equal("- All Currencies -", new Currency().GetTextFromKey(-999));
+            Assert.Equal("- All payment methods -", new PaymentMethod().GetTextFromKey(-998));
         }
     }
 }

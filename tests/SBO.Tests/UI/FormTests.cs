@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using SBO.DataAccess;
 using SAPbouiCOM;
 using SBO.AddonLogic;
 using SBO.Tests.Support;
 using SBO.UI;
+using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SBO.UI.FormItems.Xml;
 using Xunit;
@@ -190,6 +193,120 @@ namespace SBO.Tests.UI
             Assert.False(B1Form.IsFormOpen(loaded.UniqueID, false));
             foreach (var file in Directory.GetFiles(Path.GetDirectoryName(Addon.AddonData.GetUserCachedDataFolder()), "*" + formType + "*", SearchOption.AllDirectories))
                 File.Delete(file);
+        }
+
+        [Fact]
+        public void ComboValuesAreSetAndClearedByValue()
+        {
+            var form = NewForm();
+            form.ComboBoxes.Add("CB", new ValidValues { { "B", "Beta" }, { "A", "Alpha" } }, true);
+            form.Items["CB"].ItemValue = "A";
+            var matrix = form.Matrixes.Add("MTX", 300, 200, BoMatrixSelect.ms_Single);
+            var column = matrix.Columns.AddComboBox("MCB", "Combo", 50, true, true);
+            column.InnerColumn.ValidValues.Add("B", "Beta");
+            column.InnerColumn.ValidValues.Add("A", "Alpha");
+            matrix.AddRow();
+            matrix.Columns["MCB"].SetValue(1, "A");
+
+            Assert.Equal("A", form.Items["CB"].ItemValue);
+            Assert.Equal("A", matrix.Columns["MCB"].GetValue(1));
+            column.ClearValidValues();
+            Assert.Equal(0, column.InnerColumn.ValidValues.Count);
+            form.Close();
+        }
+
+        private static B1Grid GridWith(B1Form form, params string[] columns)
+        {
+            var table = form.DataTables.Add("DT");
+            foreach (var c in columns) table.Columns.Add(c, BoFieldsType.ft_AlphaNumeric, 20);
+            table.Rows.Add();
+            return form.Grids.Add("GRID", table, 300, 200, BoMatrixSelect.ms_Single);
+        }
+
+        [Theory]
+        [InlineData("TST_GRID1", "Y", 1)]
+        [InlineData("TST_GRID2", "Z", 2)]
+        public void GridCellColourAndFocusFindTheColumnOnASecondFormOfTheSameType(string formType, string target, int expected)
+        {
+            var first = new B1Form("Test", formType, BoFormBorderStyle.fbs_Fixed, 400, 300, true);
+            var firstGrid = GridWith(first, "X", "Y", "Z");
+            firstGrid.SetCellBackColor(0, target == "Y" ? "Y" : "X", System.Drawing.Color.Red);
+            firstGrid.SetCellFocus(0, target == "Y" ? "Y" : "X");
+            first.Close();
+            var second = new B1Form("Test", formType, BoFormBorderStyle.fbs_Fixed, 400, 300, true);
+            var grid = GridWith(second, "Y", "Z");
+
+            grid.SetCellBackColor(0, target, System.Drawing.Color.Blue);
+            grid.SetCellFocus(0, target);
+
+            Assert.Equal(System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Blue), grid.InnerGrid.CommonSetting.GetCellBackColor(0, expected));
+            Assert.Equal(expected - 1, grid.InnerGrid.GetCellFocus().ColumnIndex);
+            second.Close();
+        }
+
+        [Fact]
+        public void UserDataSourceDateIsGregorianInAnyCulture()
+        {
+            var form = NewForm();
+            var uds = form.UserDatasources.Add("UD_D", BoDataType.dt_DATE);
+            var old = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+                uds.ValueAsDateTime = new DateTime(2024, 1, 31);
+
+                Assert.Equal("20240131", uds.ValueAsString);
+                Assert.Equal(new DateTime(2024, 1, 31), uds.ValueAsDateTime);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = old;
+                form.Close();
+            }
+        }
+
+        [B1Data("DATED")]
+        public class Dated : IB1Object
+        {
+            [B1DataColumn("Code")] public string Code { get; set; }
+            [B1DataColumn("Due")] public DateTime? Due { get; set; }
+        }
+
+        [Fact]
+        public void DataTableXmlLoadTakesNullableDates()
+        {
+            var form = NewForm();
+            var table = form.DataTables.Add("DATED");
+            table.Columns.Add("Code", BoFieldsType.ft_AlphaNumeric, 20);
+            table.Columns.Add("Due", BoFieldsType.ft_Date);
+
+            B1DataTable.LoadData(form, new[] { new Dated { Code = "a", Due = new DateTime(2024, 1, 31) } }, true, B1DataTableLoadMethod.Xml);
+
+            Assert.Equal(new DateTime(2024, 1, 31), form.DataTables["DATED"].GetValueAsDateTime("Due", 0));
+            form.Close();
+        }
+
+        [Fact]
+        public void XmlMatrixColumnTitleWithAmpersandLoads()
+        {
+            var form = NewForm();
+            var matrix = new XmlMatrix("X_MTX") { Columns = new XmlMatrixColumnCollection() };
+            matrix.Columns.AddEditText("C", "Price & Qty", 50, true, true);
+            var generator = new XmlGuiGenerator();
+            generator.AddItem(matrix);
+            generator.Apply(form.UniqueID);
+
+            Assert.Equal("Price & Qty", form.Matrixes["X_MTX"].Columns["C"].Title);
+            form.Close();
+        }
+
+        [Fact]
+        public void FormDataEventObjectKeyIsUnescaped()
+        {
+            var e = new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_ADD, "134", "F_1",
+                "<?xml version=\"1.0\" encoding=\"UTF-16\" ?><BusinessPartnerParams><CardCode>A&amp;B</CardCode></BusinessPartnerParams>", "2", true);
+
+            Assert.Equal("A&B", e.GetObjectKeyAsCardCode());
         }
     }
 }

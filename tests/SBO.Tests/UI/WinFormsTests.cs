@@ -140,6 +140,49 @@ namespace SBO.Tests.UI
         }
 
         [Fact]
+        public void DatabaseInformationFormShowsTheSavedUserNameAndPasswordOption()
+        {
+            DatabaseInformationController.Refresh();
+            Assert.False(DatabaseInformationController.GetDatabaseInformation().UseIntegratedSecurity);
+            var form = OpenDatabaseInformation();
+            try
+            {
+                Assert.True(OnUi(form, () => Find<RadioButton>(form, "radioButtonUsenameAndPassword").Checked));
+                Assert.False(OnUi(form, () => Find<RadioButton>(form, "radioButtonWindowsAuthentication").Checked));
+                Assert.True(OnUi(form, () => Find<TextBox>(form, "textBoxUsername").Enabled));
+            }
+            finally
+            {
+                form.BeginInvoke(new Action(form.Close));
+                Assert.True(WaitFor(() => OpenForm<DatabaseInformationForm>() == null));
+            }
+        }
+
+        private class UnplacedHostedControl : DotNetForm
+        {
+            public volatile Thread ShowThread;
+            public override void FormClosing() { ShowThread = Thread.CurrentThread; }
+        }
+
+        [Fact]
+        public void HostedControlWhoseClientFormIsNotFoundEndsItsThread()
+        {
+            var control = new UnplacedHostedControl();
+            var parent = control.OpenForm("EXA_DOTNET_FORM", "Hosted", 300, 200, SAPbouiCOM.BoFormBorderStyle.fbs_Sizable,
+                SBO.AddonLogic.Model.DefaultWindowPosition.Centered, SAPbouiCOM.BoFormStateEnum.fs_Restore, loadFromXml: false);
+            try
+            {
+                // No native window has the title: the show fails, the control closes itself and its thread must end.
+                Assert.True(WaitFor(() => control.ShowThread != null));
+                Assert.True(control.ShowThread.Join(TimeSpan.FromSeconds(20)));
+            }
+            finally
+            {
+                parent.Close();
+            }
+        }
+
+        [Fact]
         public void UserControlIsPlacedInTheClientFormDockedAndFree()
         {
             var form = new HostForm();
