@@ -34,7 +34,7 @@ namespace SBO.Tests.AddonLogic
 
             public List<KnownError.Model.KnownError> CreateKnownErrors()
             {
-                var fileOnly = new KnownError.Model.KnownError("t9-local-known-error");
+                var fileOnly = new KnownError.Model.KnownError("tst-local-known-error");
                 fileOnly.AddCause("Notes archive is offline");
                 fileOnly.AddSolution(new Solution(DatabaseType.All, "Archive", "The notes archive is offline, try later", "Retry", string.Empty, "STATUSBARERROR"));
                 return _builtIn.CreateKnownErrors().Concat(new[] { fileOnly }).ToList();

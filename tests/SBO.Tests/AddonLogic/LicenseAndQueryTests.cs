@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SBO.Tests.AddonLogic
 {
-    /// <summary>The licence check left from the licence issue, T-SQL to HANA with its caches, and line search.</summary>
+    /// <summary>The licence check, T-SQL to HANA with its caches, and line search.</summary>
     [Collection(AddonCollection.Name)]
     public class LicenseAndQueryTests
     {
@@ -99,14 +99,14 @@ namespace SBO.Tests.AddonLogic
         [Fact]
         public void LineSearchSelectsTheNextMatchingGridRow()
         {
-            var form = new B1Form("Search", "T9_SEARCH", SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 300, 200, true);
-            form.UserDatasources.Add("T9_TERM", SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 50);
-            form.EditTexts.Add("T9_ET", "Search", "T9_TERM").Value = "euro";
-            var table = form.DataTables.Add("T9_DT");
+            var form = new B1Form("Search", "TST_SEARCH", SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 300, 200, true);
+            form.UserDatasources.Add("TST_TERM", SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 50);
+            form.EditTexts.Add("TST_ET", "Search", "TST_TERM").Value = "euro";
+            var table = form.DataTables.Add("TST_DT");
             table.ExecuteQuery("SELECT CurrCode, CurrName FROM OCRN ORDER BY CurrCode");
-            var grid = form.Grids.Add("T9_GRID", table, 300, 200, SAPbouiCOM.BoMatrixSelect.ms_Single);
+            var grid = form.Grids.Add("TST_GRID", table, 300, 200, SAPbouiCOM.BoMatrixSelect.ms_Single);
 
-            new LineSearchController().DoLineSearch(form, new LineSearchParameters("T9_GRID", "T9_ET", string.Empty, new System.Collections.Generic.List<string> { "CurrName" }));
+            new LineSearchController().DoLineSearch(form, new LineSearchParameters("TST_GRID", "TST_ET", string.Empty, new System.Collections.Generic.List<string> { "CurrName" }));
 
             var selected = grid.Rows.SelectedRows.Single();
             Assert.Equal("EUR", grid.DataTable.GetValueAsString("CurrCode", selected.GetDataTableRowIndex()));

@@ -32,7 +32,7 @@ namespace SBO.Tests.AddonLogic
             public override AddonEventFilter SetupEventFilter() => new AddonEventFilter();
 
             public override PermissionTree SetupUserPermissionTree() => new PermissionTree(null,
-                new PermissionEntry("T9_NOTES", "T9 notes", "EXA_NOTES_FORM", true, new PermissionEntry("T9_NOTES_E", "T9 notes edit", "EXA_NOTES_E", false)));
+                new PermissionEntry("TST_NOTES", "Test notes", "EXA_NOTES_FORM", true, new PermissionEntry("TST_NOTES_E", "Test notes edit", "EXA_NOTES_E", false)));
         }
 
         [Fact]
@@ -51,12 +51,12 @@ namespace SBO.Tests.AddonLogic
         public void PermissionTreeIsWrittenAndGrantedToOrdinaryUsers()
         {
             var data = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            data.ExecuteCommand("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (9, 9, 't9user', 'T9 user')");
+            data.ExecuteCommand("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (9, 9, 'tstuser', 'Test user')");
 
             PermissionTreeController.SetupPermissions(new AddonModules { new TreeModule() });
 
-            Assert.Equal("T9_NOTES", data.GetValueAsString("SELECT ParentID FROM OUPT WHERE PermId = 'T9_NOTES_E'"));
-            Assert.Equal("EXA_NOTES_FORM", data.GetValueAsString("SELECT FormId FROM UPT1 WHERE PermId = 'T9_NOTES'"));
+            Assert.Equal("TST_NOTES", data.GetValueAsString("SELECT ParentID FROM OUPT WHERE PermId = 'TST_NOTES_E'"));
+            Assert.Equal("EXA_NOTES_FORM", data.GetValueAsString("SELECT FormId FROM UPT1 WHERE PermId = 'TST_NOTES'"));
             var users = (Users)SboConnection.SboCompany.GetBusinessObject(BoObjectTypes.oUsers);
             Assert.True(users.GetByKey(9));
             var granted = new Dictionary<string, BoPermission>();
@@ -66,23 +66,23 @@ namespace SBO.Tests.AddonLogic
                 granted[users.UserPermission.PermissionID] = users.UserPermission.Permission;
             }
             // Full access only on the entry that asks for it by default; the manager gets nothing.
-            Assert.Equal(BoPermission.boper_Full, granted["T9_NOTES"]);
-            Assert.False(granted.ContainsKey("T9_NOTES_E"));
-            Assert.Equal(0, data.GetValueAsInteger("SELECT COUNT(*) FROM USR3 WHERE INTERNAL_K = 1 AND PermId = 'T9_NOTES'"));
+            Assert.Equal(BoPermission.boper_Full, granted["TST_NOTES"]);
+            Assert.False(granted.ContainsKey("TST_NOTES_E"));
+            Assert.Equal(0, data.GetValueAsInteger("SELECT COUNT(*) FROM USR3 WHERE INTERNAL_K = 1 AND PermId = 'TST_NOTES'"));
         }
 
         [Fact]
         public void FeedbackDataHoldsTheModulesEntriesAndTheSessionFacts()
         {
-            var module = new SBO.Feedback.Control.FeedbackModule("T9_MODULE", "Notes <T9>");
+            var module = new SBO.Feedback.Control.FeedbackModule("TST_MODULE", "Notes <TST>");
             module.AddEntry(new SBO.Feedback.Model.ModuleEntry("NotesSaved", 3, SBO.Feedback.Model.Operation.Append));
             var modules = new SBO.Feedback.Control.ModuleController();
             modules.AddModule(module);
 
             var xml = modules.GetAsXElement().ToString();
 
-            Assert.Contains("<moduleIdentifier>T9_MODULE</moduleIdentifier>", xml);
-            Assert.Contains("Notes &amp;lt;T9&amp;gt;", xml);
+            Assert.Contains("<moduleIdentifier>TST_MODULE</moduleIdentifier>", xml);
+            Assert.Contains("Notes &amp;lt;TST&amp;gt;", xml);
             Assert.Contains("key=\"NotesSaved\"", xml);
             Assert.Contains(">3</entry>", xml);
             Assert.NotEmpty(new SBO.Feedback.Control.DatabaseController().GetAsXElement().Elements());

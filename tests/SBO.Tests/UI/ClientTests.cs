@@ -37,16 +37,16 @@ namespace SBO.Tests.UI
             var structures = new List<B1MenuStructure>
             {
                 new B1MenuStructure("43520",
-                    new B1MenuEntry("T6_POP", "Pop & up", new B1MenuEntry("T6_POP1", "First")),
-                    new B1MenuEntry("EXA_NOTES", "Example notes", new B1MenuEntry("T6_NEW", "New child")))
+                    new B1MenuEntry("TST_POP", "Pop & up", new B1MenuEntry("TST_POP1", "First")),
+                    new B1MenuEntry("EXA_NOTES", "Example notes", new B1MenuEntry("TST_NEW", "New child")))
             };
 
             var xml = new B1MenuFormatToXmlController().CreateMenuStructure(structures);
 
-            Assert.StartsWith("<Application><Menus><action type=\"add\"><Menu Checked=\"0\" Enabled=\"1\" FatherUID=\"43520\" Position=\"\" String=\"Pop &amp; up\" Type=\"2\" UniqueID=\"T6_POP\"", xml);
-            Assert.Contains("<Menus><action type=\"add\"><Menu Checked=\"0\" Enabled=\"1\" FatherUID=\"T6_POP\" Position=\"\" String=\"First\" Type=\"1\" UniqueID=\"T6_POP1\"", xml);
+            Assert.StartsWith("<Application><Menus><action type=\"add\"><Menu Checked=\"0\" Enabled=\"1\" FatherUID=\"43520\" Position=\"\" String=\"Pop &amp; up\" Type=\"2\" UniqueID=\"TST_POP\"", xml);
+            Assert.Contains("<Menus><action type=\"add\"><Menu Checked=\"0\" Enabled=\"1\" FatherUID=\"TST_POP\" Position=\"\" String=\"First\" Type=\"1\" UniqueID=\"TST_POP1\"", xml);
             Assert.DoesNotContain("UniqueID=\"EXA_NOTES\"", xml);
-            Assert.Contains("FatherUID=\"EXA_NOTES\" Position=\"\" String=\"New child\" Type=\"1\" UniqueID=\"T6_NEW\"", xml);
+            Assert.Contains("FatherUID=\"EXA_NOTES\" Position=\"\" String=\"New child\" Type=\"1\" UniqueID=\"TST_NEW\"", xml);
         }
 
         [Theory]
@@ -54,7 +54,7 @@ namespace SBO.Tests.UI
         [InlineData(7)] // as one XML batch
         public void MenuEntriesAreAddedAndRemoved(int count)
         {
-            var uids = Enumerable.Range(1, count).Select(i => "T6_" + count + "_" + i).ToArray();
+            var uids = Enumerable.Range(1, count).Select(i => "TST_" + count + "_" + i).ToArray();
             new B1MenuStructure("43520", new B1MenuEntry(uids[0], "Entries " + count, uids.Skip(1).Select(uid => new B1MenuEntry(uid, "Entry " + uid)).ToArray()))
                 .AddMenuStructure();
 
@@ -72,9 +72,9 @@ namespace SBO.Tests.UI
         public void EventFilterIsAppliedAsXml()
         {
             var filter = new AddonEventFilter();
-            filter.Add(BoEventTypes.et_ITEM_PRESSED, "T6_A");
-            filter.Add(new AddonFilterEntry(BoEventTypes.et_ITEM_PRESSED, "T6_B"));
-            filter.Add(B1EventTypes.FormLoad, new B1EventFilterForm("T6_<&>", new B1EventFilterItem("I1")));
+            filter.Add(BoEventTypes.et_ITEM_PRESSED, "TST_A");
+            filter.Add(new AddonFilterEntry(BoEventTypes.et_ITEM_PRESSED, "TST_B"));
+            filter.Add(B1EventTypes.FormLoad, new B1EventFilterForm("TST_<&>", new B1EventFilterItem("I1")));
             filter.Add(BoEventTypes.et_MENU_CLICK);
             try
             {
@@ -82,8 +82,8 @@ namespace SBO.Tests.UI
 
                 var applied = Connection.SboApplication.GetFilter();
                 Assert.Equal(3, applied.Count);
-                Assert.Equal(new[] { "T6_A", "T6_B" }, FormsOf(applied, BoEventTypes.et_ITEM_PRESSED));
-                Assert.Equal(new[] { "T6_<&>" }, FormsOf(applied, BoEventTypes.et_FORM_LOAD));
+                Assert.Equal(new[] { "TST_A", "TST_B" }, FormsOf(applied, BoEventTypes.et_ITEM_PRESSED));
+                Assert.Equal(new[] { "TST_<&>" }, FormsOf(applied, BoEventTypes.et_FORM_LOAD));
                 Assert.Equal(new[] { "ALL_FORMS" }, FormsOf(applied, BoEventTypes.et_MENU_CLICK));
             }
             finally
@@ -98,27 +98,27 @@ namespace SBO.Tests.UI
             var current = Connection.SboApplication.GetFilter();
             Assert.Null(FormsOf(current, Drag));
 
-            AddonEventFilter.AddToCurrentEventFilter(Drag, "T6_X", "T6_Y");
-            AddonEventFilter.AddToCurrentEventFilter(Drag, "T6_Y", "T6_Z");
-            Assert.Equal(new[] { "T6_X", "T6_Y", "T6_Z" }, FormsOf(Connection.SboApplication.GetFilter(), Drag));
+            AddonEventFilter.AddToCurrentEventFilter(Drag, "TST_X", "TST_Y");
+            AddonEventFilter.AddToCurrentEventFilter(Drag, "TST_Y", "TST_Z");
+            Assert.Equal(new[] { "TST_X", "TST_Y", "TST_Z" }, FormsOf(Connection.SboApplication.GetFilter(), Drag));
 
-            AddonEventFilter.RemoveFromCurrentEventFilter(Drag, "T6_X", "T6_Z");
-            Assert.Equal(new[] { "T6_Y" }, FormsOf(Connection.SboApplication.GetFilter(), Drag));
+            AddonEventFilter.RemoveFromCurrentEventFilter(Drag, "TST_X", "TST_Z");
+            Assert.Equal(new[] { "TST_Y" }, FormsOf(Connection.SboApplication.GetFilter(), Drag));
 
-            AddonEventFilter.RemoveFromCurrentEventFilter(Drag, "T6_Y");
+            AddonEventFilter.RemoveFromCurrentEventFilter(Drag, "TST_Y");
             Assert.Null(FormsOf(Connection.SboApplication.GetFilter(), Drag));
         }
 
         [Fact]
         public void StatusBarShowsFormattedTexts()
         {
-            Notification.StatusbarWarning("T6 warning {0} of {1}", 1, 2);
-            Notification.StatusbarError("T6 error {braces}");
-            Notification.StatusbarSuccess("T6 done");
+            Notification.StatusbarWarning("Test warning {0} of {1}", 1, 2);
+            Notification.StatusbarError("Test error {braces}");
+            Notification.StatusbarSuccess("Test done");
 
-            Assert.Contains("status [Warning] T6 warning 1 of 2", _addon.ClientOutput);
-            Assert.Contains("status [Error] T6 error {braces}", _addon.ClientOutput);
-            Assert.Contains("status [Success] T6 done", _addon.ClientOutput);
+            Assert.Contains("status [Warning] Test warning 1 of 2", _addon.ClientOutput);
+            Assert.Contains("status [Error] Test error {braces}", _addon.ClientOutput);
+            Assert.Contains("status [Success] Test done", _addon.ClientOutput);
         }
 
         [Theory]
@@ -126,7 +126,7 @@ namespace SBO.Tests.UI
         [InlineData(false)]
         public void PromptShowsQuestionAndAnswersWithTheDefaultButton(bool yesIsDefault)
         {
-            var question = "T6 continue " + yesIsDefault + "?";
+            var question = "Test continue " + yesIsDefault + "?";
             Assert.Equal(yesIsDefault, Notification.Prompt(question, yesIsDefault));
             Assert.Contains("message box: " + question + " [1: Yes] [2: No]", _addon.ClientOutput.Replace("&", ""));
         }
@@ -134,8 +134,8 @@ namespace SBO.Tests.UI
         [Fact]
         public void MessageBoxShowsTextAndCaption()
         {
-            Notification.MessageBox("T6 hello", "Fine");
-            Assert.Contains("message box: T6 hello [1: Fine]", _addon.ClientOutput);
+            Notification.MessageBox("Test hello", "Fine");
+            Assert.Contains("message box: Test hello [1: Fine]", _addon.ClientOutput);
         }
     }
 }

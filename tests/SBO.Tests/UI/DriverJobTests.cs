@@ -53,14 +53,14 @@ namespace SBO.Tests.UI
             {
                 client.WaitFor("needs a restart of the client");
                 client.Type("1");
-                foreach (var service in new[] { "T14 import", "T14 export" })
+                foreach (var service in new[] { "Test import", "Test export" })
                 {
                     client.Sql("INSERT INTO [@BOY_SBO_SCALOG] (Code, Name, U_BOY_LASTR, U_BOY_COMPONAME, U_BOY_VERS, U_BOY_MCNAME, U_BOY_IP) VALUES (@p0, @p0, @p1, @p0, '1.0', 'host1', '127.0.0.1')",
                         service, DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
                 }
                 client.Type("menu SBO_" + LicensedAddon.ProductIdentifier + "_SCCL");
                 client.Type("form BOY_SBO_SCAL");
-                var second = client.WaitFor("BOY_B2").Contains("| BOY_D1a=T14 export,") ? "T14 export" : "T14 import";
+                var second = client.WaitFor("BOY_B2").Contains("| BOY_D1a=Test export,") ? "Test export" : "Test import";
 
                 client.Type("click BOY_SBO_SCAL BOY_G1 RowsHeader 1");
                 client.Type("press BOY_SBO_SCAL BOY_B1");
@@ -69,7 +69,7 @@ namespace SBO.Tests.UI
                 client.Type("form BOY_SBO_SCAL");
 
                 Assert.Contains("BOY_G1 grid: 1 rows: ", client.WaitFor("BOY_B2"));
-                Assert.Equal(second == "T14 export" ? "T14 import" : "T14 export", client.Sql("SELECT GROUP_CONCAT(U_BOY_COMPONAME) FROM [@BOY_SBO_SCALOG]"));
+                Assert.Equal(second == "Test export" ? "Test import" : "Test export", client.Sql("SELECT GROUP_CONCAT(U_BOY_COMPONAME) FROM [@BOY_SBO_SCALOG]"));
             }
         }
 
@@ -115,19 +115,19 @@ namespace SBO.Tests.UI
         [Fact]
         public void LineSearchInTheLicenceGridFindsTheNextLineAfterTheSelectedOne()
         {
-            Insert("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (141, 141, @p0, @p1)", "t14a", "T14 Anna");
-            Insert("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (142, 142, @p0, @p1)", "t14b", "T14 Bert");
+            Insert("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (141, 141, @p0, @p1)", "tsta", "Test Anna");
+            Insert("INSERT INTO OUSR (INTERNAL_K, USERID, USER_CODE, U_NAME) VALUES (142, 142, @p0, @p1)", "tstb", "Test Bert");
             LicenseForm.OpenForm();
             var form = Client.LastForm(LicenseForm.FormType);
             var users = Table(form, "BOY_G01");
             int Row(string user) => Enumerable.Range(0, users.Rows.Count).Single(r => (string)users.GetValue("BOY_DT0102", r) == user);
 
-            Client.ClickCell(form, "BOY_G01", "RowsHeader", Row("t14a"));
-            Client.Type(form, "BOY_E07", "T14");
+            Client.ClickCell(form, "BOY_G01", "RowsHeader", Row("tsta"));
+            Client.Type(form, "BOY_E07", "Test");
             Client.Press(form, "BOY_B02");
 
             var grid = (Grid)form.Items.Item("BOY_G01").Specific;
-            Assert.Equal(new[] { Row("t14b") }, Enumerable.Range(0, users.Rows.Count).Where(grid.Rows.IsSelected));
+            Assert.Equal(new[] { Row("tstb") }, Enumerable.Range(0, users.Rows.Count).Where(grid.Rows.IsSelected));
         }
     }
 }

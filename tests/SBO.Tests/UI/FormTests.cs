@@ -24,7 +24,7 @@ namespace SBO.Tests.UI
         {
         }
 
-        private static B1Form NewForm() => new B1Form("Test", "T6_FORM", BoFormBorderStyle.fbs_Fixed, 400, 300, true);
+        private static B1Form NewForm() => new B1Form("Test", "TST_FORM", BoFormBorderStyle.fbs_Fixed, 400, 300, true);
 
         [Fact]
         public void ItemsBuiltInCodeReadAndWriteTheirValues()
@@ -173,7 +173,7 @@ namespace SBO.Tests.UI
         [Fact]
         public void FormSavedAsXmlLoadsAgainUnderANewUid()
         {
-            var formType = "T6X" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var formType = "TSTX" + Guid.NewGuid().ToString("N").Substring(0, 8);
             Assert.Null(B1Form.GetFromXml(formType));
             var form = new B1Form("Saved", formType, BoFormBorderStyle.fbs_Fixed, 400, 300, true);
             form.UserDatasources.Add("UD_TEXT", BoDataType.dt_SHORT_TEXT, 50);

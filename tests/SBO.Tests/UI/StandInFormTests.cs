@@ -15,7 +15,7 @@ namespace SBO.Tests.UI
     [B1Form(FormType, B1EventTypes.ComboSelect)]
     public class ReopenedForm : ModuleFormAdapterEx
     {
-        public new const string FormType = "T14_REOPENED";
+        public new const string FormType = "TST_REOPENED";
 
         public ReopenedForm() : base("Reopened", BoFormBorderStyle.fbs_Fixed, 400, 300)
         {
@@ -50,7 +50,7 @@ namespace SBO.Tests.UI
         [Fact]
         public void FormSpyShowsTheUserDataSourcesOfTheSpiedForm()
         {
-            var spied = new B1Form("Spied", "T14_SPIED", BoFormBorderStyle.fbs_Fixed, 400, 300, true);
+            var spied = new B1Form("Spied", "TST_SPIED", BoFormBorderStyle.fbs_Fixed, 400, 300, true);
             spied.UserDatasources.Add("UD_SPY", BoDataType.dt_SHORT_TEXT, 20).ValueAsString = "watched";
 
             var spy = FormSpyForm.OpenForm(spied);
