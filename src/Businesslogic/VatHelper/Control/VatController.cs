@@ -53,53 +53,53 @@ namespace SBO.Businesslogic.VatHelper.Control {
             var bestDl = DataLayerHelper.GetBestPossibleDataLayerInstance();
             using(var records = bestDl.GetRecords("SELECT * FROM OVTG")) {
                 foreach(var row in records.Rows) {
-                    var attribute01 = row.GetValueAsString("Code");
-                    var attribute02 = row.GetValueAsString("Name");
-                    var attribute03 = row.GetValueAsDouble("Rate");
-                    var attribute04 = row.GetValueAsDateTime("EffecDate");
-                    var attribute05 = row.GetValueAsString("Category");
-                    var attribute06 = row.GetValueAsString("Account");
-                    var attribute07 = row.GetValueAsString("Locked");
-                    var attribute08 = row.GetValueAsString("DataSource");
-                    var attribute09 = row.GetValueAsInteger("UserSign");
-                    var attribute10 = row.GetValueAsString("IsEC");
-                    var attribute11 = row.GetValueAsString("Indicator");
-                    var attribute12 = row.GetValueAsString("AcqstnRvrs");
-                    var attribute13 = row.GetValueAsDouble("NonDedct");
-                    var attribute14 = row.GetValueAsString("AcqsTax");
-                    var attribute15 = row.GetValueAsString("GoddsShip");
-                    var attribute16 = row.GetValueAsString("NonDedAcc");
-                    var attribute17 = row.GetValueAsString("DeferrAcc");
-                    var attribute18 = row.GetValueAsDouble("EquVatPr");
-                    var attribute19 = row.GetValueAsString("ReportCode");
-                    var attribute20 = row.GetValueAsString("FixdAssts");
-                    var attribute21 = row.GetValueAsString("CalcMethod");
-                    var attribute22 = row.GetValueAsString("TaxType");
-                    var attribute23 = row.GetValueAsDouble("FixedAmnt");
-                    var attribute24 = row.GetValueAsString("ExtCode");
-                    var attribute25 = row.GetValueAsString("Correction");
-                    var attribute26 = row.GetValueAsString("VatCrctn");
-                    var attribute27 = row.GetValueAsString("RetVatCode");
-                    var attribute28 = row.GetValueAsInteger("RepType");
-                    var attribute29 = row.GetValueAsInteger("LogInstanc");
-                    var attribute30 = row.GetValueAsDateTime("UpdateDate");
-                    var attribute31 = row.GetValueAsString("TaxCtgr");
-                    var attribute32 = row.GetValueAsString("ServSupply");
-                    var attribute33 = row.GetValueAsString("EquAccount");
-                    var attribute34 = row.GetValueAsString("IsIGIC");
-                    var attribute35 = row.GetValueAsInteger("UserSign2");
-                    var attribute36 = row.GetValueAsString("Inactive");
-                    var attribute37 = row.GetValueAsString("TaxCtgrBL");
+                    var code = row.GetValueAsString("Code");
+                    var name = row.GetValueAsString("Name");
+                    var rate = row.GetValueAsDouble("Rate");
+                    var effectDate = row.GetValueAsDateTime("EffecDate");
+                    var category = row.GetValueAsString("Category");
+                    var account = row.GetValueAsString("Account");
+                    var locked = row.GetValueAsString("Locked");
+                    var dataSource = row.GetValueAsString("DataSource");
+                    var userSign = row.GetValueAsInteger("UserSign");
+                    var isEc = row.GetValueAsString("IsEC");
+                    var indicator = row.GetValueAsString("Indicator");
+                    var acqstnRvrs = row.GetValueAsString("AcqstnRvrs");
+                    var nonDedct = row.GetValueAsDouble("NonDedct");
+                    var acqsTax = row.GetValueAsString("AcqsTax");
+                    var goddsShip = row.GetValueAsString("GoddsShip");
+                    var nonDedAcc = row.GetValueAsString("NonDedAcc");
+                    var deferrAcc = row.GetValueAsString("DeferrAcc");
+                    var equVatPr = row.GetValueAsDouble("EquVatPr");
+                    var reportCode = row.GetValueAsString("ReportCode");
+                    var fixdAssts = row.GetValueAsString("FixdAssts");
+                    var calcMethod = row.GetValueAsString("CalcMethod");
+                    var taxType = row.GetValueAsString("TaxType");
+                    var fixedAmnt = row.GetValueAsDouble("FixedAmnt");
+                    var extCode = row.GetValueAsString("ExtCode");
+                    var correction = row.GetValueAsString("Correction");
+                    var vatCrctn = row.GetValueAsString("VatCrctn");
+                    var retVatCode = row.GetValueAsString("RetVatCode");
+                    var repType = row.GetValueAsInteger("RepType");
+                    var logInstanc = row.GetValueAsInteger("LogInstanc");
+                    var updateDate = row.GetValueAsDateTime("UpdateDate");
+                    var taxCtgr = row.GetValueAsString("TaxCtgr");
+                    var servSupply = row.GetValueAsString("ServSupply");
+                    var equAccount = row.GetValueAsString("EquAccount");
+                    var isIgic = row.GetValueAsString("IsIGIC");
+                    var userSign2 = row.GetValueAsInteger("UserSign2");
+                    var inactive = row.GetValueAsString("Inactive");
+                    var taxCtgrBl = row.GetValueAsString("TaxCtgrBL");
 
                     // Add throws if two rows share a Code value. The constructor arguments must
                     // stay in this column order to match the VatLine parameters.
-                    _cachedVat.Add(attribute01,
-                        new VatLine(attribute01, attribute02, attribute03, attribute04, attribute05, attribute06,
-                            attribute07, attribute08, attribute09, attribute10, attribute11, attribute12, attribute13,
-                            attribute14, attribute15, attribute16, attribute17, attribute18, attribute19, attribute20,
-                            attribute21, attribute22, attribute23, attribute24, attribute25, attribute26, attribute27,
-                            attribute28, attribute29, attribute30, attribute31, attribute32, attribute33, attribute34,
-                            attribute35, attribute36, attribute37));
+                    _cachedVat.Add(code,
+                        new VatLine(code, name, rate, effectDate, category, account,
+                            locked, dataSource, userSign, isEc, indicator, acqstnRvrs, nonDedct,
+                            acqsTax, goddsShip, nonDedAcc, deferrAcc, equVatPr, reportCode, fixdAssts,
+                            calcMethod, taxType, fixedAmnt, extCode, correction, vatCrctn, retVatCode,
+                            repType, logInstanc, updateDate, taxCtgr, servSupply, equAccount, isIgic,
+                            userSign2, inactive, taxCtgrBl));
                 }
             }
 
