@@ -65,8 +65,8 @@ namespace SBO.AddonLogic
                 // design size still get positions reset.
                 _lastState = _parent.State;
 
-                var supportsDeps = SboVersion.IsFormScalingSupported();
-                var scaleFwith = ClientConfiguration.CurrentConfiguration.FontSizeFactorFromFontSizeDefault;
+                var formScalingSupported = SboVersion.IsFormScalingSupported();
+                var fontSizeFactor = ClientConfiguration.CurrentConfiguration.FontSizeFactorFromFontSizeDefault;
                 
                 foreach (var originalItem in _resizeItems)
                 {
@@ -77,11 +77,11 @@ namespace SBO.AddonLogic
                     
                     // With client form scaling, the design size is scaled by the font factor; for
                     // example a design width of 600 at factor 1.25 counts as 750.
-                    if (supportsDeps && !_parent.CurrentlyInDesignNotificationMode)
+                    if (formScalingSupported && !_parent.CurrentlyInDesignNotificationMode)
                     {
                         // Form scaling is supported, but the original size has to be preserved
-                        originalFormWidth = (int)(originalItem.OriginalFormWidth * scaleFwith);
-                        originalFormHeight = (int)(originalItem.OriginalFormHeight * scaleFwith);
+                        originalFormWidth = (int)(originalItem.OriginalFormWidth * fontSizeFactor);
+                        originalFormHeight = (int)(originalItem.OriginalFormHeight * fontSizeFactor);
                     }
                     else
                     {

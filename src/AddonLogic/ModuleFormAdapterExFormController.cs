@@ -214,11 +214,11 @@ namespace SBO.AddonLogic
                 // Each wrapper is cloned so the loop runs on a snapshot; a handler that opens or
                 // closes forms during dispatch changes ModuleForms without breaking this
                 // enumeration.
-                var ctiedList = moduleForms.Select(x => x.Clone()).ToList();
+                var clonedList = moduleForms.Select(x => x.Clone()).ToList();
 
                 var logInstanceWasOpened = false;
 
-                foreach (var moduleForm in ctiedList)
+                foreach (var moduleForm in clonedList)
                 {
                     // Only the first subscribed form that reports an open log instance acts; once
                     // one returns true the rest are not asked again for this event.
@@ -305,11 +305,11 @@ namespace SBO.AddonLogic
 
             try
             {
-                var ctiedList = moduleForms.Select(x => x.Clone()).ToList();
+                var clonedList = moduleForms.Select(x => x.Clone()).ToList();
 
                 var logInstanceWasOpened = false;
 
-                foreach (var moduleForm in ctiedList)
+                foreach (var moduleForm in clonedList)
                 {
                     if (moduleForm.IsSubscribedToLogInstanceOpen && !logInstanceWasOpened)
                     {

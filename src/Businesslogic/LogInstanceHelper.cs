@@ -88,7 +88,7 @@ namespace SBO.Businesslogic {
             for (var i = 0; i < eventForm.Items.Count; i++) {
                 var item = eventForm.Items[i];
                 var uid = item.UniqueID;
-                var type2 = item.Type;
+                var itemType = item.Type;
 
                 // Items whose UID has one of these prefixes, and linked buttons, are re-enabled so
                 // they stay usable on the read-only history form.
@@ -96,7 +96,7 @@ namespace SBO.Businesslogic {
                     item.Enabled = true;
                 }
 
-                if (type2 == BoFormItemTypes.it_MATRIX) {
+                if (itemType == BoFormItemTypes.it_MATRIX) {
                     var matrix = new B1Matrix(item.InnerItem, item.InnerForm);
                     // A matrix only shows the newly queried datasource rows after it is explicitly
                     // reloaded.

@@ -160,8 +160,8 @@ namespace SBO.DI
                 if (Addon.LazyDiApiConnection)
                 {
                     var di = DatabaseInformationController.GetDatabaseInformation();
-                    var lkcc = new LastKnownDatabaseLoginInfoController();
-                    lkcc.SaveLastKnownDatabaseLoginInfo(di);
+                    var lastKnownDatabaseLoginInfoController = new LastKnownDatabaseLoginInfoController();
+                    lastKnownDatabaseLoginInfoController.SaveLastKnownDatabaseLoginInfo(di);
                 }
             }
         }

@@ -45,9 +45,9 @@ namespace SBO.DI.Metadata
                 {
                     // Copied into a new collection on every read, so callers can change the result
                     // without touching the shared source.
-                    var vvy = SBO.Businesslogic.ValidValuesHelper.Common.YesNo;
+                    var yesNoValues = SBO.Businesslogic.ValidValuesHelper.Common.YesNo;
                     UserDefinedFieldsValidValues vv = new UserDefinedFieldsValidValues();
-                    foreach (var item in vvy)
+                    foreach (var item in yesNoValues)
                     {
                         vv.Add(item.Key, item.Value);
                     }

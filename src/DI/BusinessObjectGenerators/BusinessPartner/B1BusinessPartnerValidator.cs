@@ -102,21 +102,21 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
 		{
             // Same pattern as addresses: a missing mapping or a null list skips contact person
             // checks entirely.
-            B1BusinessObjectPropertyMap contconePropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int)B1BusinessPartnerPropertyType.ContactPersons);
+            B1BusinessObjectPropertyMap contactPersonPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int)B1BusinessPartnerPropertyType.ContactPersons);
 
-			if (contconePropertyMap == null)
+			if (contactPersonPropertyMap == null)
 			{
 				return;
 			}
 
-            IList contactPersonValue = B1BusinessObjectController.GetValueAsList(contconePropertyMap, BusinessObject);
+            IList contactPersonValue = B1BusinessObjectController.GetValueAsList(contactPersonPropertyMap, BusinessObject);
 
 			if (contactPersonValue == null)
 			{
 				return;
 			}
 
-            List<IB1BusinessObjectPropertyMap> contactPersonPropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(contconePropertyMap, typeof(B1BusinessPartnerPropertyTypeContactPerson), true).ToList();
+            List<IB1BusinessObjectPropertyMap> contactPersonPropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(contactPersonPropertyMap, typeof(B1BusinessPartnerPropertyTypeContactPerson), true).ToList();
 			int i = 1;
 
             foreach (IB1BusinessObject contactPerson in contactPersonValue)
