@@ -176,9 +176,9 @@ namespace SBO.AddonLogic
         }
 
         /// <summary>
-        /// Database server type value 9 is the one treated as HANA by this code.
+        /// True when the database server type is HANA.
         /// </summary>
-        public static bool IsHanaConnection => Convert.ToInt32(CurrentDatabaseType) == 9;
+        public static bool IsHanaConnection => CurrentDatabaseType == BoDataServerTypes.dst_HANADB;
 
         /// <summary>
         /// This attribute lets the catch block below receive process-corrupted-state exceptions
@@ -1257,8 +1257,8 @@ namespace SBO.AddonLogic
                 new B1EventFilterForm("BOY_SBO_FEEDBACK"),
                 new B1EventFilterForm("BOY_SBO_CRYSTALE"),
                 new B1EventFilterForm("BOY_SBO_SQLREPORT_E"),
-				new B1EventFilterForm("60059", new B1EventFilterItem("11")),
-				new B1EventFilterForm("820", new B1EventFilterItem("1")),
+				new B1EventFilterForm(SBO.ID.FormType.Administration.AddOns.AddOnManager, new B1EventFilterItem(SBO.ID.FormItems.AddonManager.Button.Stop)),
+				new B1EventFilterForm(SBO.ID.FormType.Administration.ChooseCompany, new B1EventFilterItem("1")),
                 new B1EventFilterForm("BOY_SBO_DBIFI"),
                 new B1EventFilterForm("BOY_SBO_RASF"),
                 new B1EventFilterForm("BOY_SBO_EULA"),
@@ -1996,7 +1996,7 @@ namespace SBO.AddonLogic
 						ReactToShutdown();
 					}
 				}
-				else if (menuEvent.MenuUID == "526" && menuEvent.BeforeAction)
+				else if (menuEvent.MenuUID == SBO.ID.Topmenu.Files.Exit && menuEvent.BeforeAction)
 				{
 					// This menu id only records the shutdown type. The shutdown itself comes later
 					// through the application event.
@@ -2162,13 +2162,13 @@ namespace SBO.AddonLogic
 
 				// These two presses only record why a shutdown follows. The event still continues
 				// after this.
-				if (itemEvent.FormTypeEx == "820" &&
+				if (itemEvent.FormTypeEx == SBO.ID.FormType.Administration.ChooseCompany &&
 					itemEvent.IsItemPressed("1", EventState.BeforeAction))
 				{
 					_shutdownType = ShutdownType.ChangeInCompany;
 				}
-				else if (itemEvent.FormTypeEx == "60059" &&
-				itemEvent.IsItemPressed("11", EventState.BeforeAction))
+				else if (itemEvent.FormTypeEx == SBO.ID.FormType.Administration.AddOns.AddOnManager &&
+				itemEvent.IsItemPressed(SBO.ID.FormItems.AddonManager.Button.Stop, EventState.BeforeAction))
 				{
 					_shutdownType = ShutdownType.StopInAddonManger;
 				}
@@ -2664,7 +2664,7 @@ namespace SBO.AddonLogic
 		private static void ReactToShutdown()
 		{
 			// The DI company is read before any step that might fail.
-			var sapComapnyTempest = DI.Connection.SboCompany;
+			_ = DI.Connection.SboCompany;
 			StopProcessMonitorTimer();
 			// Post feedback if any and if connected to DI
 			Feedback.Control.Controller.SendData(_startupTime, AddonModules);

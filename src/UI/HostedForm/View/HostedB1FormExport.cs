@@ -18,7 +18,7 @@ namespace SBO.UI.HostedForm.View
         {
             base.FormLoaded(eventForm);
             // Excel
-            eventForm.EnableMenu("7169", true);
+            eventForm.EnableMenu(SBO.ID.Topmenu.Files.ExportTo.ExportToExcel, true);
             
         }
 
@@ -33,7 +33,7 @@ namespace SBO.UI.HostedForm.View
             // forms.
             if (B1Form.ActiveForm.UniqueID != eventForm.UniqueID) return;
 
-            if (pVal.MenuUID == "7169")
+            if (pVal.MenuUID == SBO.ID.Topmenu.Files.ExportTo.ExportToExcel)
             {
                 HandleExport(eventForm, true);
                 // Stops the client's own handling of the menu, because the export has been done
