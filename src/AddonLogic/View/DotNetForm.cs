@@ -395,7 +395,7 @@ namespace SBO.AddonLogic.View
                 // Without an offset, a non-docked control keeps its size when the form resizes.
                 if (_widhtFromSideAndHeightFromBottom.HasValue)
                 {
-                    Size = new Size(ParentB1Form.ClientWidth - (int)_widhtFromSideAndHeightFromBottom.Value.X, ParentB1Form.ClientHeight - (int)_widhtFromSideAndHeightFromBottom.Value.Y);
+                    Size = new Size(ParentB1Form.ClientWidth - _widhtFromSideAndHeightFromBottom.Value.X, ParentB1Form.ClientHeight - _widhtFromSideAndHeightFromBottom.Value.Y);
                 }
             }
             Refresh();

@@ -220,7 +220,7 @@ namespace SBO.DI.External
 
         private void ButtonAddUpdateFavoriteClick(object sender, EventArgs e)
         {
-            var name = (string)comboBoxFavorites.Text;
+            var name = comboBoxFavorites.Text;
             if (string.IsNullOrEmpty(name))
             {
                 comboBoxFavorites.Focus();
