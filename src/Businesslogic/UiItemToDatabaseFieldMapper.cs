@@ -16,18 +16,18 @@ namespace SBO.Businesslogic
 			{
 				return null;
 			}
-			// Keys are matched upper-cased, despite the variable names saying lower case.
-			var formTypeLowerCaseWithoutStandardPrefix = dbTable.ToUpperInvariant();
+			// Keys are matched upper-cased.
+			var tableKey = dbTable.ToUpperInvariant();
 			var completeUiToDbMapping = new Dictionary<string, Dictionary<string, string>>();
 			// The whole mapping is rebuilt on every call.
 			BuildDataStructure(completeUiToDbMapping);
-			if (completeUiToDbMapping.ContainsKey(formTypeLowerCaseWithoutStandardPrefix))
+			if (completeUiToDbMapping.ContainsKey(tableKey))
 			{
-				var dictionary = completeUiToDbMapping[formTypeLowerCaseWithoutStandardPrefix];
-				var lowerCaseItemUid = itemUid.ToUpperInvariant();
-				if (dictionary.ContainsKey(lowerCaseItemUid))
+				var dictionary = completeUiToDbMapping[tableKey];
+				var itemKey = itemUid.ToUpperInvariant();
+				if (dictionary.ContainsKey(itemKey))
 				{
-					return new DatabaseFieldInformation(formTypeLowerCaseWithoutStandardPrefix, dictionary[lowerCaseItemUid]);
+					return new DatabaseFieldInformation(tableKey, dictionary[itemKey]);
 				}
 			}
 			return null;
