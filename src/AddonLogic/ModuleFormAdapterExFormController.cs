@@ -73,9 +73,9 @@ namespace SBO.AddonLogic
                 var form = ModuleForms.FirstOrDefault(x => x.UniqueId == uniqueId);
                 if (form != null)
                 {
-                    // Convert.ChangeType needs T to be the form's type or a type it converts to; a
-                    // mismatch throws instead of returning default.
-                    return (T)Convert.ChangeType(form.Form, typeof(T));
+                    // T may be the form's type, a base type or interface of it, or a type it
+                    // converts to; a mismatch throws instead of returning default.
+                    return form.Form is T ? (T)(object)form.Form : (T)Convert.ChangeType(form.Form, typeof(T));
                 }
                 // An unknown unique id yields default(T), which is null for form classes.
                 return default(T);
@@ -89,7 +89,7 @@ namespace SBO.AddonLogic
                 var form = ModuleForms.FirstOrDefault(x => x.UniqueId == uniqueId && x.FormType == formType);
                 if (form != null)
                 {
-                    return (T)Convert.ChangeType(form.Form, typeof(T));
+                    return form.Form is T ? (T)(object)form.Form : (T)Convert.ChangeType(form.Form, typeof(T));
                 }
 
                 return default(T);
@@ -214,11 +214,11 @@ namespace SBO.AddonLogic
                 // Each wrapper is cloned so the loop runs on a snapshot; a handler that opens or
                 // closes forms during dispatch changes ModuleForms without breaking this
                 // enumeration.
-                var ctiedList = moduleForms.Select(x => x.Clone()).ToList();
+                var clonedList = moduleForms.Select(x => x.Clone()).ToList();
 
                 var logInstanceWasOpened = false;
 
-                foreach (var moduleForm in ctiedList)
+                foreach (var moduleForm in clonedList)
                 {
                     // Only the first subscribed form that reports an open log instance acts; once
                     // one returns true the rest are not asked again for this event.
@@ -305,11 +305,11 @@ namespace SBO.AddonLogic
 
             try
             {
-                var ctiedList = moduleForms.Select(x => x.Clone()).ToList();
+                var clonedList = moduleForms.Select(x => x.Clone()).ToList();
 
                 var logInstanceWasOpened = false;
 
-                foreach (var moduleForm in ctiedList)
+                foreach (var moduleForm in clonedList)
                 {
                     if (moduleForm.IsSubscribedToLogInstanceOpen && !logInstanceWasOpened)
                     {

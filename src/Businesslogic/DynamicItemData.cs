@@ -219,7 +219,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newValue));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -282,7 +282,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newValue));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -346,7 +346,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, v));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -418,7 +418,7 @@ namespace SBO.Businesslogic
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, v));
                             break;
                         case DynamicItemDataFormatType.Date:
-                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + boX;
+                            var newV = boX + Convert.ToDateTime(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + boX;
                             stringWithKeys = stringWithKeys.Replace(matchedOrgValue, newV);
                             Addon.LogDynamicSyntaxReplaceEvent(() => new DynamicSyntaxReplaceEventArgs(matchedOrgValue, newV));
                             break;
@@ -529,7 +529,7 @@ namespace SBO.Businesslogic
                             value = boCb.Checked ? "Y" : "N";
                             break;
                         case DynamicItemDataFormatType.Number:
-                            value = Convert.ToInt32(boCb.ValOn);
+                            value = boCb.Checked ? 1 : 0;
                             break;
                         case DynamicItemDataFormatType.Date:
                         case DynamicItemDataFormatType.Currency:
@@ -966,7 +966,7 @@ namespace SBO.Businesslogic
                 }
             }
 
-            return currCy;
+            return found ? currCy : string.Empty;
         }
 
         /// <summary>
