@@ -199,9 +199,13 @@ namespace SBO.Tests.UI
                     Assert.Equal(new System.Drawing.Size(form.ClientWidth, form.ClientHeight), control.Size);
 
                     control.HandleResize(new FreePlacement(10, 20, 30, 40), form);
-                    Assert.Equal(new System.Drawing.Point(10, 20), control.Location);
-                    Assert.Equal(new System.Drawing.Size(form.ClientWidth - 50, form.ClientHeight - 50), control.Size);
-
+                });
+                // Mono's X11 driver sets a window's bounds from its configure events on whatever thread reads them, so a
+                // size read at once can still be the one before the move; the control's own loop ends with the last.
+                Assert.True(WaitFor(() => OnUi(control, () => control.Location == new System.Drawing.Point(10, 20)
+                    && control.Size == new System.Drawing.Size(form.ClientWidth - 50, form.ClientHeight - 50))));
+                OnUi(control, () =>
+                {
                     var hosted = new FreePlacementHosterForm(20, 10, 40, 30) { ParentB1Form = form };
                     hosted.InitializeForm();
                     Assert.Equal(new System.Drawing.Rectangle(10, 20, form.ClientWidth - 40, form.ClientHeight - 60), hosted.Bounds);
