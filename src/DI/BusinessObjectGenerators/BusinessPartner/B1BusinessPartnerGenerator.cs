@@ -47,14 +47,19 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
                 // Cached sub-objects belong to this SapObject; they are cleared so the next object
                 // does not write into the old one's collections.
                 SapObject = null;
-                _addressObject = null;
-                _addressUdfFieldsObject = null;
-                _contactPersonObject = null;
-                _contactPersonUdfFieldsObject = null;
-                _headerUdfFieldsObject = null;
+                ClearCachedSubObjects();
                 // A full collection runs after each object to release COM references between adds.
                 GC.Collect();
             }
+        }
+
+        private void ClearCachedSubObjects()
+        {
+            _addressObject = null;
+            _addressUdfFieldsObject = null;
+            _contactPersonObject = null;
+            _contactPersonUdfFieldsObject = null;
+            _headerUdfFieldsObject = null;
         }
 
         public override IBusinessPartners GetBusinessObject(IB1BusinessObject businessObject)
@@ -62,11 +67,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
             BusinessObject = businessObject;
             // TemplateObject supplies the target; every call reassigns SapObject.
             SapObject = B1BusinessObjects.BusinessPartners.TemplateObject;
-            _addressObject = null;
-            _addressUdfFieldsObject = null;
-            _contactPersonObject = null;
-            _contactPersonUdfFieldsObject = null;
-            _headerUdfFieldsObject = null;
+            ClearCachedSubObjects();
 
             // Maps are built here only when Add was called directly, without the batch Add having
             // preloaded them.

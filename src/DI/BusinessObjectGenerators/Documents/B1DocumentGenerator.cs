@@ -62,17 +62,22 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
                 // cleared even when Add fails; otherwise the next call would write lines, fields
                 // or addresses into the old document's objects.
                 SapObject = null;
-                _headerUdfFieldsObject = null;
-                _adressExtensionObject = null;
-                _linesObject = null;
-                _lineUdfFieldsObject = null;
-                _specialLinesObject = null;
-                _additionalExpensesObject = null;
-                _additionalExpensesUdfFieldsObject = null;
+                ClearCachedSubObjects();
                 // Forces a collection so the dropped document and sub-object references can be
                 // reclaimed before another document is built.
                 GC.Collect();
             }
+        }
+
+        private void ClearCachedSubObjects()
+        {
+            _headerUdfFieldsObject = null;
+            _adressExtensionObject = null;
+            _linesObject = null;
+            _lineUdfFieldsObject = null;
+            _specialLinesObject = null;
+            _additionalExpensesObject = null;
+            _additionalExpensesUdfFieldsObject = null;
         }
 
         /// <summary>
@@ -83,13 +88,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
         {
             BusinessObject = businessObject;
             SapObject = GetDocumentsObject();
-            _headerUdfFieldsObject = null;
-            _adressExtensionObject = null;
-            _linesObject = null;
-            _lineUdfFieldsObject = null;
-            _specialLinesObject = null;
-            _additionalExpensesObject = null;
-            _additionalExpensesUdfFieldsObject = null;
+            ClearCachedSubObjects();
             // The maps are built once, from the type of the first business object passed in; later
             // calls reuse them even if a record of another type is passed.
             if (HeaderPropertyMaps == null)

@@ -61,13 +61,18 @@ namespace SBO.DI.BusinessObjectGenerators.Item
                 // Clearing the cached sub-objects is required: they belong to the old SapObject
                 // and would otherwise be written to by the next item.
                 SapObject = null;
-                _headerUdfFieldsObject = null;
-                _priceListsObject = null;
-                _pricelistUdfFieldsObject = null;
-                _warehouseObject = null;
-                _warehouseUdfFieldsObject = null;
+                ClearCachedSubObjects();
                 GC.Collect();
             }
+        }
+
+        private void ClearCachedSubObjects()
+        {
+            _headerUdfFieldsObject = null;
+            _priceListsObject = null;
+            _pricelistUdfFieldsObject = null;
+            _warehouseObject = null;
+            _warehouseUdfFieldsObject = null;
         }
 
         /// <summary>
@@ -81,11 +86,7 @@ namespace SBO.DI.BusinessObjectGenerators.Item
 			// Starts from the template object each time; the property maps are built once per
 			// generator and reused for later objects of the same generator.
 			SapObject = B1BusinessObjects.Items.TemplateObject;
-			_headerUdfFieldsObject = null;
-			_priceListsObject = null;
-			_pricelistUdfFieldsObject = null;
-			_warehouseObject = null;
-			_warehouseUdfFieldsObject = null;
+			ClearCachedSubObjects();
 
 			// The maps come from the type of the first business object passed, so one generator
 			// instance should only be used for a single business object type.
