@@ -429,14 +429,13 @@ namespace SBO.Businesslogic
 
             public static string ReplaceItemLineCount(B1Form eventForm, string input)
             {
-                // The pattern (.*) is greedy: with two LINE_COUNT keywords in one input, the
-                // captured item UID runs to the last ")]" and the replace changes the whole span
-                // in a single step.
-                if (Regex.IsMatch(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
+                // The pattern (.*?) stops at the first ")]", and each pass replaces only the first
+                // keyword, so several LINE_COUNT keywords in one input each get their own count.
+                while (Regex.IsMatch(input, "\\$\\[LINE_COUNT\\((.*?)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
                     // This Match call ignores case like the IsMatch above, so a keyword in
                     // lower case yields the same item UID.
-                    string itemUid = Regex.Match(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString();
+                    string itemUid = Regex.Match(input, "\\$\\[LINE_COUNT\\((.*?)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString();
                     int result = 0;
 
                     if (eventForm != null)
@@ -457,7 +456,7 @@ namespace SBO.Businesslogic
                         }
                     }
 
-                    input = Regex.Replace(input, "\\$\\[LINE_COUNT\\((.*)\\)\\]", result.ToString(), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+                    input = new Regex("\\$\\[LINE_COUNT\\((.*?)\\)\\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Replace(input, result.ToString(), 1);
                 }
 
                 return input;
@@ -465,11 +464,15 @@ namespace SBO.Businesslogic
 
             public static string ReplaceIsRowSelected(B1Form eventForm, int row, string input)
             {
-                if (Regex.IsMatch(input, @"\$\[IS_ROW_SELECTED\((.*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
+                // Each pass resolves the first keyword only, as in ReplaceItemLineCount, starting
+                // from the caller's row.
+                var callerRow = row;
+                while (Regex.IsMatch(input, @"\$\[IS_ROW_SELECTED\((.*?)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
+                    row = callerRow;
                     // Parameters are "itemUid" or "itemUid|row". Empty parts are removed, so
                     // "grid||3" is read as item "grid" and row "3".
-                    var parameters = Regex.Match(input, @"\$\[IS_ROW_SELECTED\((.*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                    var parameters = Regex.Match(input, @"\$\[IS_ROW_SELECTED\((.*?)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
                     string itemUid = parameters[0];
 
@@ -514,7 +517,7 @@ namespace SBO.Businesslogic
 
                     // Resolves to Y or N; without a form, or for an item that is neither matrix
                     // nor grid, the result is N.
-                    input = Regex.Replace(input, @"\$\[IS_ROW_SELECTED\((.*)\)\]", result ? "Y" : "N", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+                    input = new Regex(@"\$\[IS_ROW_SELECTED\((.*?)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Replace(input, result ? "Y" : "N", 1);
                 }
 
                 return input;
@@ -524,7 +527,7 @@ namespace SBO.Businesslogic
             {
                 // Only letters, digits, '_' and '|' are allowed inside the brackets, so a UID with
                 // other characters leaves the keyword unchanged.
-                if (Regex.IsMatch(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
+                while (Regex.IsMatch(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
                     var parameters = Regex.Match(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -555,8 +558,8 @@ namespace SBO.Businesslogic
                         }
                     }
 
-                    // Y/N as in IS_ROW_SELECTED; without a form the result is N.
-                    input = Regex.Replace(input, @"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", result ? "Y" : "N", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+                    // Y/N as in IS_ROW_SELECTED, one keyword a pass; without a form the result is N.
+                    input = new Regex(@"\$\[IS_COLUMN_VISIBLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Replace(input, result ? "Y" : "N", 1);
                 }
 
                 return input;
@@ -564,7 +567,7 @@ namespace SBO.Businesslogic
 
             public static string ReplaceIsColumnEditable(B1Form eventForm, string input)
             {
-                if (Regex.IsMatch(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
+                while (Regex.IsMatch(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant))
                 {
                     var parameters = Regex.Match(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Groups[1].ToString().Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -595,7 +598,7 @@ namespace SBO.Businesslogic
                         }
                     }
 
-                    input = Regex.Replace(input, @"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", result ? "Y" : "N", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+                    input = new Regex(@"\$\[IS_COLUMN_EDITABLE\(([a-zA-Z0-9_|]*)\)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant).Replace(input, result ? "Y" : "N", 1);
                 }
 
                 return input;

@@ -824,7 +824,7 @@ namespace SBO.Businesslogic
                 case DynamicItemDataFormatType.String:
                     return dbds.GetValueAsString(field);
                 case DynamicItemDataFormatType.Number:
-                    return dbds.GetValueAsInteger(field);
+                    return dbds.GetValueAsDouble(field);
                 case DynamicItemDataFormatType.Date:
                     return dbds.GetValueAsDateTime(field);
                 case DynamicItemDataFormatType.Currency:

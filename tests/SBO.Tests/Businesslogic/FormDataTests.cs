@@ -65,6 +65,23 @@ namespace SBO.Tests.Businesslogic
             form.UserDatasources["TST_1"].ValueAsString = string.Empty;
             new LastValueController().LoadLastValues(form, items);
             Assert.Equal("it's", form.UserDatasources["TST_1"].ValueAsString);
+
+            // A NUMBER keyword on a data source field keeps its fraction, and each of two keywords of a
+            // kind in one text gets its own item's value.
+            var lines = form.DBDatasources.Add("INV1");
+            var matrix = form.Matrixes.Add("TST_M", 200, 100, SAPbouiCOM.BoMatrixSelect.ms_Single);
+            matrix.Columns.AddEditText("QTY", "Quantity", 50, false, true, "INV1", "Quantity");
+            lines.InsertRecord();
+            lines.SetValue("Quantity", 0, 2.5);
+            matrix.LoadFromDataSource();
+            var currencies = form.DataTables.Add("TST_DT");
+            currencies.ExecuteQuery("SELECT CurrCode FROM OCRN WHERE CurrCode IN ('DKK', 'EUR')");
+            var grid = form.Grids.Add("TST_G", currencies, 200, 100, SAPbouiCOM.BoMatrixSelect.ms_Single);
+            grid.Rows.SelectedRows.Add(1);
+            matrix.Columns["QTY"].Visible = false;
+            Assert.Equal("2.5 2/1 YN YN", DynamicItemData.ReplaceDynamicKeywordsWithData(0, form,
+                "$[INV1.Quantity.NUMBER] $[LINE_COUNT(TST_G)]/$[LINE_COUNT(TST_M)] $[IS_ROW_SELECTED(TST_G|1)]$[IS_ROW_SELECTED(TST_G|0)] " +
+                "$[IS_COLUMN_VISIBLE(TST_G|CurrCode)]$[IS_COLUMN_VISIBLE(TST_M|QTY)]", DynamicItemDataOutputStyle.RawStyle));
             form.Close();
         }
 
