@@ -23,7 +23,8 @@ namespace SBO.AddonLogic.Control
         public TypeExInfo GetFormInfos(string typeEx)
         {
             // Scans only assemblies loaded since the previous call, so adapters in assemblies
-            // loaded later are still picked up. Assemblies already scanned are never rescanned.
+            // loaded later are still picked up. Assemblies already scanned are never rescanned, so
+            // an assembly whose types cannot all be loaded is scanned for the types that can.
             var assemblies = AppDomain.CurrentDomain.GetAssemblies().Except(_assemblies).ToList();
 
             _assemblies.UnionWith(assemblies);
@@ -33,7 +34,7 @@ namespace SBO.AddonLogic.Control
             // once throws from SingleOrDefault.
             foreach (var formTypeGroup in (from a in assemblies
 
-                                          from t in a.GetTypes()
+                                          from t in GetLoadableTypes(a)
 
                                           where t.IsSubclassOf(typeof(ModuleFormAdapterEx))
 
@@ -100,6 +101,18 @@ namespace SBO.AddonLogic.Control
                 }
             }
             return value;
+        }
+
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
 
         public Type GetFieldsType_FullyQualifiedName(FormFieldInfo formTypeField)

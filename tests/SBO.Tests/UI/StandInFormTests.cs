@@ -53,10 +53,9 @@ namespace SBO.Tests.UI
             var spied = new B1Form("Spied", "TST_SPIED", BoFormBorderStyle.fbs_Fixed, 400, 300, true);
             spied.UserDatasources.Add("UD_SPY", BoDataType.dt_SHORT_TEXT, 20).ValueAsString = "watched";
 
+            // The test host holds extension assemblies whose types can't all load; the look-up of form
+            // classes takes the ones that can, so the first look-up fills the panes.
             var spy = FormSpyForm.OpenForm(spied);
-            // The test host holds extension assemblies whose types can't load, which breaks the first
-            // look-up of form classes; an add-on's own process has none. Choosing the form again shows it.
-            spy.ComboBoxes["BOY_CB1"].SelectByValue(spied.UniqueID);
             var table = spy.Grids["BOY_G6"].DataTable;
             var row = Enumerable.Range(0, table.Rows.Count).Single(r => table.GetValueAsString("BOY_DT6A", r) == "UD_SPY");
             Assert.Equal("watched", table.GetValueAsString("BOY_DT6C", row));
