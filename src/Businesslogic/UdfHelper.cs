@@ -228,9 +228,14 @@ namespace SBO.Businesslogic
                         // linked tables are read from the database on every call.
                         cacheKey = table.ToUpperInvariant() + "_BOY_SPLITTER_" + field.ToUpperInvariant();
 
-                        // Check cache before trying to access the database
+                        udfValidValuesSource = UdfValidValuesSource.FixedValidValues;
+
+                        // Check cache before trying to access the database. A cached empty entry
+                        // had no values when it was queried, so its source is None.
                         if (FixedValidValuesFromUdfCache.ContainsKey(cacheKey))
                         {
+                            if (FixedValidValuesFromUdfCache[cacheKey].Count == 0)
+                                udfValidValuesSource = UdfValidValuesSource.None;
                             return FixedValidValuesFromUdfCache[cacheKey];
                         }
 

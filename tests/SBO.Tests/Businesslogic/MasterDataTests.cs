@@ -67,6 +67,14 @@ namespace SBO.Tests.Businesslogic
 
             Assert.Equal(UdfType.AlphaRegular, UdfHelper.GetTypeOfUdf("OITM", "U_EXA_COL"));
             Assert.Equal(UdfType.Unknown, UdfHelper.GetTypeOfUdf("OITM", "U_NONE"));
+            // The source is the field's fixed values when they are queried and when they come from the cache;
+            // a field without values has none, also from the cache.
+            UdfHelper.GetValidValuesFromUdf("OITM", "U_EXA_COL", out UdfValidValuesSource queried);
+            UdfHelper.GetValidValuesFromUdf("OITM", "U_EXA_COL", out UdfValidValuesSource cached);
+            UdfHelper.GetValidValuesFromUdf("OITM", "U_NONE", out UdfValidValuesSource noValues);
+            UdfHelper.GetValidValuesFromUdf("OITM", "U_NONE", out UdfValidValuesSource noValuesCached);
+            Assert.Equal(new[] { UdfValidValuesSource.FixedValidValues, UdfValidValuesSource.FixedValidValues, UdfValidValuesSource.None, UdfValidValuesSource.None },
+                         new[] { queried, cached, noValues, noValuesCached });
             var values = UdfHelper.GetValidValuesFromUdf("OITM", "U_EXA_COL");
             Assert.Equal(new[] { "R=Red", "B=Blue" }, values.Select(v => v.Key + "=" + v.Value));
             Assert.Equal(2, UdfHelper.GetValidValuesCount("OITM", "U_EXA_COL"));
