@@ -172,7 +172,7 @@ namespace SBO.UI.FormItemCollections
 		}
 
 		/// <summary>
-		/// Adds a ButtonCombobox with default values and LinkToObject Add to form that are bound to a table and field, and it is located in the bottom left corner.
+		/// Adds a ButtonCombobox with default values and LinkToObject Add to form that are bound to a table and field, and it is located in the bottom right corner.
 		/// </summary>
 		/// <param name="itemUid">UID of the item. Must be unique on the form.</param>
 		/// <param name="displayDescription">Indicates whether it displays the textual form of the selected value or its value.</param>
@@ -180,12 +180,9 @@ namespace SBO.UI.FormItemCollections
 		/// <param name="field">The field in the datasource table bound to.</param>
 		public B1ButtonCombobox AddBottomRight(string itemUid, bool displayDescription, string table, string field)
 		{
-			// This overload places the item at the bottom left and sets DefButton, the same way
-			// AddOk does, even though its name says bottom right.
 			B1ButtonCombobox buttonCombobox = Create(itemUid, displayDescription, table, field, null,null,null,null,null);
-			buttonCombobox.Left = 5;
 			buttonCombobox.Top = (InnerB1Form.ClientHeight - 5) - buttonCombobox.Height;
-			InnerB1Form.DefButton = itemUid;
+			buttonCombobox.Left = InnerB1Form.Width - buttonCombobox.Width - 20;
 			return buttonCombobox;
 		}
 
@@ -207,7 +204,7 @@ namespace SBO.UI.FormItemCollections
 		}
 
 		/// <summary>
-		/// Adds a ButtonComboboxe that is bound to a table and field with default values and LinkToObject Add to form.
+		/// Adds a ButtonComboboxe that is bound to a table and field with default values and LinkToObject Add to form, located in the bottom left corner.
 		/// </summary>
 		/// <param name="itemUid">UID of the item. Must be unique on the form.</param>
 		/// <param name="displayDescription">Indicates whether it displays the textual form of the selected value or its value.</param>
@@ -215,11 +212,12 @@ namespace SBO.UI.FormItemCollections
 		/// <param name="field">The field in the datasource table bound to.</param>
 		public B1ButtonCombobox AddOk(string itemUid, bool displayDescription, string table, string field)
 		{
-			// This overload places the item at the bottom right and does not set DefButton, unlike
-			// the other AddOk overloads.
+			// Like the other AddOk overloads, the item is placed at the bottom left and made the
+			// form's default button.
 			B1ButtonCombobox buttonCombobox = Create(itemUid, displayDescription, table, field, null, null, null, null, null);
+			buttonCombobox.Left = 5;
 			buttonCombobox.Top = (InnerB1Form.ClientHeight - 5) - buttonCombobox.Height;
-			buttonCombobox.Left = InnerB1Form.Width - buttonCombobox.Width - 20;
+			InnerB1Form.DefButton = itemUid;
 			return buttonCombobox;
 		}
 

@@ -73,6 +73,19 @@ namespace SBO.Tests.UI
         }
 
         [Fact]
+        public void BoundButtonCombosAreTheOkButtonAtTheBottomLeftAndPlacedAtTheBottomRight()
+        {
+            var form = NewForm();
+            form.DBDatasources.Add("OCRN");
+            var ok = form.ButtonComboboxes.AddOk("BC_OK", true, "OCRN", "CurrCode");
+            var right = form.ButtonComboboxes.AddBottomRight("BC_BR", true, "OCRN", "CurrCode");
+
+            Assert.Equal(new object[] { 5, "BC_OK" }, new object[] { ok.Left, form.DefButton });
+            Assert.Equal(form.Width - right.Width - 20, right.Left);
+            form.Close();
+        }
+
+        [Fact]
         public void GridFromQueryReadsRowsSelectedRowsAndColumns()
         {
             var form = NewForm();
