@@ -63,6 +63,9 @@ namespace SBO.AddonLogic.Control
                 request.Headers.Add(HttpRequestHeader.Authorization, $"Bearer {accessToken}");
             }
 
+            request.ContentType = contentType;
+            request.ServicePoint.Expect100Continue = false;
+
             if (postData == null)
             {
                 request.Method = "GET";
@@ -77,9 +80,6 @@ namespace SBO.AddonLogic.Control
                     writer.Write(postData);
                 }
             }
-
-            request.ContentType = contentType;
-            request.ServicePoint.Expect100Continue = false;
 
             using (var response = request.GetResponse())
             {
