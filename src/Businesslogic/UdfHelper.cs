@@ -232,11 +232,11 @@ namespace SBO.Businesslogic
 
                         // Check cache before trying to access the database. A cached empty entry
                         // had no values when it was queried, so its source is None.
-                        if (FixedValidValuesFromUdfCache.ContainsKey(cacheKey))
+                        if (FixedValidValuesFromUdfCache.TryGetValue(cacheKey, out var cachedValues))
                         {
-                            if (FixedValidValuesFromUdfCache[cacheKey].Count == 0)
+                            if (cachedValues.Count == 0)
                                 udfValidValuesSource = UdfValidValuesSource.None;
-                            return FixedValidValuesFromUdfCache[cacheKey];
+                            return cachedValues;
                         }
 
                         sb.AppendFormat(" SELECT");
